@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vellatix
+{
+    public class DBFieldAttribute : FieldValidationAttribute
+    {
+		public DBFieldAttribute()
+		{
+		}
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Vellatix.Dirt.Actions
+{
+    [ExecuteInEditMode]
+	public class ActionsQueue : AppActionCoroutine
+	{
+		AppAction[] _actions;
+
+        protected override void Init()
+        {
+			_actions = transform.GetChildren()
+				.SelectNotNull(t => t.GetComponent<AppAction>())
+				.ToArraySorted(a => a.name);
+        }
+
+		protected override IEnumerator C_Action()
+		{
+			foreach (AppAction action in _actions)
+			{
+				action.StartAction();
+				while (action.executing)
+					yield return 0;
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Vellatix.Dirt.Analytics
+{
+	public enum AnalyticEventType
+	{
+        None,
+		ResourceSource,
+		ResourceSink,
+		Design
+	}
+}

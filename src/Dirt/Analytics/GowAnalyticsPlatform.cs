@@ -1,0 +1,9 @@
+using Vellatix.Json;
+using UnityEngine;
+
+namespace Vellatix.Dirt.Analytics
+{
+	public class GowAnalyticsPlatform : AnalyticsPlatform
+	{
+	}
+}

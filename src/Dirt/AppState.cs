@@ -1,0 +1,12 @@
+namespace Vellatix.Dirt
+{
+    public enum AppState
+    {
+        None,
+
+        ServerConnecting,
+        ServerDisconnected,
+
+        Ready
+    }
+}

@@ -1,0 +1,5 @@
+namespace Vellatix.Dirt {
+	[DBItemMetaClass][DBTextureInfo]
+	public class ClanLogoInfo: DBItem {
+	}
+}

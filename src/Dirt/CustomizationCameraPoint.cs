@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+	public class CustomizationCameraPoint : MonoBehaviour
+	{
+        public float distance;
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Vellatix.Dirt
+{
+[Serializable]
+public class DailyBonusRewardData : CustomRewardData
+{
+    [DBItemMetaField]
+    public float rowMultiplier;
+}
+}

@@ -1,0 +1,8 @@
+namespace Vellatix.Dirt
+{
+public class DailyBonusSlotInfo : DBItem
+{
+    [DBItemMetaField]
+    public DailyBonusRewardData[] rewards;
+}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt {
+	public class GUIEffectEmpty : GUIEffect {
+		protected override void SetProgress(float percent) {
+			// Do nothing
+		}
+	}
+}

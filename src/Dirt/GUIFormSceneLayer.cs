@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt {
+    public class GUIFormSceneLayer : MonoBehaviour {
+
+    }
+}

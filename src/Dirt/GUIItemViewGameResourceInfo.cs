@@ -1,0 +1,10 @@
+using UnityEngine;
+using Vellatix;
+
+namespace Vellatix.Dirt {
+	public class GUIItemViewGameResourceInfo : GUIItemViewGameCounterInfo {
+		public void ShowPurchases() {
+			GUIGame.ShowPurchases(GetItem<GameCurrencyInfo>());
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+	public class GUIViewApplicationQuit : GUIView 
+	{
+		public void Quit()
+		{
+			Application.Quit();
+		}
+		
+    }
+}

@@ -1,0 +1,15 @@
+namespace Vellatix.Dirt
+{
+	public class GUIViewLeaderboards : GUIViewFrame
+	{
+
+		#region Methods
+
+		public void ClearCache()
+		{
+			GameLeaderboards.instance.ClearCache();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,10 @@
+using Vellatix;
+
+namespace Vellatix.Dirt {
+public class GUIViewTermsOfUse : GUIView
+{
+	public void AcceptTerms() {
+		App.instance.termsOfUseInfo.boolean = true;
+	}
+}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Vellatix;
+
+namespace Vellatix.Dirt
+{
+	public class GameCaseSlotInfo : DBItem
+	{
+		[DBItemMetaField]
+		public int index;
+	}
+}

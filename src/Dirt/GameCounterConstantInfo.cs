@@ -1,0 +1,10 @@
+namespace Vellatix.Dirt
+{
+    using UnityEngine;
+
+    public class GameCounterConstantInfo : GameCounterInfo
+    {
+        [DBItemMetaField]
+        public int count;
+    }
+}

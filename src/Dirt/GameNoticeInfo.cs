@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt {
+
+[DBPrefab(typeof(GameNotice))]
+public class GameNoticeInfo : DBItem
+{
+}
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt {
+[DBPrefab(typeof(GameServer))]
+public class GameServerInfo : DBItem
+{
+}
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt {
+public class GameServerMessageInfo : DBItem
+{
+    public System.String messageName;
+}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+		
+namespace Vellatix.Dirt
+{
+	[DBPrefab(typeof(GameSocialAchievement))]
+	public class GameSocialAchievementInfo: DBItem
+	{
+		public int maxValue;
+	}
+}

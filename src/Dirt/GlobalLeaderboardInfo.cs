@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+	[DBText( "Title" )]
+	public class GlobalLeaderboardInfo : GameLeaderboardInfo
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+	public class HangarItemPoint : HangarPoint
+	{
+		public DBItem item;
+	}
+}

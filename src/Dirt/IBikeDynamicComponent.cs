@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IBikeDynamicComponent
+    {
+        void DynamicUpdate(BikeDynamicInput input);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Vellatix.Dirt
+{
+	public interface IBikeDynamicStat
+	{
+		void CalculateStats (BikeData bikeData);
+		void ReleaseStats ();
+	}
+}

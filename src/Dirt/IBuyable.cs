@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IBuyable : IUnique
+    {
+        PaymentData[] prices { get; }
+    }
+}

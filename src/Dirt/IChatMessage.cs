@@ -1,0 +1,11 @@
+using System;
+
+namespace Vellatix.Dirt
+{
+    public interface IChatMessage
+    {
+        DateTime createdAt { get; }
+
+        bool invisible { get; }
+    }
+}

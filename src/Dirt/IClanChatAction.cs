@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IClanChatAction
+    {
+        void Action();
+    }
+}

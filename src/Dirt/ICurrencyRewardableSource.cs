@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface ICurrencyRewardableSource : IUnique
+    {
+        CurrencyRewardData[] rewardCurrencies { get; }
+    }
+}

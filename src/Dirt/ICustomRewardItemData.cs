@@ -1,0 +1,8 @@
+namespace Vellatix.Dirt
+{
+    public interface ICustomRewardItemData
+    {
+        DBItem item { get; }
+        int count { get; }
+    }
+}

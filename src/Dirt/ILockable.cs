@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface ILockable
+    {
+        ItemLockData[] lockItems { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Vellatix.Dirt
+{
+    public interface INetworkEventMessenger
+    {
+        event Action<string> eventReceived;
+
+        void SendEvent(string json);
+    }
+}

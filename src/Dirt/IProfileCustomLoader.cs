@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IProfileCustomLoader
+    {
+        void Reload(ProfileReloadData reloadData);
+    }
+}

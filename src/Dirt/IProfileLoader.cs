@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IProfileLoader
+    {
+        void Reload(bool reset, ServerProfileData data);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vellatix.Dirt
+{
+    public interface IRewardItemDescription
+    {
+        DBItem rewardItem { get; }
+
+        int minCount { get; }
+        int maxCount { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vellatix.Dirt
+{
+    public interface IRewardableItem : IUnique
+    {
+        RewardItemType type { get; }
+
+		ItemColorInfo itemColorInfo { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IRewardableSource : IUnique
+    {
+        CustomRewardData[] rewardItems { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vellatix.Dirt
+{
+    public interface IRideBotController
+    {
+        bool enabled { get; set; }
+
+        void SetDifficult(float difficult);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vellatix.Dirt
+{
+    public interface IRideInputKey
+    {
+        RideInputKeyInfo info { get; }
+
+        float value { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vellatix.Dirt
+{
+    public interface IRoomPlayer
+    {
+        string userName { get; }
+
+        bool isLocal { get; }
+        bool isRoomMaster { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Vellatix.Dirt
+{
+    public interface IStatData
+    {
+        DBItem statInfo { get; }
+
+        float statValue { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+    public interface IUnique
+    {
+        string name { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Vellatix.Dirt {
+	[DBText("Title")]
+	public class ItemRarityInfo: DBItem {
+		#region Fields
+		[DBItemMetaField]
+		public int index;
+		[NotNullField]
+		public ItemColorInfo itemColorInfo;
+		#endregion
+	}
+
+}

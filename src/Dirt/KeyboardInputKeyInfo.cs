@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+	[DBText("Key")]
+	public class KeyboardInputKeyInfo : DBItem 
+	{
+		public bool anyKey;
+		public KeyCode[] keys;
+	}
+}

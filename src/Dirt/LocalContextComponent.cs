@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+    public abstract class LocalContextComponent : MonoBehaviour
+    {
+        public abstract void OnCreated();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vellatix.Dirt
+{
+    using Vellatix.NGUI;
+
+    [DBSprite]
+    [DBTextureInfo]
+    public class PointType : DBItem
+    {
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+namespace Vellatix.Dirt {
+    public class ProfileStatsInfo : DBItem {
+    }
+}

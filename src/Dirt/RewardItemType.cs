@@ -1,0 +1,8 @@
+using Vellatix.Json;
+
+namespace Vellatix.Dirt {
+[DBItemMetaClass]
+public class RewardItemType : DBItem {
+	
+}
+}

@@ -1,0 +1,8 @@
+namespace Vellatix.Dirt {
+public class RewardShowRequest {
+	public RewardData rewardData;
+	
+	public AsyncJob preShow;
+	public AsyncJob postShow;
+}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+    public class RideInputKeyInfo : DBItem
+    {
+    }
+}

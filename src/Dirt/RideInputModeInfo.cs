@@ -1,0 +1,9 @@
+namespace Vellatix.Dirt
+{
+	[DBText("Title")]
+	[DBText("Description")]
+	public class RideInputModeInfo : DBItem 
+	{
+		public bool autoTorque;
+	}
+}

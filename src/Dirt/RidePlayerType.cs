@@ -1,0 +1,11 @@
+namespace Vellatix.Dirt
+{
+    public enum RidePlayerType
+    {
+        None,
+        LocalPlayer,
+        OtherPlayer,
+        Bot,
+        Ghost
+    }
+}

@@ -1,0 +1,7 @@
+namespace Vellatix.Dirt
+{
+	public class RideRoomInfo : DBItem
+	{
+		public RideInfo rideInfo;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt {
+public abstract class RideTimer : MonoBehaviour {
+    public abstract double timer { get; }
+}
+}

@@ -1,0 +1,9 @@
+namespace Vellatix.Dirt
+{
+	public class ServerNotification
+	{
+		public string title;
+
+		public string text;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+    [DBText("Title")]
+    public class ShopCategoryInfo : DBItem
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using Zenject;
+		
+namespace Vellatix.Dirt
+{
+	public class SocialAchievementKeyInfo: DBItem
+	{
+		[NotNullField]
+		public GameSocialAchievementInfo achievement;
+		[NotNullField]
+		public GameSocialPlatformInfo socialPlatform;
+		[NotNullField][NotEmptyFiled]
+		public string platformKey;
+
+	}
+}

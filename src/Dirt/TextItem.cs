@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Vellatix.Dirt
+{
+    [DBText("Title")]
+    public class TextItem : DBItem
+    { }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Vellatix;
+using Vellatix.Editor;
+using Vellatix.Json;
+
+namespace Vellatix.Dirt
+{
+    public class TutorialActionInfo : DBItem
+    {
+        public int maxUsageCount = 1;
+    }
+}

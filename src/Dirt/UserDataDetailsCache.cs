@@ -1,0 +1,8 @@
+using Vellatix;
+
+namespace Vellatix.Dirt
+{
+    public class UserDataDetailsCache : UserDataCacheBase<IUserDataDetails, UserDataDetails>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Vellatix.Dirt
+{
+	[DBText("Title")]
+	public class VisualStatInfo : StatInfo
+	{
+		
+	}
+}

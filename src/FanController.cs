@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class FanController : MonoBehaviour
+{
+	[SerializeField] private ConstantForce _force;
+	[SerializeField] private float _forceAmount =20f;
+	Color texColorUnderFan = Color.gray;
+
+	// Use this for initialization
+	void Start ()
+	{
+	
+	}
+
+	void OnTriggerStay(Collider col)
+	{
+		Rigidbody physics =col.gameObject.GetComponent<Rigidbody>();
+		if(physics!=null)physics.AddRelativeForce(transform.forward*_forceAmount,ForceMode.Acceleration);
+
+	}
+}

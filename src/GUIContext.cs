@@ -1,0 +1,6 @@
+namespace Vellatix
+{
+	public class GUIContext : GUIForm<GUIContextInfo>
+	{
+	}
+}

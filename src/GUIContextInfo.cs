@@ -1,0 +1,7 @@
+namespace Vellatix
+{
+	[DBPrefab(typeof(GUIContext))]
+	public class GUIContextInfo : GUIFormInfo
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GUIFrameRideLevelFilterSelection : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Vellatix
+{
+
+    public class GUILayerInfo : DBItem
+    {
+		
+    }
+}

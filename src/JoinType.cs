@@ -1,0 +1,7 @@
+internal enum JoinType
+{
+    CreateRoom,
+    JoinRoom,
+    JoinRandomRoom,
+    JoinOrCreateRoom
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+namespace Vellatix.Notifications {
+public class LocalNotificationsTest : LocalNotifications {}
+}

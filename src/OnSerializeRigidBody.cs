@@ -1,0 +1,9 @@
+/// <summary>
+/// Defines which rigidbody values are synchronized.
+/// </summary>
+public enum OnSerializeRigidBody
+{
+    OnlyVelocity,
+    OnlyAngularVelocity,
+    All
+}

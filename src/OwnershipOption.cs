@@ -1,0 +1,9 @@
+/// <summary>
+/// Options how the ownership of a PhotonView can change.
+/// </summary>
+public enum OwnershipOption
+{
+    Fixed,
+    Takeover,
+    Request
+}

@@ -1,0 +1,21 @@
+using System;
+
+public class Sfx
+{
+	public static event Action changed;
+
+	private static bool _mute;
+
+	public static bool mute
+	{
+		get { return _mute; }
+		set
+		{
+			if (_mute != value)
+			{
+				_mute = value;
+				changed.SafeInvoke();
+			}
+		}
+	}
+}

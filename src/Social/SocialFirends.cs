@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vellatix.Social
+{
+	public class SocialFirends : SocialComponent
+	{
+		public virtual void InviteFriends()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Vellatix.Social
+{
+    [DBPrefab(typeof(SocialBase), true)]
+    public class SocialPlatformInfo : DBItem
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Vellatix.Social
+{
+    public partial class SocialScorable : SocialComponent
+    {
+    }
+}
