@@ -35,7 +35,7 @@ namespace Vellatix
 			}
 		}
 
-		public static string Encode(string text, string key)
+		public static string Encode(this string text, string key)
 		{
 			string result;
 			TryEncode(text, key, out result);
@@ -65,7 +65,7 @@ namespace Vellatix
 			}
 		}
 
-		public static string Decode(string text, string key)
+		public static string Decode(this string text, string key)
 		{
 			string result;
 			TryDecode(text, key, out result);

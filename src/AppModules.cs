@@ -209,6 +209,26 @@ namespace Vellatix
             return (T)(object)result;
         }
 
+        /// <summary>
+        /// Like GetInstance, for an interface type: the first module component that implements T.
+        /// </summary>
+        public static T GetIntrefaceInstance<T>() where T : class
+        {
+            if (_instance == null)
+            {
+                Debug.LogWarning("No instance");
+                return FindObjectsOfType<Component>().SelectOfType<T>().FirstOrDefault();
+            }
+            var type = typeof(T);
+            Component result;
+            if (!_instanceCache.TryGetValue(type, out result))
+            {
+                result = _instance.GetComponentsInChildren<Component>().FirstOrDefault(c => c is T);
+                _instanceCache.Add(type, result);
+            }
+            return result as T;
+        }
+
         public enum InitMode
         {
             None,

@@ -10,6 +10,9 @@ namespace Vellatix
     public class CoroutineSingleton : CustomYieldInstruction
     {
         bool _started;
+        MonoBehaviour _restartContext;
+        Coroutine _restartWrapper;
+        Coroutine _restartRoutine;
 
         public CoroutineSingleton() { }
 
@@ -31,6 +34,33 @@ namespace Vellatix
             {
                 context.StartCoroutine(C_Start(context, routine));
             }
+        }
+
+        /// <summary>
+        /// Stops the routine that an earlier Restart began, if it still runs, and starts this one.
+        /// </summary>
+        public void Restart(MonoBehaviour context, IEnumerator routine)
+        {
+            if (_restartContext != null)
+            {
+                if (_restartRoutine != null)
+                    _restartContext.StopCoroutine(_restartRoutine);
+                if (_restartWrapper != null)
+                    _restartContext.StopCoroutine(_restartWrapper);
+            }
+
+            _started = false;
+            _restartContext = context;
+            _restartRoutine = null;
+            _restartWrapper = context.StartCoroutine(C_Restart(context, routine));
+        }
+
+        IEnumerator C_Restart(MonoBehaviour context, IEnumerator routine)
+        {
+            _started = true;
+            _restartRoutine = context.StartCoroutine(routine);
+            yield return _restartRoutine;
+            _started = false;
         }
 
         IEnumerator C_Start(MonoBehaviour context, IEnumerator routine)

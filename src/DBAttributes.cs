@@ -102,5 +102,9 @@ namespace Vellatix
 		{
 			this.key = key;
 		}
+
+		public DBTextAttribute(string key, string[] args) : this(key)
+		{
+		}
 	}
 }

@@ -90,7 +90,7 @@ namespace Vellatix
                 if (popup.showing)
                 {
                     Debug.LogWarning(data.item + " already showing");
-                    return this.WaitWhile(popup, s => s.showing);
+                    return this.WaitWhile(s => popup.showing);
                 }
 
                 // A hiding popup is only re-shown with Force; with Force the code falls through
@@ -190,7 +190,7 @@ namespace Vellatix
                 if (popup.hiding)
                 {
                     Debug.LogWarning(data.item + " already hiding");
-                    return this.WaitWhile(popup, s => s.hiding);
+                    return this.WaitWhile(s => popup.hiding);
                 }
 
                 if (!data.options.IsFlag(ShowOptions.Force))

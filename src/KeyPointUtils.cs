@@ -11,7 +11,7 @@ namespace Vellatix
 
 		public static KeyPoint FindPoint(this string name, string key)
 		{
-			return KeyPoint.Find(name + "@" + key);
+			return KeyPoint.Find(name + key);
 		}
 
 		public static KeyPointDBItem FindPoint(this DBItem item)

@@ -3,6 +3,7 @@ using System;
 namespace Vellatix {
 
     public class MessageDelegateSettingsAttribute : Attribute {
+        public const int None = 0;
         public readonly Type[] parameters;
 
         public MessageDelegateSettingsAttribute(params Type[] args) {

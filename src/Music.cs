@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Vellatix;
 
 public class Music : MonoBehaviour
 {

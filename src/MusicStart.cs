@@ -1,5 +1,6 @@
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Vellatix;
 
 public class MusicStart : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using Vellatix.Json;
 
 using UnityEngine;
 using Hash = Vellatix.Json.Hash;
+using Vellatix;
 
 
 

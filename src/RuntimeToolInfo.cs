@@ -1,3 +1,4 @@
+using Vellatix;
 [DBPrefab(typeof (RuntimeTool))]
 public class RuntimeToolInfo : DBItem, IAppPlatformable
 {

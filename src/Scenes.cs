@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Vellatix.Json;
 
 namespace Vellatix {
 	public class Scenes : MonoBehaviour, IDebuggable {

@@ -1,4 +1,5 @@
 using System;
+using Vellatix;
 
 public class Sfx
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using Vellatix;
 
 public class SfxQueue : MonoBehaviour
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Vellatix;
 
 public static class SfxUtils
 {

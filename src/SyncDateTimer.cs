@@ -56,6 +56,16 @@ namespace Vellatix
 			_localTime = _localTimer.Invoke();
 		}
 
+		/// <summary>
+		/// Syncs to a time that held when the local timer read localTime (an earlier reading).
+		/// </summary>
+		public void Sync(DateTime syncTime, float localTime)
+		{
+			_synced = true;
+			_syncTime = syncTime;
+			_localTime = localTime;
+		}
+
 		public static double TicksToSeconds(long ticks)
 		{
 			return 0.001*ticks/TimeSpan.TicksPerMillisecond;

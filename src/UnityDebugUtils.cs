@@ -29,7 +29,7 @@ public static class UnityDebugUtils
         return Time.realtimeSinceStartup - from;
     }
 
-    public static float ElapsedMilliseconds(float from)
+    public static float ElapsedMilliseconds(this float from)
     {
         return ElapsedSeconds(from) * 1000f;
     }

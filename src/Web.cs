@@ -5,6 +5,7 @@ using UnityEngine;
 using System.Text;
 
 using Hash = Vellatix.Json.Hash;
+using Vellatix.Json;
 
 namespace Vellatix {
 	/// <summary>

@@ -41,7 +41,7 @@ namespace Vellatix.Dirt
 	    IEnumerator C_WaitAction(AppActionInfo info)
 	    {
 	        var action = AppModules.GetInstance<AppActions>().GetAction(info);
-            action.StartAction();
+            action.SimpleStart();
             while (action.executing)
 	            yield return 0;
 	    }

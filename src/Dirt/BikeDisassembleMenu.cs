@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Facebook.Unity;
-using Vellatix.iApps.Control;
 using UnityEngine;
 
 namespace Vellatix.Dirt {

@@ -1,10 +1,9 @@
 using UnityEngine;
 using Vellatix.Collections;
-using Vellatix.Randomizing;
 
 namespace Vellatix.Dirt {
 	[RequireComponent(typeof(Rigidbody))]
-	public class BikeDynamicTiltTest : MonoBehaviour, IBikeDynamicStat {
+	public class BikeDynamicTiltTest : MonoBehaviour, IBikeDynamicStat, IBikeDynamicComponent {
 		[Header("Attrbute references")]
 		[NotNullField] public StatInfo leftTiltInfo;
 		[NotNullField] public StatInfo rightTiltInfo;

@@ -1,10 +1,9 @@
 using UnityEngine;
 using Vellatix.Collections;
-using Vellatix.Randomizing;
 
 namespace Vellatix.Dirt {
 	[RequireComponent(typeof(BikeWheelGMP))]
-	public class BikeDynamicWheelGMP : MonoBehaviour, IBikeDynamicStat {
+	public class BikeDynamicWheelGMP : MonoBehaviour, IBikeDynamicStat, IBikeDynamicComponent {
 		[Header("Attrbute references")]
 		public StatInfo speedAttribute;
 		public StatInfo powerAttribute;

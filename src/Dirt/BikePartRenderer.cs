@@ -169,7 +169,7 @@ namespace Vellatix.Dirt
 			//Lê cada texture com base na info
 			foreach (var model in request.go.GetComponentsInChildren<BikePartModel> ()) 
 			{
-				var materialLoadJob = new IntiBikePartMaterialJob (this, model, request.styleInfo, request.styleColors, materialIndex);
+				var materialLoadJob = new IntiBikePartMaterialJob (this, model, request.styleInfo, request.styleColors, materialIndex, false);
 				yield return AsyncJobUtils.AsYieldInstruction (materialLoadJob);
 			}
 

@@ -1,10 +1,9 @@
 using Vellatix.Collections;
-using Vellatix.Randomizing;
 using UnityEngine;
 
 
 namespace Vellatix.Dirt {
-	public class BikeWheelCollider : BikePhysicalWheel, IBikeDynamicStat {
+	public class BikeWheelCollider : BikePhysicalWheel, IBikeDynamicStat, IBikeDynamicComponent {
 
 		public Transform visualRoot;
 

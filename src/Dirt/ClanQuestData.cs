@@ -23,6 +23,8 @@ namespace Vellatix.Dirt
 
         public GameCaseInfo reward;
 
+        public CustomRewardData rewardData;
+
         QuestTypeInfo IQuestData.questType
         {
             get
@@ -81,6 +83,7 @@ namespace Vellatix.Dirt
             this.rewardExperience = jsonObject.GetInt32("rewardExperience");
             this.reward = jsonObject.GetDBItem<GameCaseInfo>("reward");
             this.currentSteps = jsonObject.GetInt32("currentSteps");
+            this.rewardData = QuestUtils.ParseQuestReward(jsonObject);
         }
     }
 }

@@ -16,12 +16,15 @@ namespace Vellatix.Dirt
 
         public GameCaseInfo reward;
 
+        public CustomRewardData rewardData;
+
         public override void Reload(IDictionary<string, object> jsonObject)
         {
             this.createdAt = jsonObject.GetDateTime("createdAt");
             this.reward = jsonObject.GetDBItem<GameCaseInfo>("reward");
             this.questType = jsonObject.GetDBItem<QuestTypeInfo>("questType");
             this.totalSteps = jsonObject.GetInt32("totalSteps");
+            this.rewardData = QuestUtils.ParseQuestReward(jsonObject);
         }
     }
 }

@@ -109,6 +109,18 @@ namespace Vellatix.Dirt {
             get { return this.finishedAt; }
         }
 
+        int IQuestData.totalSteps {
+            get { return this.totalSteps; }
+        }
+
+        int IQuestData.currentSteps {
+            get { return this.currentSteps; }
+        }
+
+        GameCaseInfo IQuestData.reward {
+            get { return this.questData != null ? this.questData.reward : this.questRewardData.reward; }
+        }
+
         int IQuestBaseData.totalSteps {
             get { return this.totalSteps; }
         }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Vellatix.Json;
 using Vellatix.Server;
 using UnityEngine;
+using Object = System.Object;
 
 namespace Vellatix.Dirt {
 	public class Clans: MonoBehaviour, ILoginResultLoader {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Vellatix.Extensions;
 using Vellatix.Json;
 
 namespace Vellatix.Dirt {

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Vellatix.Dirt
 {
-	public class DeathTrigger : Photon.MonoBehaviour
+	public class DeathTrigger : global::Photon.MonoBehaviour
 	{
 		private void OnTriggerEnter(Collider other)
 		{

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Vellatix.Dirt {
 	public class GUIEffectColorProperty : GUIEffectColor {
-		[PropertyDelegateSettings(targetType: null, type: typeof(Color))]
+		[PropertyDelegateSettings(null, typeof(Color))]
 		public PropertyDelegate property;
 		
 		protected override bool Initialize() {

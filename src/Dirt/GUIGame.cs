@@ -81,7 +81,7 @@ namespace Vellatix.Dirt {
 			if (popups.IsShowed(popupInfo)) {
 				SetFocusOnShopProductGroup(category, false);
 			} else {
-				popups.Show(popupInfo, args: new object[] { category });
+				popups.Show(popupInfo, ShowOptions.None, new object[] { category });
 			}
 		}
 

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Vellatix.Dirt {
 	public class GUIIndependentEffect : GUIForm<GUIIndependentEffectInfo> {
 		public override void CloseWithOptions(ShowOptions options) {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vellatix.Json;
-using Vellatix.Dirt.Ride;
 
 namespace Vellatix.Dirt
 {

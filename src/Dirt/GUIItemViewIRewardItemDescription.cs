@@ -1,4 +1,3 @@
-using XGUI;
 
 namespace Vellatix.Dirt {
 public class GUIItemViewIRewardItemDescription : GUIItemView {

@@ -11,7 +11,7 @@ namespace Vellatix.Dirt
 
         public Texture2D userPicture
         {
-            get { return hasAvatarUrl ? AppModules.GetInstance<RemotePictureCache>().GetTexture(avatarUrl) : null; }
+            get { return hasAvatarUrl ? AppModules.GetInstance<RemotePictureCache>().GetTexture(avatarUrl, true) : null; }
         }
 
         public bool hasUserPicture { get { return userPicture != null; } }

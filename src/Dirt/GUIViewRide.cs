@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Common.Requests;
 
 namespace Vellatix.Dirt
 {

@@ -24,7 +24,7 @@ namespace Vellatix.Dirt {
             this.freeUnlockTimer = jsonObject.GetSingle("freeUnlockTimer");
             this.unlockFullPrice = jsonObject.GetDecoding<PaymentData>("unlockFullPrice");
             this.skipTimerAds = jsonObject.GetDBItem<Vellatix.Dirt.Ads.AdsTargetInfo>("skipTimerAds");
-            this.rewards = jsonObject.GetDecodings<GameCaseRewardData>("rewards").ToArray();
+            this.rewards = jsonObject.GetChildren<IDictionary<string, object>>("rewards").Select(r => new GameCaseRewardData { item = r.GetDBItem<DBItem>("item"), probability = r.GetSingle("probability"), minCount = r.GetInt32("minCount"), maxCount = r.GetInt32("maxCount") }).ToArray();
         }
     }
 }

@@ -11,7 +11,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Vellatix.Client;
 using Vellatix.Json;
 using Vellatix.Purchase;
 using Vellatix.Server;
@@ -89,7 +88,7 @@ namespace Vellatix.Dirt
             // The parser is registered before SetItems, so shop entries get shop-specific ids and
             // instances.
             ServerItems.SetItemParser(itemParser);
-            ServerItems.SetItems(shopData.GetChildren<IDictionary<string, object>>("shopItems"));
+            ServerItems.SetItems<ShopItem>(shopData.GetChildren<IDictionary<string, object>>("shopItems"));
             _shopItems.SetItems(ServerItems.GetItems<ShopItem>());
 
             var purchases = AppModules.GetInstance<GamePurchases>();

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Vellatix.Extensions;
 using Vellatix.Json;
 using Vellatix.Server;
 using Vellatix.Social;
@@ -104,7 +103,7 @@ namespace Vellatix.Dirt
 		private void Awake()
 		{
             if(this.CheckGlobalInstance(ref _instance))
-                StartCoroutine(C_Init);
+                this.StartCoroutine(C_Init);
 		}
 
 		public IEnumerable<string> GetSocialIds()

@@ -1,6 +1,4 @@
-using Vellatix.Extensions;
 using UnityEngine;
-using Zenject;
 
 namespace Vellatix.Dirt
 {

@@ -5,7 +5,7 @@ namespace Vellatix.Dirt
 
 	public static class LightmapUtils
 	{
-		public static bool AddLightmap(Renderer target, Texture2D lightmap, Vector4 offsetScale)
+		public static bool AddLightmap(this Renderer target, Texture2D lightmap, Vector4 offsetScale)
 		{
 			target.lightmapScaleOffset = offsetScale;
 

@@ -2,7 +2,7 @@ using Vellatix;
 
 namespace Vellatix.Dirt
 {
-    public class LocalPlayerData : IUserDataDetails
+    public class LocalPlayerData : IUserDataDetails, IUserDataClan
     {
         private static LocalPlayerData _instance;
         public static LocalPlayerData instance { get { return _instance; } }

@@ -1,5 +1,4 @@
 using Vellatix.Json;
-using Vellatix.Server.Services;
 using UnityEngine;
 
 namespace Vellatix.Dirt

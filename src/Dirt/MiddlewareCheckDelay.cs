@@ -1,5 +1,6 @@
 using UnityEngine;
 using Vellatix.Server;
+using Vellatix.Json;
 
 namespace Vellatix.Dirt {
 public class MiddlewareCheckDelay : ServerMiddleware

@@ -1,18 +1,21 @@
 using System.Collections.Generic;
 using Vellatix.Collections;
-using Vellatix.EditorUtils;
 using Vellatix.Json;
 using Vellatix.Server;
-using Vellatix.Server.Services;
 using UnityEngine;
 
 namespace Vellatix.Dirt
 {
 	public class ProfileQuests : MonoBehaviour, IProfileLoader
 	{
+		public static event System.Action<QuestTypeInfo>		startCustomQuestAction;
+
 		[NotNullField]
 		public GameServerCommandInfo							claimRewardCommand;
+		[NotNullField]
+		public GameServerCommandInfo							skipQuestCommand;
 		private Dictionary<QuestGroupInfo, QuestGroupEntry>		_questGroups = new Dictionary<QuestGroupInfo, QuestGroupEntry>();
+		private Dictionary<TutorialQuestGroupInfo, TutorialQuestGroupEntry>	_tutorialQuestGroups = new Dictionary<TutorialQuestGroupInfo, TutorialQuestGroupEntry>();
 
 		public SelectionCollection<ProfileQuestData>	quests { get { return ServerItems.GetItems<ProfileQuestData>(); } }
 
@@ -22,6 +25,10 @@ namespace Vellatix.Dirt
 			{
 				_questGroups.Add( item, new QuestGroupEntry( item ) );
 			}
+			foreach ( var item in DB.GetItems<TutorialQuestGroupInfo>() )
+			{
+				_tutorialQuestGroups.Add( item, new TutorialQuestGroupEntry( item ) );
+			}
 		}
 
 		void IProfileLoader.Reload( bool reset, ServerProfileData data )
@@ -29,11 +36,17 @@ namespace Vellatix.Dirt
 			ServerItems.SetItems<ProfileQuestData>( data.data.GetChildren<IDictionary<string, object>>( "quests" ) );
 
 			_questGroups.ForEach( p => p.Value.Reload( data ) );
+			_tutorialQuestGroups.ForEach( p => p.Value.Reload( data ) );
 		}
 
 		public QuestGroupEntry	GetEntry( QuestGroupInfo item )
 		{
 			return _questGroups.GetValue( item );
+		}
+
+		public TutorialQuestGroupEntry	GetEntry( TutorialQuestGroupInfo item )
+		{
+			return _tutorialQuestGroups.GetValue( item );
 		}
 
 		public void	ClaimReward( ProfileQuestData questData )
@@ -44,6 +57,24 @@ namespace Vellatix.Dirt
 			cmd.callback = () => AppModules.GetInstance<Rewards>().ShowRewardDataFromCommand( cmd );
 
 			cmd.start();
+		}
+
+		public void	SkipQuest( ProfileQuestData questData )
+		{
+			var cmd = GameServer.instance.CreateCommand( skipQuestCommand );
+
+			cmd.data.Set( "questId", questData.id );
+
+			cmd.start();
+		}
+
+		/// <summary>
+		/// Asks the listener for the quest's type (e.g. QuestCustomActionSocialLogin) to do the
+		/// action the quest waits for.
+		/// </summary>
+		public void	StartCustomAction( ProfileQuestData questData )
+		{
+			startCustomQuestAction.SafeInvoke( questData.questType );
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using Vellatix.Extensions;
 using Vellatix.Json;
 using System;
 using System.Collections.Generic;

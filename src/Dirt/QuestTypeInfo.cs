@@ -7,5 +7,6 @@ namespace Vellatix.Dirt
 	[DBText("Description")]
 	public class QuestTypeInfo : DBItem
 	{
+		public bool hasCustomAction;
 	}
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Vellatix.Collections;
+using Vellatix.Json;
 
 namespace Vellatix.Dirt
 {
@@ -22,6 +24,15 @@ namespace Vellatix.Dirt
 		public static bool	IsFinished( this IQuestData questData )
 		{
 			return questData.GetSecondsBeforeFinish() <= 0f;
+		}
+
+		/// <summary>
+		/// The quest's reward item and count from its "rewardData" object ({"item": ..., "count": ...});
+		/// null when the quest has none.
+		/// </summary>
+		public static CustomRewardData	ParseQuestReward( IDictionary<string, object> jsonObject )
+		{
+			return jsonObject.GetDecoding<CustomRewardData>( "rewardData", null );
 		}
 	}
 }

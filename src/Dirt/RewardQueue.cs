@@ -51,7 +51,7 @@ public class RewardQueue : MonoBehaviour {
 				yield return gui.Show(rewardCasePopup, ShowOptions.Force, rewardData.gameCaseInfo);
 			}
 			gui.Show(rewardItemsPopup, ShowOptions.Force, rewardData);
-			while (gui.GetState(rewardItemsPopup) != GUIState.Closed) {
+			while (gui.GetState(rewardItemsPopup) != GUIModuleState.None) {
 				yield return 0;
 			}
 		}

@@ -1,4 +1,3 @@
-using Vellatix.Extensions;
 
 namespace Vellatix.Dirt {
 public static class RewardableTargetUtils {

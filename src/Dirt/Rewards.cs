@@ -1,4 +1,3 @@
-using Vellatix.Extensions;
 using System.Linq;
 using UnityEngine;
 

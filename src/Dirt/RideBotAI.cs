@@ -9,7 +9,6 @@
  */
 using UnityEngine;
 using System.Collections;
-using Vellatix.Gameplay;
 
 namespace Vellatix.Dirt {
 

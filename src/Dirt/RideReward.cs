@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Vellatix.CodingAndDecoding;
 using Vellatix.Json;
 using Vellatix.Server;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Vellatix.Generic;
 using Vellatix.Json;
 using Vellatix.Server;
 using UnityEngine;

@@ -28,7 +28,7 @@ namespace Vellatix.Dirt
             var regularReward = RewardDescriptionUtils.CreateDescription(this.rewards);
             var bikePartsReward = RewardDescriptionUtils.CreateDescription(this.bikeParts.Select(i => new CustomRewardData { item = DB.GetItems<BikePartRewardInfo>().FirstOrDefault(j => j.rarityInfo == i.rarityInfo), count = 1 }));
 
-            this.rewardDescription = RewardDescriptionUtils.JoinDescriptions(bikePartsReward, regularReward);
+            this.rewardDescription = RewardDescriptionUtils.JoinDescriptions(new[] { bikePartsReward, regularReward });
         }
     }
 }

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Zenject;
 using Vellatix.Json;
 
 namespace Vellatix.Dirt

@@ -1,5 +1,4 @@
 using System.Collections;
-using Robotio;
 using UnityEngine;
 
 namespace Vellatix.Dirt

@@ -32,7 +32,7 @@ namespace Vellatix.Dirt
 			MessageDelegate md;
 			if (!_menuMethods.TryGetValue(menuElement, out md))
 			{
-				var socialMenu = menuElement.platform.GetSocialComponent<SocialMenu>();
+				var socialMenu = SocialPlatforms.GetSocialComponent<SocialMenu>(menuElement.platform);
 				md = MessageDelegate.Create(socialMenu, menuElement.functionCode);
 				md.Initialize(true);
 				_menuMethods.Add(menuElement, md);

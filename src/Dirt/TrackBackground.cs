@@ -73,7 +73,7 @@ namespace Vellatix.Dirt
 				tran.rotation = item.transform.rotation;
 				_generatedItems.Add(info);
 			}
-			_generatedItems.RepositionTrackItems();
+			TrackItemUtils.RepositionTrackItems(_generatedItems);
 		}
 	}
 }

@@ -2,7 +2,6 @@ namespace Vellatix.Dirt
 {
     using System.Collections.Generic;
     using UnityEngine;
-    using SerializableClasses;
 
     public class TrackItemGenerated : TrackItemBase
     {

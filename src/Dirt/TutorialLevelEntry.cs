@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vellatix;
-using Vellatix.Editor;
 using Vellatix.Json;
 
 namespace Vellatix.Dirt

@@ -5,7 +5,7 @@ using Vellatix.Json;
 
 namespace Vellatix.Dirt
 {
-    public class UserDataDetails : UserData, IUserDataDetails
+    public class UserDataDetails : UserData, IUserDataDetails, IUserDataClan
     {
         private BikeData _bikeData;
         private RiderData _riderData;

@@ -64,7 +64,7 @@ namespace Vellatix.Json
         /// needs the exact type: a boxed int read as long fails here, while a boxed long read as
         /// long succeeds.
         /// </summary>
-        public static bool TryCastFrom<T>(object jsonValue, out T value)
+        public static bool TryCastFrom<T>(this object jsonValue, out T value)
         {
             var converted = false;
 

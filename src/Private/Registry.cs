@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Vellatix.Json;
 
 namespace Vellatix.Private {
 	public class Registry : MonoBehaviour, IDebuggable {

@@ -1,4 +1,3 @@
-using Vellatix.Debugging;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -110,6 +109,7 @@ namespace Vellatix.Server {
 					DebuggableUtils.Log(this, string.Format("Start command {0}\n{1}\n{2}", command.commandName, command.data, command.options));
 				}
 
+				command.transportStartedAt = DateTime.UtcNow;
 				StartCommand(command);
 
 				yield return StartCoroutine(C_WaitCommand(command));
@@ -147,6 +147,7 @@ namespace Vellatix.Server {
 
 		// -------------------- FINISH_COMMAND --------------------
 		protected void FinishCommand(ServerCommand command, IDictionary<string, object> result) {
+			command.transportFinishedAt = DateTime.UtcNow;
 			command.result = result;
 			command.done = true;
 
@@ -222,5 +223,11 @@ namespace Vellatix.Server {
 
 		public IDictionary<string, object> result;
 		public bool hasError;
+
+		/// <summary>
+		/// UTC times when the command was handed to the transport and when its answer came back.
+		/// </summary>
+		public DateTime transportStartedAt;
+		public DateTime transportFinishedAt;
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Vellatix.Json;
-using Zenject;
 		
 namespace Vellatix.Dirt.Achievements
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Vellatix.Json;
 using System.Linq;
-using Zenject;
 		
 namespace Vellatix.Dirt.Achievements
 {

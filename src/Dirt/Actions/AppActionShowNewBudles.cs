@@ -25,7 +25,7 @@ namespace Vellatix.Dirt.Actions
 
 				var gui = GUIPopups.instance;
 
-				while( gui.GetState( bundleDetailsPopup ) != GUIPopupState.Hidden )
+				while( gui.GetState( bundleDetailsPopup ) != GUIModuleState.None )
 				{
 					yield return null;
 				}

@@ -1,7 +1,6 @@
 using System.Collections;
 using Vellatix.Dirt;
 using Vellatix;
-using Vellatix.Toast;
 
 namespace Vellatix.Dirt.Actions
 {

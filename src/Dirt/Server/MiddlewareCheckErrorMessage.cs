@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using Vellatix.Server;
-using Vellatix.Dirt.Popups;
 using System;
+using Vellatix.Json;
 
 namespace Vellatix.Dirt.Server {
 

@@ -26,7 +26,7 @@ namespace Vellatix.Dirt.Views {
 
         public void Claim() {
             MainQuest module = AppModules.GetInstance<MainQuest>();
-            module.ClaimMainQuestReward(this.questData);
+            module.ClaimMainQuestReward(DB.GetItems<MainQuestInfo>().FirstOrDefault(q => q.divisionInfo == this.questData.divisionInfo));
         }
     }
 }

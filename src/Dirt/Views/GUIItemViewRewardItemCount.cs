@@ -1,4 +1,3 @@
-using Vellatix.Gravity;
 using System.Linq;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Common.Monetization;
 
 namespace Vellatix.Dirt.Views
 {

@@ -1,4 +1,3 @@
-using XGUI;
 
 namespace Vellatix.Dirt.Views {
 public class GUIViewRideReward : GUIView {

@@ -8,7 +8,7 @@ namespace Vellatix.Dirt.Views
     {
         private string _profileId;
 
-        public IUserDataDetails userData { get { return AppModules.GetInstance<UserDataDetailsCache>().GetData(_profileId); } }
+        public IUserDataDetails userData { get { return AppModules.GetInstance<UserDataDetailsCache>().GetData(_profileId, true); } }
         
         public bool hasUserData { get { return userData != null; } }
 

@@ -1,0 +1,9 @@
+namespace Vellatix.Purchase
+{
+	public enum PurchaseResultCode
+	{
+		Succeed,
+		Canceled,
+		Failed
+	}
+}

@@ -1,0 +1,166 @@
+// Stand-in for the game's outside game server: a plain server on the loopback address speaking the line format
+// of the Pomelo client replacement (see Pomelo/LineJson.cs). Routes are "{server}.{handler}.{commandName}"; a
+// route is matched by its full name or by its last part (the command name). It answers the gate command with its
+// own host and port, the login command with a new profile, the server-time command with the current time, and
+// every other route with result: true; every reply echoes the request's messageGuid. Tests can register their
+// own answer for a route (SetAnswer) and push a message to every connected client (Push).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Pomelo.DotNetClient;
+using SimpleJson;
+
+namespace Vellatix.StandIn
+{
+	public class GameServerStandIn
+	{
+		// Command names (last part of the route) of the three routes with their own answers.
+		public string gateCommand = "gate";
+		public string loginCommand = "login";
+		public string serverTimeCommand = "getServerTime";
+
+		readonly object _lock = new object();
+		readonly List<StreamWriter> _clients = new List<StreamWriter>();
+		readonly Dictionary<string, Func<JsonObject, JsonObject>> _answers = new Dictionary<string, Func<JsonObject, JsonObject>>();
+		TcpListener _listener;
+
+		public string host { get; private set; }
+
+		public int port { get; private set; }
+
+		public void Start(int port = 0)
+		{
+			_listener = new TcpListener(IPAddress.Loopback, port);
+			_listener.Start();
+			var endPoint = (IPEndPoint)_listener.LocalEndpoint;
+			host = endPoint.Address.ToString();
+			this.port = endPoint.Port;
+			var listener = _listener;
+			new Thread(() => Accept(listener)) { IsBackground = true, Name = "GameServerStandIn accept" }.Start();
+		}
+
+		public void Stop()
+		{
+			_listener?.Stop();
+			_listener = null;
+			lock (_lock)
+			{
+				foreach (var client in _clients)
+					client.BaseStream.Close();
+				_clients.Clear();
+			}
+		}
+
+		public void SetAnswer(string route, Func<JsonObject, JsonObject> answer)
+		{
+			lock (_lock)
+				_answers[route] = answer;
+		}
+
+		public void Push(string route, JsonObject body)
+		{
+			var line = LineJson.Encode(LineJson.Message(null, route, body));
+			lock (_lock)
+				foreach (var client in _clients)
+					Write(client, line);
+		}
+
+		void Accept(TcpListener listener)
+		{
+			try
+			{
+				while (true)
+				{
+					var tcp = listener.AcceptTcpClient();
+					new Thread(() => Serve(tcp)) { IsBackground = true, Name = "GameServerStandIn client" }.Start();
+				}
+			}
+			catch (Exception) { }
+		}
+
+		void Serve(TcpClient tcp)
+		{
+			var stream = tcp.GetStream();
+			var writer = new StreamWriter(stream, new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
+			lock (_lock)
+				_clients.Add(writer);
+			try
+			{
+				var reader = new StreamReader(stream, Encoding.UTF8);
+				string line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					var message = LineJson.DecodeObject(line);
+					if (message == null)
+						continue;
+					JsonObject reply;
+					if (message.ContainsKey("handshake"))
+					{
+						reply = new JsonObject();
+						reply["handshake"] = new JsonObject();
+					}
+					else if (message.TryGetValue("id", out var id))
+					{
+						var route = message.TryGetValue("route", out var r) ? r as string : null;
+						reply = LineJson.Message(id, null, Answer(route ?? string.Empty, message["body"] as JsonObject ?? new JsonObject()));
+					}
+					else
+						continue;
+					var text = LineJson.Encode(reply);
+					lock (_lock)
+						Write(writer, text);
+				}
+			}
+			catch (Exception) { }
+			lock (_lock)
+				_clients.Remove(writer);
+			tcp.Close();
+		}
+
+		JsonObject Answer(string route, JsonObject request)
+		{
+			var commandName = route.Substring(route.LastIndexOf('.') + 1);
+			Func<JsonObject, JsonObject> answer;
+			lock (_lock)
+				if (!_answers.TryGetValue(route, out answer))
+					_answers.TryGetValue(commandName, out answer);
+			var reply = answer != null ? answer(request) ?? new JsonObject() : DefaultAnswer(commandName, request);
+			if (request.TryGetValue("messageGuid", out var guid))
+				reply["messageGuid"] = guid;
+			return reply;
+		}
+
+		JsonObject DefaultAnswer(string commandName, JsonObject request)
+		{
+			var reply = new JsonObject();
+			reply["result"] = true;
+			if (commandName == gateCommand)
+			{
+				reply["host"] = host;
+				reply["port"] = (long)port;
+			}
+			else if (commandName == loginCommand)
+			{
+				var profileData = new JsonObject();
+				profileData["userName"] = request.TryGetValue("userName", out var name) ? name : request.TryGetValue("defaultUserName", out var defaultName) ? defaultName : string.Empty;
+				reply["id"] = Guid.NewGuid().ToString("N");
+				reply["serverDateTime"] = DateTime.UtcNow.ToString("O");
+				reply["profileData"] = profileData;
+			}
+			else if (commandName == serverTimeCommand)
+			{
+				reply["serverDateTime"] = DateTime.UtcNow.ToString("O");
+			}
+			return reply;
+		}
+
+		static void Write(StreamWriter client, string line)
+		{
+			try { client.WriteLine(line); } catch (Exception) { }
+		}
+	}
+}
