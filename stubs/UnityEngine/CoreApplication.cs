@@ -56,8 +56,9 @@ namespace UnityEngine
 		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 		public static void Quit() => EngineLoop.Quit();
 
+		// The console logger writes no stack traces with its lines, so the default is None.
 		public static StackTraceLogType GetStackTraceLogType(LogType logType) =>
-			_stackTraceTypes.TryGetValue(logType, out StackTraceLogType t) ? t : StackTraceLogType.ScriptOnly;
+			_stackTraceTypes.TryGetValue(logType, out StackTraceLogType t) ? t : StackTraceLogType.None;
 		public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) => _stackTraceTypes[logType] = stackTraceType;
 	}
 }

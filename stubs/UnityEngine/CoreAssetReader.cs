@@ -28,6 +28,7 @@
 //       {"$node": "...", "component": "TypeName"}        component of the field's type / the named component on it
 //   Fields are matched by name: serialized fields (public or [SerializeField]) of the class and its bases, or a
 //   settable property.
+//   A serialized field left out is, as in Unity, "" (string), empty (array, List<T>) or a new [Serializable] object.
 //   Type names: the full name, or the simple name when it is unique among loaded types.
 //
 // Prefabs stay in limbo like Unity prefab assets: their scripts get no Awake/Start/Update; only copies made by
@@ -105,6 +106,7 @@ namespace UnityEngine
 				return null;
 			}
 			var asset = (Object)Activator.CreateInstance(type, true);
+			FillDefaults(asset, 0);
 			asset.name = name;
 			_cache[path] = asset;
 			if (json.TryGetProperty("fields", out JsonElement f)) Fill(asset, f, ctx);
@@ -137,7 +139,7 @@ namespace UnityEngine
 						continue;
 					}
 					Component c = type == typeof(Transform) ? go.transform : (Component)Activator.CreateInstance(type, true);
-					if (c != go.transform) { c._gameObject = go; go._components.Add(c); }
+					if (c != go.transform) { c._gameObject = go; go._components.Add(c); FillDefaults(c, 0); }
 					if (c is Behaviour b && cj.TryGetProperty("enabled", out JsonElement en)) b._enabled = en.GetBoolean();
 					if (cj.TryGetProperty("fields", out JsonElement f)) fills.Add((c, f));
 				}
@@ -153,6 +155,26 @@ namespace UnityEngine
 
 		static string Str(JsonElement json, string property) =>
 			json.ValueKind == JsonValueKind.Object && json.TryGetProperty(property, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
+
+		// As Unity's serializer, a serialized field the file leaves out is not null: "" for a string, empty for an
+		// array or List<T>, a new object (filled so, to a depth of 7) for a [Serializable] class.
+		static void FillDefaults(object target, int depth)
+		{
+			foreach (FieldInfo f in Cloner.SerializedFields(target.GetType()))
+				if (!Cloner.IsStandIn(f.DeclaringType) && f.GetValue(target) == null && Default(f.FieldType, depth) is object value)
+					f.SetValue(target, value);
+		}
+
+		static object Default(Type type, int depth)
+		{
+			if (type == typeof(string)) return "";
+			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+			if (typeof(Object).IsAssignableFrom(type) || type == typeof(Type) || type.IsValueType || depth >= 7 || type.GetConstructor(Type.EmptyTypes) == null) return null;
+			object obj = Activator.CreateInstance(type);
+			FillDefaults(obj, depth + 1);
+			return obj;
+		}
 
 		// Sets the named fields (or settable properties) of target from a JSON object.
 		static void Fill(object target, JsonElement fields, Context ctx)
@@ -212,6 +234,7 @@ namespace UnityEngine
 				return list;
 			}
 			object obj = Activator.CreateInstance(type, true);
+			FillDefaults(obj, 0);
 			Fill(obj, json, ctx);
 			return obj;
 		}

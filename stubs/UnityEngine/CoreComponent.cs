@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => _gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-		public Component GetComponent(string type) => _gameObject.GetComponent(type);
-		public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
 		public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 		public void GetComponents<T>(List<T> results) => _gameObject.GetComponents(results);
 		public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);

@@ -38,9 +38,7 @@ namespace UnityEngine
 		internal Action _onComplete;
 		public bool isDone { get; private set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public event Action<AsyncOperation> completed;
 
 		internal AsyncOperation(Action onComplete) { _onComplete = onComplete; Coroutines.operations.Add(this); }
 
@@ -52,7 +50,6 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); }
 			isDone = true;
 			progress = 1f;
-			completed?.Invoke(this);
 			return true;
 		}
 	}

@@ -7,9 +7,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static ILogger logger { get; } = new Logger();
-		public static ILogger unityLogger => logger;
 		public static bool isDebugBuild => true;
-		public static bool developerConsoleVisible { get; set; }
 
 		public static void Log(object message) => logger.Log(LogType.Log, message);
 		public static void Log(object message, Object context) => logger.Log(LogType.Log, message, context);

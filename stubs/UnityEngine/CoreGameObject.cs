@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool _prefab;          // part of a loaded prefab asset: kept in limbo, never live
 		internal SceneData _scene;      // set on root objects only
 		readonly Transform _transform;
-		string _tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
@@ -36,8 +35,8 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
-		public string tag { get => _tag; set => _tag = value; }
-		public bool CompareTag(string tag) => _tag == tag;
+		public string tag { get; set; } = "Untagged";
+		public bool CompareTag(string tag) => this.tag == tag;
 		public bool activeSelf => _activeSelf;
 		public bool activeInHierarchy => _activeSelf && !_prefab && !_destroyed && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
 		// Prefab assets are never active in a scene, but searches inside them follow their activeSelf flags.
@@ -58,7 +57,7 @@ namespace UnityEngine
 		{
 			if (componentType == typeof(Transform)) return _transform;
 			foreach (Type req in Lifecycle.RequiredComponents(componentType))
-				if (GetComponent(req) == null) AddComponent(req);
+				if (!req.IsAbstract && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c._gameObject = this;
 			_components.Add(c);
@@ -73,8 +72,6 @@ namespace UnityEngine
 				if (!c._destroyed && type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public Component GetComponent(string type) => _components.FirstOrDefault(c => !c._destroyed && c.GetType().Name == type);
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 
 		public T[] GetComponents<T>() => _components.Where(c => !c._destroyed && c is T).Cast<T>().ToArray();
 		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
@@ -98,7 +95,7 @@ namespace UnityEngine
 		public T[] GetComponentsInParent<T>(bool includeInactive) => ComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
 		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) => ComponentsInParent(type, includeInactive).ToArray();
 
-		// Depth-first, this object first; inactive objects only with includeInactive (the start object always counts if active).
+		// Depth first, this object first; inactive objects are skipped unless includeInactive.
 		internal IEnumerable<Component> ComponentsInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeForSearch) yield break;
@@ -143,24 +140,18 @@ namespace UnityEngine
 		}
 
 		// --- static lookup ---
+		// By name, or by path "a/b" below an object named a; active objects only.
 		public static GameObject Find(string name)
 		{
-			if (name.Contains('/'))
-			{
-				string first = name.TrimStart('/').Split('/')[0];
-				foreach (GameObject root in SceneManager.AllRoots())
-					if (root.activeInHierarchy && root.name == first)
-					{
-						Transform t = name.IndexOf('/', 1) < 0 ? root.transform : root.transform.Find(name.TrimStart('/').Substring(first.Length + 1));
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			return SceneManager.AllGameObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+			string[] parts = name.TrimStart('/').Split('/', 2);
+			foreach (GameObject go in SceneManager.AllGameObjects())
+				if (go.name == parts[0] && go.activeInHierarchy)
+				{
+					Transform t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+			return null;
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-		public static GameObject FindGameObjectWithTag(string tag) => SceneManager.AllGameObjects().FirstOrDefault(g => g._tag == tag && g.activeInHierarchy);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => SceneManager.AllGameObjects().Where(g => g._tag == tag && g.activeInHierarchy).ToArray();
 
 		internal override void DestroyNow() => Lifecycle.DestroyGameObject(this);
 	}

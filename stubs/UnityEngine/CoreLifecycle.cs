@@ -129,8 +129,6 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e, target); }
 		}
 
-		internal static bool Has(Object target, string name) => Find(target.GetType(), name, 0) != null;
-
 		// SendMessage to every script on an active GameObject (disabled scripts too, as in Unity).
 		internal static bool Send(GameObject go, string name, object value)
 		{

@@ -29,11 +29,8 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData data) { _data = data; }
 
 		public string name => _data?.name;
-		public string path => _data != null ? "Assets/Scenes/" + _data.name + ".unity" : null;
 		public int buildIndex => _data?.buildIndex ?? -1;
-		public int handle => _data?.handle ?? 0;
 		public bool isLoaded => _data != null && _data.isLoaded;
-		public int rootCount => _data?.roots.Count ?? 0;
 		public bool IsValid() => _data != null;
 		public GameObject[] GetRootGameObjects() => _data?.roots.ToArray() ?? new GameObject[0];
 		public void GetRootGameObjects(List<GameObject> rootGameObjects)
@@ -44,7 +41,7 @@ namespace UnityEngine.SceneManagement
 
 		public bool Equals(Scene other) => _data == other._data;
 		public override bool Equals(object other) => other is Scene s && Equals(s);
-		public override int GetHashCode() => handle;
+		public override int GetHashCode() => _data?.handle ?? 0;
 		public static bool operator ==(Scene a, Scene b) => a._data == b._data;
 		public static bool operator !=(Scene a, Scene b) => a._data != b._data;
 	}
@@ -64,7 +61,7 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCount => _loaded.Count;
 		public static Scene GetActiveScene() => new Scene(active);
 		public static Scene GetSceneAt(int index) => new Scene(_loaded[index]);
-		public static Scene GetSceneByName(string name) => new Scene(_loaded.FirstOrDefault(s => s.name == name));
+		static Scene GetSceneByName(string name) => new Scene(_loaded.FirstOrDefault(s => s.name == name));
 		public static bool SetActiveScene(Scene scene)
 		{
 			if (scene._data == null || !_loaded.Contains(scene._data)) return false;

@@ -17,12 +17,10 @@ namespace UnityEngine
 
 		internal Transform() { }
 
-		public bool hasChanged { get; set; }
-
 		// --- local values ---
-		public Vector3 localPosition { get => _localPosition; set { _localPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get => _localRotation; set { _localRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get => _localScale; set { _localScale = value; hasChanged = true; } }
+		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
+		public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
+		public Vector3 localScale { get => _localScale; set => _localScale = value; }
 		public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
 		// --- world values ---
@@ -46,47 +44,32 @@ namespace UnityEngine
 		public Matrix4x4 localToWorldMatrix => _parent != null ? _parent.localToWorldMatrix * Matrix4x4.TRS(_localPosition, _localRotation, _localScale) : Matrix4x4.TRS(_localPosition, _localRotation, _localScale);
 		public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
-
 		// --- conversions ---
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
 			return _parent != null ? _parent.TransformPoint(v) : v;
 		}
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = _parent != null ? _parent.InverseTransformPoint(p) : p;
 			return Divide(Quaternion.Inverse(_localRotation) * (v - _localPosition), _localScale);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
 		public Vector3 TransformVector(Vector3 v)
 		{
 			Vector3 r = _localRotation * Vector3.Scale(_localScale, v);
 			return _parent != null ? _parent.TransformVector(r) : r;
-		}
-		public Vector3 InverseTransformVector(Vector3 v)
-		{
-			Vector3 r = _parent != null ? _parent.InverseTransformVector(v) : v;
-			return Divide(Quaternion.Inverse(_localRotation) * r, _localScale);
 		}
 		static Vector3 Divide(Vector3 v, Vector3 s) => new Vector3(s.x != 0f ? v.x / s.x : 0f, s.y != 0f ? v.y / s.y : 0f, s.z != 0f ? v.z / s.z : 0f);
 
 		// --- moving ---
 		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
 		public void Translate(Vector3 translation, Space relativeTo) => position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-		public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-		public void Translate(Vector3 translation, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
 		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 		public void Rotate(Vector3 eulers, Space relativeTo) => ApplyRotation(Quaternion.Euler(eulers), relativeTo);
 		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
 		public void Rotate(Vector3 axis, float angle, Space relativeTo) => ApplyRotation(Quaternion.AngleAxis(angle, axis), relativeTo);
 		void ApplyRotation(Quaternion q, Space relativeTo)
@@ -154,7 +137,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) => Find(path);
 		public void DetachChildren() { foreach (Transform c in _children.ToArray()) c.SetParent(null, true); }
 
 		List<Transform> Siblings => _parent != null ? _parent._children : root.gameObject._scene?.roots.Select(g => g.transform).ToList() ?? new List<Transform> { this };
