@@ -28,10 +28,11 @@ namespace Vellatix.Tests
 			Boot();
 
 			var modules = AppModules.instance.transform.Cast<Transform>().Select(t => t.name).ToArray();
-			var infos = DB.GetItems<AppModuleInfo>().OrderBy(m => m.priority).Select(m => m.name).ToArray();
+			var infos = DB.GetItems<AppModuleInfo>().Where(m => m.package.isRoot).OrderBy(m => m.priority).Select(m => m.name).ToArray();
 			Assert.Equal(infos, modules);
 			Assert.Same(Scenes.instance, AppModules.GetInstance<Scenes>());
 			Assert.Same(App.instance, AppModules.GetInstance<App>());
+			Assert.IsType<DefaultServerTimeProvider>(AppModules.GetIntrefaceInstance<IServerTimeProvider>());
 		}
 
 		[Fact]
@@ -50,13 +51,28 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
+		public void ClearSettingsResetsChangedSettings()
+		{
+			BootOnline();
+			var item = DB.GetItem<SceneInfo>("MainMenu");
+			item.settings["visits"] = 3;
+			EngineLoop.SendApplicationPause(true);
+
+			App.instance.ClearSettings();
+
+			Assert.False(item.settings.ContainsKey("visits"));
+			Restart(null);
+			Assert.False(DB.GetItem<SceneInfo>("MainMenu").settings.ContainsKey("visits"));
+		}
+
+		[Fact]
 		public void ScenesKeepTheBackStackAndRestoreIt()
 		{
 			Boot();
 			var scenes = Scenes.instance;
-			var ride = DB.GetItem<SceneInfo>("Ride");
+			var hangar = DB.GetItem<SceneInfo>("Hangar");
 
-			scenes.LoadScene(ride);
+			scenes.LoadScene(hangar);
 			RunUntil(() => !scenes.sceneLoading, "scene load");
 			Assert.Equal(scenes.mainScene, scenes.prevScene);
 			var saved = new Hash();
@@ -69,9 +85,9 @@ namespace Vellatix.Tests
 
 			scenes.LoadStack(saved);
 			RunUntil(() => !scenes.sceneLoading, "stack load");
-			Assert.Equal(ride, scenes.currentScene);
+			Assert.Equal(hangar, scenes.currentScene);
 			Assert.Equal(scenes.mainScene, scenes.prevScene);
-			Assert.Equal("Ride", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal("Hangar", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		}
 	}
 }

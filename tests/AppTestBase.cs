@@ -1,17 +1,57 @@
 using System;
 using UnityEngine;
 using Vellatix.Dirt;
+using Vellatix.Server;
+using Vellatix.StandIn;
 using Object = UnityEngine.Object;
 
 namespace Vellatix.Tests
 {
 	// Boots the game from the shipped src/Resources as examples/Start does: the entry object from the "Entry"
-	// prefab, frames until App raises gameStart.
-	public abstract class AppTestBase : CoreTestBase
+	// prefab, frames until App raises gameStart. BootOnline() also starts the stand-in game server on a free port,
+	// points the shipped server setting (DB/Server/ServerHost) at it and waits until the profile is logged in.
+	public abstract class AppTestBase : CoreTestBase, IDisposable
 	{
 		protected const float Timeout = 20f;
 
+		protected GameServerStandIn server;
+
 		private bool _gameStarted;
+
+		public new void Dispose()
+		{
+			server?.Stop();
+			server = null;
+			base.Dispose();
+		}
+
+		// The game and its server run on real time: the Pomelo client answers on its own thread.
+		protected ServerProfile BootOnline(Action<GameServerStandIn> setAnswers = null)
+		{
+			StartServer(setAnswers);
+			Boot();
+			var serverProfile = AppModules.GetInstance<ServerProfile>();
+			RunUntil(() => serverProfile.isLoggedIn && !GameServer.instance.connecting, "the profile did not log in");
+			return serverProfile;
+		}
+
+		// Before Boot: the stand-in server on a free port, the shipped server setting pointed at it, real time.
+		protected void StartServer(Action<GameServerStandIn> setAnswers = null)
+		{
+			server = new GameServerStandIn();
+			setAnswers?.Invoke(server);
+			server.Start(0);
+			Resources.Load<ServerHostInfo>("DB/Server/ServerHost").port = server.port;
+			EngineLoop.timeStep = null;
+		}
+
+		// Starts the command as its callers do and frames until it has gone through the middlewares.
+		protected static ServerCommand Run(ServerCommand command)
+		{
+			command.start();
+			RunUntil(() => command.finished, "command " + command.commandName + " did not finish");
+			return command;
+		}
 
 		protected void Boot()
 		{

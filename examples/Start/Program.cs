@@ -14,6 +14,12 @@ static class Program
 		bool gameStarted = false;
 		App.gameStart += () => gameStarted = true;
 
+		// The stand-in game server, on the port of the shipped server setting (DB/Server/ServerHost).
+		var serverHost = Resources.Load<Vellatix.Server.ServerHostInfo>("DB/Server/ServerHost");
+		var server = new Vellatix.StandIn.GameServerStandIn();
+		server.Start(serverHost.port);
+		Console.WriteLine("Stand-in game server on {0}:{1}", serverHost.host, server.port);
+
 		Object.Instantiate(Resources.Load<GameObject>("Entry")).name = "Entry";
 		if (!EngineLoop.RunUntil(() => App.isAppInited && gameStarted, TimeoutSeconds))
 		{
@@ -21,6 +27,27 @@ static class Program
 			return 1;
 		}
 		Console.WriteLine("Game start: scene \"{0}\"", Vellatix.Scenes.instance.currentScene.name);
+
+		// The main menu frame, shown through GUIFrames as the main scene's start frame does.
+		var frames = Vellatix.GUIFrames.instance;
+		var mainMenu = Vellatix.DB.GetItem<Vellatix.GUIFrameInfo>("MainMenuFrame");
+		frames.Show(mainMenu, Vellatix.ShowOptions.ForceImmediate);
+		if (!EngineLoop.RunUntil(() => frames.IsShowed(mainMenu), TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The main menu frame was not shown");
+			return 1;
+		}
+		Console.WriteLine("Current frame: \"{0}\"", frames.GetCurrentFrameInfo().name);
+
+		// The game connects on game start (DB/Server/ServerConnectAction) and logs in.
+		var serverProfile = Vellatix.AppModules.GetInstance<ServerProfile>();
+		if (!EngineLoop.RunUntil(() => serverProfile.isLoggedIn, TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The profile did not log in to the game server");
+			return 1;
+		}
+		Console.WriteLine("Logged in: user \"{0}\", id {1}", Profile.instance.userName, serverProfile.serverId);
+		server.Stop();
 		return 0;
 	}
 }

@@ -1,6 +1,7 @@
 /*
  * Put on a collider of a ride unit (bike or rider): every collision it takes is raised as contact
  * with the unit's player and this handler's power, so perks (PlayerDurability) can take damage.
+ * The unit is looked up in Start: RideUnit parents a cloned bike or rider only after its Awake.
  */
 using System;
 using UnityEngine;
@@ -25,7 +26,7 @@ namespace Vellatix.Dirt
 
 		RideUnit _unit;
 
-		void Awake()
+		void Start()
 		{
 			_unit = GetComponentInParent<RideUnit>();
 		}

@@ -150,6 +150,12 @@ namespace Vellatix.StandIn
 				reply["id"] = Guid.NewGuid().ToString("N");
 				reply["serverDateTime"] = DateTime.UtcNow.ToString("O");
 				reply["profileData"] = profileData;
+				// The new profile's bike (one part of each part type, a spare engine) and rider suit.
+				reply["bikeParts"] = LineJson.Decode("[{\"id\":\"c1\",\"partInfo\":\"ChassisBasic\",\"styleInfo\":\"ChassisBasicRed\",\"stats\":[{\"statInfo\":\"Speed\",\"value\":10}]}," +
+					"{\"id\":\"e1\",\"partInfo\":\"EngineBasic\",\"styleInfo\":\"EngineBasicRed\",\"stats\":[{\"statInfo\":\"Speed\",\"value\":5}],\"perks\":[{\"perkInfo\":\"Nitro\",\"value\":20}]}," +
+					"{\"id\":\"e2\",\"partInfo\":\"EngineBasic\",\"styleInfo\":\"EngineBasicRed\",\"stats\":[{\"statInfo\":\"Speed\",\"value\":30}]}]");
+				profileData["currentBikeData"] = LineJson.DecodeObject("{\"Chassis\":\"c1\",\"Engine\":\"e1\"}");
+				profileData["currentRiderData"] = LineJson.DecodeObject("{\"suit\":\"SuitBasic\"}");
 			}
 			else if (commandName == serverTimeCommand)
 			{

@@ -1,0 +1,345 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+using Vellatix.Dirt;
+using Vellatix.Dirt.Text;
+using Vellatix.Json;
+using Vellatix.NGUI;
+using Vellatix.Pooling.Private;
+using Xunit;
+
+namespace Vellatix.Tests
+{
+	// The GUI of the app booted from the shipped data (src/Resources/DB/GUI): frames and popups shown as callers do.
+	public abstract class GuiTestBase : AppTestBase
+	{
+		protected static GUIFrameInfo mainMenu { get { return DB.GetItem<GUIFrameInfo>("MainMenuFrame"); } }
+		protected static GUIFrameInfo settingsFrame { get { return DB.GetItem<GUIFrameInfo>("SettingsFrame"); } }
+
+		protected static GUIFrame ShowFrame(GUIFrameInfo info)
+		{
+			var frames = GUIFrames.instance;
+			frames.Show(info);
+			RunUntil(() => frames.IsShowed(info), "the frame " + info.name + " is shown");
+			return frames.GetCurrentFrame();
+		}
+
+		protected static GUIPopup ShowPopup(string name)
+		{
+			var info = DB.GetItem<GUIPopupInfo>(name);
+			GUIPopups.instance.Show(info);
+			RunUntil(() => GUIPopups.instance.IsShowed(info), "the popup " + name + " is shown");
+			return (GUIPopup)GUIPopups.instance.GetComponent(info);
+		}
+	}
+
+	// A8, A10-A13, A15, A17-A21.
+	public class GuiTests : GuiTestBase
+	{
+		[Fact]
+		public void FramesKeepTheStackAndBackClosesTopPopupFirst()
+		{
+			Boot();
+			var frames = GUIFrames.instance;
+			var popups = GUIPopups.instance;
+			var context = DB.GetItem<GUIContextInfo>("MenuContext");
+
+			ShowFrame(mainMenu);
+			RunUntil(() => GUIContexts.instance.IsShowed(context), "the main menu's context is shown");
+			var settings = ShowFrame(settingsFrame);
+			Assert.Same(mainMenu, frames.GetPreviousFrameInfo());
+			RunUntil(() => GUIContexts.instance.IsHided(context), "the context goes with its frame");
+
+			var layer = DB.GetItem<GUILayerInfo>("PopupLayer");
+			Assert.Contains(DB.GetItem<GUIPopupInfo>("MessagePopup"), popups.GetPopups(layer));
+			Assert.All(popups.GetPopups(layer), p => Assert.Same(layer, p.layer));
+			Assert.All(popups.GetPopups(null), p => Assert.Null(p.layer));
+			ShowPopup("MessagePopup");
+			ShowPopup("ListPopup");
+
+			var back = settings.GetComponentInChildren<GUIBackFrameButton>();
+			back.Back();
+			RunUntil(() => popups.IsHided(DB.GetItem<GUIPopupInfo>("ListPopup")), "back hides the top popup");
+			Assert.Equal(new[] { "MessagePopup" }, popups.GetCurrentPopupInfoList().Select(p => p.name));
+			Assert.Same(settingsFrame, frames.GetCurrentFrameInfo());
+			back.Back();
+			RunUntil(() => !popups.GetCurrentPopups().Any(), "back hides the other popup");
+			back.Back();
+			RunUntil(() => frames.IsShowed(mainMenu), "back returns to the main menu");
+			Assert.Null(frames.GetPreviousFrameInfo());
+			Assert.False(frames.ContainsInStack(settingsFrame));
+			RunUntil(() => GUIContexts.instance.IsShowed(context), "the context comes back with the main menu");
+		}
+
+		[Fact]
+		public void LanguageSettingReloadsTextsAndLabels()
+		{
+			Boot();
+			var setting = DB.GetItem<AppSettingInfo>("LanguageSetting");
+			setting.item = DB.GetItem<LanguageInfo>("English");
+			var label = ShowFrame(mainMenu).transform.Find("Title").GetComponent<UILabel>();
+			Assert.Same(DB.GetItem<LanguageInfo>("English"), DBText.currentLanguage);
+			var time = (CustomLocalizationTime)AppModules.GetInstance<CustomLocalization>().GetModule(DB.GetItem<CustomLocalizationModuleInfo>("CompactTime"));
+			Assert.Equal("Main menu", label.text);
+			Assert.Equal("5 h", time.GetTimeTitle(TimeSpan.FromHours(5.5)));
+			try
+			{
+				setting.item = DB.GetItem<LanguageInfo>("German");
+
+				Assert.Same(DB.GetItem<LanguageInfo>("German"), DBText.currentLanguage);
+				Assert.Equal("Hauptmenü", label.text);
+				Assert.Equal("5 Std", time.GetTimeTitle(TimeSpan.FromHours(5.5)));
+				// A text the language lacks comes from the default language; an unknown key stays itself.
+				Assert.Equal("Message", DB.GetItem<GUIPopupInfo>("MessagePopup").GetText("Title"));
+				Assert.Equal("NoSuchKey", "NoSuchKey".Localize());
+			}
+			finally
+			{
+				setting.item = DB.GetItem<LanguageInfo>("English");
+			}
+			Assert.Equal("Main menu", label.text);
+		}
+
+		[Fact]
+		public void ListTakesReusesAndRecyclesItemViewsAndMovesSelection()
+		{
+			Boot();
+			var list = ShowPopup("ListPopup").GetComponentInChildren<GUIList>();
+			var pool = GUIListModule.GetPool(DB.GetItem<GUIListItemInfo>("TextListItem"));
+			var prefilled = pool.transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+			Assert.Equal(2, prefilled.Length);
+
+			list.SetItems(new[] { "a", "b", "c" });
+			var views = list.currentListItems.ToArray();
+			Assert.Equal(new object[] { "a", "b", "c" }, views.Select(v => v.item));
+			Assert.Equal(2, views.Count(v => prefilled.Contains(v.gameObject)));
+			Assert.All(views, v => Assert.Same(pool, Pool.GetOwner(v.gameObject)));
+			Assert.All(views, v => Assert.Same(list.transform, v.transform.parent));
+			Assert.Equal(-50f, views[1].transform.localPosition.y - views[0].transform.localPosition.y);
+
+			list.selectedItem = "a";
+			list.selectedItem = "b";
+			Assert.False(views[0].selected);
+			Assert.True(views[1].selected);
+			Assert.Equal(1, list.selectedItemIndex);
+
+			list.SetItems(new[] { "c", "d" });
+			Assert.Same(views[2], list.currentListItems.ElementAt(0));
+			Assert.Same(views[0], list.currentListItems.ElementAt(1));
+			Assert.Equal("d", views[0].item);
+			Assert.Same(pool.transform, views[1].transform.parent);
+			Assert.False(views[1].gameObject.activeSelf);
+			Assert.False(list.hasSelectedItem);
+		}
+
+		[Fact]
+		public void ButtonStartsActionWhoseChildrenRunInOrderAfterTheWait()
+		{
+			Boot();
+			var button = ShowFrame(mainMenu).GetComponentInChildren<GUIButtonStartAction>();
+			var action = AppModules.GetInstance<AppActions>().GetAction(button.target);
+
+			button.StartAction();
+			Assert.True(action.executing);
+			float start = Time.time;
+			RunUntil(() => Time.time >= start + 0.4f, "time passes");
+			Assert.Same(mainMenu, GUIFrames.instance.GetCurrentFrameInfo());
+			RunUntil(() => GUIFrames.instance.IsShowed(settingsFrame), "the second child shows the settings frame");
+			Assert.True(Time.time >= start + 0.5f);
+			RunUntil(() => !action.executing, "the action ends");
+			Assert.True(GUIFrames.instance.ContainsInStack(mainMenu));
+		}
+
+		[Fact]
+		public void MuteSettingsReachMusicAndSfx()
+		{
+			Boot();
+			var musicSetting = DB.GetItem<AppSettingInfo>("MusicSetting");
+			var sfxSetting = DB.GetItem<AppSettingInfo>("SfxSetting");
+			var sfxSource = AppModules.GetInstance<SfxMute>().GetComponent<AudioSource>();
+			var clip = new AudioClip();
+			Assert.False(Music.mute);
+			Assert.False(sfxSource.mute);
+			Music.ChangeMusic(clip);
+			var source = Music.instance.GetComponentsInChildren<AudioSource>().Single(s => s.clip == clip);
+			RunUntil(() => source.volume == 1f, "the music fades in");
+			try
+			{
+				musicSetting.boolean = false;
+				sfxSetting.boolean = false;
+
+				Assert.True(Music.mute);
+				Assert.True(Sfx.mute);
+				Assert.True(sfxSource.mute);
+				RunUntil(() => source.volume == 0f, "the music fades out");
+			}
+			finally
+			{
+				musicSetting.boolean = true;
+				sfxSetting.boolean = true;
+			}
+			Assert.False(Sfx.mute);
+			Assert.False(sfxSource.mute);
+			RunUntil(() => source.volume == 1f, "the music fades in again");
+		}
+
+		[Fact]
+		public void KeyPointIsFoundByItemAndKeyWhileItsFrameIsShown()
+		{
+			Boot();
+			var item = DB.GetItem<AppActionInfo>("OpenSettingsAction");
+			var button = ShowFrame(mainMenu).transform.Find("Settings").gameObject;
+
+			Assert.Same(button, item.FindPoint("@Button").gameObject);
+			Assert.Same(button, KeyPointDBItem.Find(item, "@Button").gameObject);
+			Assert.Null(item.FindPoint("@Other"));
+
+			ShowFrame(settingsFrame);
+			Assert.Null(item.FindPoint("@Button"));
+		}
+
+		[Fact]
+		public void PopupShowEffectReachesItsEndValuesOverFrames()
+		{
+			Boot();
+			var info = DB.GetItem<GUIPopupInfo>("MessagePopup");
+			GUIPopups.instance.Show(info);
+			var popup = (GUIPopup)GUIPopups.instance.GetComponent(info);
+			Assert.True(popup.showing);
+			Assert.Equal(0f, popup.transform.localScale.x);
+
+			float start = Time.unscaledTime, last = 0f;
+			while (!popup.showed)
+			{
+				EngineLoop.RunFrame();
+				Assert.True(popup.transform.localScale.x >= last);
+				last = popup.transform.localScale.x;
+			}
+			Assert.True(Time.unscaledTime - start >= 0.25f);
+			Assert.Equal(Vector3.one, popup.transform.localScale);
+
+			GUIPopups.instance.Hide(info);
+			EngineLoop.RunFrames(5);
+			Assert.True(popup.hiding);
+			Assert.InRange(popup.transform.localScale.x, 0.01f, 0.99f);
+			RunUntil(() => GUIPopups.instance.IsHided(info), "the popup hides");
+			Assert.Equal(Vector3.zero, popup.transform.localScale);
+		}
+
+		[Fact]
+		public void ListSelectionReachesLabelThroughTranslator()
+		{
+			Boot();
+			var popup = ShowPopup("ListPopup");
+			var list = popup.GetComponentInChildren<GUIList>();
+			var label = popup.transform.Find("Selected").GetComponent<UILabel>();
+
+			list.SetItems(new[] { "a", "b" });
+			list.selectedItem = "b";
+			Assert.Equal("Selected: b", label.text);
+			list.selectedItem = "a";
+			Assert.Equal("Selected: a", label.text);
+		}
+
+		[Fact]
+		public void WebBuildsItsRequestAndReportsFailures()
+		{
+			EngineLoop.timeStep = null;
+			Boot();
+			int port = FreeLocalPort();
+			string request = null;
+			using (var listener = new HttpListener())
+			{
+				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				listener.Start();
+				var server = Task.Run(async () =>
+				{
+					var context = await listener.GetContextAsync();
+					request = context.Request.HttpMethod + " " + context.Request.RawUrl;
+					var reply = Encoding.UTF8.GetBytes("{ \"result\": false, \"error\": \"unknown rider\" }");
+					context.Response.OutputStream.Write(reply, 0, reply.Length);
+					context.Response.Close();
+				});
+				var web = new Web("http://127.0.0.1:" + port, "api/rider") { debugError = false };
+				web["name"] = "rider 1";
+				web["id"] = 7;
+				Web answered = null;
+				web.Get(GUIFrames.instance, w => answered = w);
+				RunUntil(() => web.isDone, "the server answers");
+
+				Assert.Equal("GET /api/rider?name=" + WWW.EscapeURL("rider 1") + "&id=7", request);
+				Assert.Same(web, answered);
+				Assert.Equal("unknown rider", web.error);
+				Assert.False(web.hash.GetBool("result"));
+			}
+
+			// Nothing listens on a free port: the request is refused, the callback is skipped.
+			var refused = new Web("http://127.0.0.1:" + FreeLocalPort(), "api/rider") { debugError = false, skipOnError = true };
+			bool called = false;
+			refused.Post(GUIFrames.instance, w => called = true);
+			RunUntil(() => refused.isDone, "the request fails");
+			Assert.True(refused.hasError);
+			Assert.Null(refused.text);
+			Assert.False(called);
+		}
+
+		private static int FreeLocalPort()
+		{
+			var socket = new TcpListener(IPAddress.Loopback, 0);
+			socket.Start();
+			int port = ((IPEndPoint)socket.LocalEndpoint).Port;
+			socket.Stop();
+			return port;
+		}
+
+		[Fact]
+		public void DebugSettingsAndLoggerFilterListLogs()
+		{
+			Boot();
+			var list = ShowPopup("ListPopup").GetComponentInChildren<GUIList>();
+			var output = new StringWriter();
+			var console = Console.Out;
+			Console.SetOut(output);
+			try
+			{
+				list.SetItems(new[] { "a" });
+				Assert.DoesNotContain("List updated", output.ToString());
+				list.debugSettings.log = true;
+				list.SetItems(new[] { "a", "b" });
+				Assert.Contains("List updated: ", output.ToString());
+				output.GetStringBuilder().Clear();
+				Debug.logger.filterLogType = LogType.Warning;
+				list.SetItems(new[] { "b" });
+				Assert.DoesNotContain("List updated", output.ToString());
+			}
+			finally
+			{
+				Debug.logger.filterLogType = LogType.Log;
+				Console.SetOut(console);
+			}
+		}
+
+		[Fact]
+		public void AnchorFollowsScreenCornerAndSafeZone()
+		{
+			Boot();
+			var corner = ShowPopup("ListPopup").transform.Find("Corner");
+			var safeZone = AppModules.GetInstance<GUISafeZoneManager>();
+			RunUntil(() => corner.localPosition.x == 640f && corner.localPosition.y == 360f, "the corner goes to the screen's top right");
+			try
+			{
+				safeZone.UpdateScreenOffsets(0f, 40f, 20f, 0f);
+				RunUntil(() => corner.localPosition.x == 600f && corner.localPosition.y == 340f, "the corner keeps out of the safe zone offsets");
+			}
+			finally
+			{
+				safeZone.UpdateScreenOffsets(0f, 0f, 0f, 0f);
+			}
+		}
+	}
+}

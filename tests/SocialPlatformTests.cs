@@ -1,0 +1,89 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Vellatix.Dirt;
+using Vellatix.Social;
+using Xunit;
+
+namespace Vellatix.Tests
+{
+	// D5 (offline part): the project's testing social platform, SocialTesting, as SocialPlatforms builds it.
+	public class SocialPlatformTests : AppTestBase
+	{
+		private static GameSocialPlatformInfo testingInfo
+		{
+			get { return DB.GetItem<GameSocialPlatformInfo>("TestingSocial"); }
+		}
+
+		private static SocialBase BootSocial()
+		{
+			// A second boot in one test: AppEnterPoint.initProgress is still 1 from the first, so wait for the modules.
+			RunUntil(() => GameSocial.instance != null && GameSocial.instance.isInited, "the socials init");
+			return SocialPlatforms.GetSocial(testingInfo);
+		}
+
+		[Fact]
+		public void TestingPlatformLogsInAfterItsDelayAndGameSocialGetsItsIdAndFriends()
+		{
+			Boot();
+			var social = BootSocial();
+
+			SocialMenu.InvokeMenuElement(DB.GetItem<SocialMenuElementInfo>("TestingSocialLogin"));
+			EngineLoop.RunFor(0.3f);
+			Assert.False(social.isLoggedIn);
+			RunUntil(() => social.isLoggedIn, "the login");
+
+			Assert.Equal(new[] { "test:" + Environment.UserName }, GameSocial.instance.GetSocialIds().ToArray());
+			RunUntil(() => GameSocial.instance.friendsInited, "the friends");
+			Assert.Equal(new[] { "friend1" }, GameSocial.instance.GetFriends(testingInfo));
+			RunUntil(() => GUIPopups.instance.GetComponentInChildren<GUIPopup>() == null, "the loading popup hides");
+		}
+
+		[Fact]
+		public void RememberedLoginComesBackOnTheNextRunUntilLogout()
+		{
+			Boot();
+			var social = BootSocial();
+			social.Login();
+			RunUntil(() => social.isLoggedIn, "the login");
+			EngineLoop.SendApplicationPause(true);
+
+			try
+			{
+				Restart(null);
+				Boot();
+				social = BootSocial();
+				RunUntil(() => social.isLoggedIn, "the remembered login");
+				Assert.Equal(Environment.UserName + " (TestingSocial)", social.playerName);
+
+				social.Logout();
+				Assert.False(social.isLoggedIn);
+				Assert.Empty(GameSocial.instance.GetSocialIds());
+				EngineLoop.SendApplicationPause(true);
+				Restart(null);
+				Boot();
+				social = BootSocial();
+				EngineLoop.RunFor(1f);
+				Assert.False(social.isLoggedIn);
+			}
+			finally
+			{
+				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+			}
+		}
+
+		[Fact]
+		public void LoggedOutPlatformRefusesPlayerCallsAndUnknownAvatarsAreNull()
+		{
+			Boot();
+			var social = BootSocial();
+			var avatar = new Texture2D(1, 1);
+
+			Assert.Throws<UnityException>(() => social.GetFriends(ids => { }));
+			Assert.Throws<UnityException>(() => social.GetAvatar(t => { }));
+			social.GetAvatar("nobody", t => avatar = t);
+			Assert.Null(avatar);
+			Assert.Equal("nobody", social.GetFriendData("nobody")["id"]);
+		}
+	}
+}

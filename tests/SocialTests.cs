@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SimpleJson;
+using UnityEngine;
+using Vellatix.Dirt;
+using Vellatix.Dirt.Analytics;
+using Vellatix.Dirt.ChatMessages;
+using Vellatix.Json;
+using Vellatix.Notifications;
+using Vellatix.Social;
+using Vellatix.StandIn;
+using Xunit;
+
+namespace Vellatix.Tests
+{
+	// Answers of the stand-in server made in the tests and what it was sent.
+	public abstract class SocialTestBase : AppTestBase
+	{
+		// The request bodies the server got, by command name (the answers run on the server's thread).
+		protected readonly ConcurrentDictionary<string, JsonObject> _requests = new ConcurrentDictionary<string, JsonObject>();
+		protected readonly ConcurrentDictionary<string, int> _calls = new ConcurrentDictionary<string, int>();
+
+		protected static JsonObject Obj(params (string key, object value)[] values)
+		{
+			var obj = new JsonObject();
+			foreach (var (key, value) in values)
+				obj[key] = value;
+			return obj;
+		}
+
+		protected static JsonObject Reply(params (string key, object value)[] values)
+		{
+			var reply = Obj(values);
+			reply["result"] = true;
+			return reply;
+		}
+
+		protected static JsonObject Clan(string id, string name, params (string key, object value)[] more)
+		{
+			return Obj(new[] { ("_id", (object)id), ("clanName", name), ("clanLogo", "ClanLogoWheel") }.Concat(more).ToArray());
+		}
+
+		protected static List<object> List(params object[] items)
+		{
+			return items.ToList();
+		}
+
+		// Answers the command with the reply made from its request, and keeps the request.
+		protected void Answer(GameServerStandIn s, string command, Func<JsonObject, JsonObject> reply)
+		{
+			s.SetAnswer(command, body =>
+			{
+				_requests[command] = body;
+				_calls.AddOrUpdate(command, 1, (k, n) => n + 1);
+				return reply(body);
+			});
+		}
+
+		protected string Sent(string command, string key)
+		{
+			RunUntil(() => _requests.ContainsKey(command), command + " was not sent");
+			return Convert.ToString(_requests[command][key]);
+		}
+
+		protected static string Captured(Action run)
+		{
+			var output = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				run();
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
+			return log.ToString();
+		}
+	}
+
+	// D1-D7: clans, clan chat, clan quests, detail caches, the testing social platform, analytics and local
+	// notifications, with the game booted from the shipped data and logged in to the stand-in game server.
+	public class SocialTests : SocialTestBase
+	{
+		[Fact]
+		public void ClanCommandsSendTheirDataAndUpdateTheCurrentClan()
+		{
+			BootOnline(s =>
+			{
+				Answer(s, "createClan", b => Reply(("clanData", Clan("c1", (string)b["clanName"]))));
+				Answer(s, "joinClan", b => Reply(("clanData", Clan((string)b["clanId"], "Wheelies"))));
+				Answer(s, "leaveClan", b => Reply());
+				Answer(s, "kickClanMember", b => Reply());
+				Answer(s, "findClans", b => Reply(("clans", List(Clan("c2", "Wheelies"), Clan("c3", "Jumpers")))));
+			});
+			var clans = AppModules.GetInstance<Clans>();
+			var creator = AppModules.GetInstance<ClanCreator>();
+			var searcher = AppModules.GetInstance<ClansSearcher>();
+
+			creator.ResetClanData();
+			creator.clanData.name = "Riders";
+			Assert.True(creator.clanDataIsCorrect);
+			clans.CreateClan(creator.clanData);
+			RunUntil(() => clans.hasCurrentClan, "no clan after create");
+			Assert.Equal("ClanLogoWheel", Sent("createClan", "clanLogo"));
+			Assert.Equal("Riders", clans.currentClanData.name);
+
+			searcher.clanName = "Whee";
+			searcher.FindClans(true);
+			RunUntil(() => searcher.hasSearchResult, "no search result");
+			Assert.Equal("Whee", Sent("findClans", "clanName"));
+			Assert.Equal("XX", Sent("findClans", "countryCode"));
+			Assert.Equal(new[] { "Wheelies", "Jumpers" }, searcher.searchResult.Select(c => c.name));
+
+			clans.JoinClan(searcher.searchResult[0]);
+			RunUntil(() => clans.currentClanData.id == "c2", "the joined clan is not current");
+			Assert.Equal("c2", Sent("joinClan", "clanId"));
+			Assert.True(searcher.searchResult[0].IsLocalClan());
+
+			clans.KickClanMember("u7");
+			Assert.Equal("u7", Sent("kickClanMember", "memberId"));
+
+			clans.LeaveClan();
+			RunUntil(() => !clans.hasCurrentClan, "still in a clan after leave");
+		}
+
+		[Fact]
+		public void ClanChatLoadsItsHistoryAndAddsPushedMessages()
+		{
+			BootOnline(s =>
+			{
+				Answer(s, "joinClan", b => Reply(("clanData", Clan("c1", "Wheelies", ("onlineMembers", List("u1"))))));
+				Answer(s, "loadChatHistory", b => Reply(("chatHistory", List(
+					Obj(("messageType", 1L), ("userId", "u1"), ("text", "hi"), ("createdAt", "2026-01-01T10:00:00Z")),
+					Obj(("messageType", 4L), ("userId", "u2"), ("createdAt", "2026-01-01T10:01:00Z"))))));
+			});
+			var chat = AppModules.GetInstance<ClanChat>();
+
+			AppModules.GetInstance<Clans>().JoinClan(Clan("c1", "Wheelies").CreateDecoding<ClanData>());
+			RunUntil(() => _requests.ContainsKey("loadChatHistory") && chat.historyLoaded, "no chat history");
+			Assert.Equal(new[] { "hi" }, chat.messages.OfType<ChatUserMessage>().Select(m => m.text));
+			Assert.True(chat.IsMemberOnline("u1"));
+
+			server.Push("onClanChatMessage", Obj(("messageType", 1L), ("userId", "u2"), ("text", "yo"), ("createdAt", "2026-01-01T10:02:00Z")));
+			RunUntil(() => chat.messages.Count == 2, "the pushed message was not added");
+			Assert.Equal("yo", ((ChatUserMessage)chat.messages[1]).text);
+		}
+
+		[Fact]
+		public void ClanQuestsReloadWithTheClanAndClaimTheirReward()
+		{
+			var quest = Obj(("_id", "q1"), ("createdAt", "2026-01-01T10:00:00Z"), ("totalSteps", 5L), ("currentSteps", 2L));
+			var reward = Obj(("_id", "r1"), ("createdAt", "2026-01-01T09:00:00Z"), ("totalSteps", 5L));
+			BootOnline(s =>
+			{
+				Answer(s, "reloadClan", b => Reply(("clanData", Clan("c1", "Wheelies", ("quests", List(quest)), ("questRewards", List(reward))))));
+				Answer(s, "claimClanQuestReward", b => Reply(("clanData", Clan("c1", "Wheelies", ("quests", List(quest)), ("questRewards", List())))));
+			});
+			var quests = AppModules.GetInstance<ClanQuests>();
+
+			AppModules.GetInstance<Clans>().ReloadCurrentClandData();
+			RunUntil(() => quests.questRewards.Count == 1, "the clan quests were not reloaded");
+			Assert.Equal(2, ((IQuestData)quests.quests.Single()).currentSteps);
+
+			quests.ClaimReward(quests.questRewards[0]);
+			Assert.Equal("r1", Sent("claimClanQuestReward", "rewardId"));
+			RunUntil(() => quests.questRewards.Count == 0, "the claimed reward is still there");
+			Assert.Single(quests.quests);
+		}
+
+		[Fact]
+		public void UserCacheLoadsMissingIdsOnceAndServesThem()
+		{
+			BootOnline(s => Answer(s, "loadUsers", b => Reply(("items", List(Obj(("id", "u1"), ("name", "Uno")))))));
+			var cache = AppModules.GetInstance<UserDataCache>();
+
+			Assert.Null(cache.GetData("u1", true));
+			Assert.Null(cache.GetData("u2", true));
+			RunUntil(() => cache.GetData("u1", false) != null, "u1 was not loaded");
+			Assert.Equal(new List<object> { "u1", "u2" }, _requests["loadUsers"]["ids"]);
+			Assert.Equal("Uno", cache.GetData("u1", true).name);
+			Assert.Null(cache.GetData("u2", true));
+			EngineLoop.RunFor(0.2f);
+			Assert.Equal(1, _calls["loadUsers"]);
+		}
+
+		[Fact]
+		public void TestingSocialLoginSendsTheSocialIdsAndReportsAchievements()
+		{
+			BootOnline(s =>
+			{
+				Answer(s, "updateSocialIds", b => Reply());
+				s.SetAnswer("login", b => Reply(("id", "p1"), ("serverDateTime", DateTime.UtcNow.ToString("O")),
+					("profileData", Obj(("userName", "Rider"), ("wins", 4L)))));
+			});
+			var info = DB.GetItem<GameSocialPlatformInfo>("TestingSocial");
+			var social = SocialPlatforms.GetSocial(info);
+			var achievements = social.GetComponent<SocialAchievementable>();
+
+			SocialMenu.InvokeMenuElement(DB.GetItem<SocialMenuElementInfo>("TestingSocialLogin"));
+			RunUntil(() => _requests.ContainsKey("updateSocialIds"), "the social ids were not sent");
+			Assert.Equal(new List<object> { "test:" + Environment.UserName }, _requests["updateSocialIds"]["socialIds"]);
+
+			RunUntil(() => achievements.GetLoadedProgress("wins") > 0f, "the achievement was not reported");
+			Assert.Equal(0.8f, achievements.GetLoadedProgress("wins"), 3);
+			Assert.Contains("ShowLeaderboards", Captured(() =>
+				SocialMenu.InvokeMenuElement(DB.GetItem<SocialMenuElementInfo>("TestingSocialLeaderboards"))));
+		}
+
+		[Fact]
+		public void AnalyticsEventInAReplyReachesItsPlatformAndItsDuplicate()
+		{
+			var design = Obj(("platform", "GameAnalytics"), ("eventType", "design"), ("eventName", "clanChat"));
+			var unknown = Obj(("platform", "GameAnalytics"), ("eventType", "nothing"), ("eventName", "lost"));
+			BootOnline(s => Answer(s, "sendChatMessage", b => Reply(("analyticEvents", List(design, unknown)))));
+			var sent = new List<AnalyticsEventData>();
+			ServerAnalyticsManager.sentEventData += sent.Add;
+
+			try
+			{
+				var log = Captured(() =>
+				{
+					AppModules.GetInstance<ClanChat>().SendChatMessage("gg");
+					RunUntil(() => sent.Count == 1, "the analytics event was not sent");
+					EngineLoop.RunFrames(2);
+				});
+
+				Assert.Contains("addDesignEvent(clanChat)", log);
+				Assert.Contains("Kochava: event clanChat", log);
+				Assert.DoesNotContain("lost", log);
+				Assert.Equal("gg", Sent("sendChatMessage", "text"));
+			}
+			finally
+			{
+				ServerAnalyticsManager.sentEventData -= sent.Add;
+			}
+		}
+
+		[Fact]
+		public void LocalNotificationsAreScheduledOnPauseAndClearedOnReturn()
+		{
+			BootOnline();
+			var notifications = (LocalNotificationsTest)AppModules.GetInstance<LocalNotifications>();
+
+			try
+			{
+				EngineLoop.SendApplicationPause(true);
+				var scheduled = notifications.scheduledNotifications.Single();
+				Assert.Equal((int)TimeSpan.FromDays(3).TotalSeconds, scheduled.seconds);
+
+				EngineLoop.SendApplicationPause(false);
+				Assert.Empty(notifications.scheduledNotifications);
+			}
+			finally
+			{
+				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+			}
+		}
+	}
+}
