@@ -48,6 +48,7 @@ namespace Vellatix.Tests
 			Restart(null);
 			Assert.Equal(3, DB.GetItem<SceneInfo>("MainMenu").settings.GetInt32("visits"));
 			PlayerPrefs.DeleteKey(DB.defaultStore.name);
+			PlayerPrefs.Save();
 		}
 
 		[Fact]

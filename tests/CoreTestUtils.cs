@@ -40,6 +40,13 @@ namespace Vellatix.Tests
 			ClearStatic(typeof(ImplementationUtils), "_implementations");
 			ClearStatic(typeof(ImplementationUtils), "_supported");
 			ClearStatic(typeof(Registry), "_entries");
+			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_suits");
+			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_riderSuits");
+			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_styles");
+			foreach (Type type in typeof(CachedQueries).Assembly.GetTypes())
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+					if (field.FieldType == typeof(CachedQueries) && !type.ContainsGenericParameters)
+						((CachedQueries)field.GetValue(null)).Clear();
 		}
 
 		private static void ClearStatic(Type type, string name)

@@ -86,8 +86,6 @@ namespace Vellatix.Tests
 				answer["profileData"] = profile;
 				return answer;
 			}));
-			// The suit chosen in the garage (the login's current suit reaches ProfileRiders only as a profile loader).
-			AppModules.GetInstance<ProfileRiders>().riderSuit = DB.GetItem<RiderSuitInfo>("SuitBasic");
 		}
 
 		// Boots online and starts the level through ServerMatchmaking; returns when the race is ready.
@@ -187,6 +185,7 @@ namespace Vellatix.Tests
 			RunUntilStarted(ride);
 			Answer("finishRide", "{'result': true, 'ratingDelta': 7}");
 			var popup = DB.GetItem<GUIPopupInfo>("RideFinishPopup");
+			RunUntil(() => ride.rideTime > 0.5f, "the race runs");
 
 			ride.Finish(ride.localPlayer);
 
@@ -194,7 +193,7 @@ namespace Vellatix.Tests
 			var finish = Sent("finishRide");
 			Assert.Equal("RideLevel", finish.GetString("item"));
 			Assert.Equal(1, finish.GetInt32("position"));
-			Assert.True(finish.GetSingle("time") > 0);
+			Assert.True(finish.GetSingle("time") > 0.5f);
 			var view = GUIPopups.instance.GetComponent(popup).GetComponent<GUIViewRideFinish>();
 			Assert.True(view.hasRewards);
 			Assert.Equal(7, view.ratingDelta);

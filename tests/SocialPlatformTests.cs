@@ -69,6 +69,7 @@ namespace Vellatix.Tests
 			finally
 			{
 				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+				PlayerPrefs.Save();
 			}
 		}
 

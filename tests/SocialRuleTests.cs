@@ -108,6 +108,7 @@ namespace Vellatix.Tests
 			finally
 			{
 				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+				PlayerPrefs.Save();
 			}
 		}
 	}

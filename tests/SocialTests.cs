@@ -258,6 +258,7 @@ namespace Vellatix.Tests
 			finally
 			{
 				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+				PlayerPrefs.Save();
 			}
 		}
 	}
