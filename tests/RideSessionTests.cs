@@ -13,13 +13,10 @@ namespace Vellatix.Tests
 {
 	// A race on the stand-in server and the Photon stand-in: the level "RideLevel" started through
 	// ServerMatchmaking.StartRide as its level module's Play starts it, the server answering the start-ride
-	// command and pushing the room (the local player and one bot on the "RideTrack" scene), the ride prefab of
+	// command and pushing its room (the logged-in player and one bot on the "RideTrack" scene), the ride prefab of
 	// src/Resources/DB/Ride with its modules and the units of DB/RideUnit.
 	public abstract class RideSessionTestBase : AppTestBase
 	{
-		private const string Parts = "[{'id': 'c1', 'partInfo': 'ChassisBasic', 'styleInfo': 'ChassisBasicRed', 'stats': [{'statInfo': 'Speed', 'value': 10}]}," +
-			"{'id': 'e1', 'partInfo': 'EngineBasic', 'styleInfo': 'EngineBasicRed', 'stats': [{'statInfo': 'Speed', 'value': 5}]}]";
-
 		protected readonly List<JsonObject> sent = new List<JsonObject>();
 
 		protected RideSessionTestBase()
@@ -42,18 +39,9 @@ namespace Vellatix.Tests
 			return result;
 		}
 
-		// The server's answer to a command; the request is kept in "sent" (its route's last part as "route").
-		protected void Answer(string command, string answer, string push = null)
+		protected void Answer(string command, string answer)
 		{
-			server.SetAnswer(command, request =>
-			{
-				request["route"] = command;
-				lock (sent)
-					sent.Add(request);
-				if (push != null)
-					server.Push("onStartRide", Json(push));
-				return Json(answer);
-			});
+			server.SetAnswer(command, request => Json(answer));
 		}
 
 		protected JsonObject Sent(string command)
@@ -62,37 +50,30 @@ namespace Vellatix.Tests
 				return sent.LastOrDefault(r => (string)r["route"] == command);
 		}
 
-		protected static string Room(string otherUser = null)
+		// Boots online with the server's new profile; the requests are kept in "sent" (the command name as "route").
+		protected void BootRide()
 		{
-			var users = Player(myId) + (otherUser == null ? "" : ", " + Player(otherUser));
-			return "{'roomId': 'room1', 'track': 'Start|Jump|Finish', 'scene': 'RideTrack', 'roomType': 'RideRoom', 'masterId': '" + myId + "', " +
-				"'users': [" + users + "], 'bots': [" + Player("bot1") + "], 'waitUsersTime': 1}";
-		}
-
-		private static string Player(string id)
-		{
-			return "{'id': '" + id + "', 'name': '" + id + "', 'bikeData': {'parts': " + Parts + "}, 'riderData': {'suit': 'UnitSuit', 'style': 'UnitSuitStyle'}, 'difficult': 0.5}";
-		}
-
-		// Boots online with a profile that has a rider suit and (unless told otherwise) has done the tutorial levels.
-		protected void BootRide(bool tutorialDone = true)
-		{
-			BootOnline(s => s.SetAnswer("login", request =>
+			BootOnline(s => s.requestReceived += (command, request) =>
 			{
-				var profile = Json("{'userName': 'Me', 'currentRiderData': {'suit': 'SuitBasic'}}");
-				foreach (var tutorial in DB.GetItems<TutorialLevelInfo>())
-					profile[tutorial.name + "@isCompleted"] = tutorialDone;
-				var answer = Json("{'result': true, 'id': 'me', 'serverDateTime': '" + DateTime.UtcNow.ToString("O") + "'}");
-				answer["profileData"] = profile;
-				return answer;
-			}));
+				request["route"] = command;
+				lock (sent)
+					sent.Add(request);
+			});
 		}
 
-		// Boots online and starts the level through ServerMatchmaking; returns when the race is ready.
-		protected BaseRideNetwork StartRace(Action<bool> callback = null, string otherUser = null, bool tutorialDone = true)
+		// Boots online and starts the level through ServerMatchmaking, the server pushing its room (with another
+		// user copied from the local one when asked); returns when the race is ready.
+		protected BaseRideNetwork StartRace(Action<bool> callback = null, string otherUser = null)
 		{
-			BootRide(tutorialDone);
-			Answer("startRide", "{'result': true, 'roomDataAt': '" + DateTime.UtcNow.AddSeconds(10).ToString("O") + "'}", Room(otherUser));
+			BootRide();
+			if (otherUser != null)
+				server.SetAnswer("onStartRide", room =>
+				{
+					var users = (List<object>)room["users"];
+					var me = (JsonObject)users[0];
+					users.Add(new JsonObject { ["id"] = otherUser, ["name"] = otherUser, ["bikeData"] = me["bikeData"], ["riderData"] = me["riderData"] });
+					return room;
+				});
 			var level = DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
 			Assert.True(AppModules.GetInstance<ServerMatchmaking>().StartRide(level, callback ?? (r => { })));
 			RunUntil(() => Ride.instance != null && Ride.instance.isRideReady && !AppModules.GetInstance<ServerMatchmaking>().hasRequest, "the race is ready");
@@ -226,7 +207,7 @@ namespace Vellatix.Tests
 		[Fact]
 		public void RideActionsPauseAndExitAndTheStartBlockerOpensAtTheStart()
 		{
-			var ride = StartRace(tutorialDone: false);
+			var ride = StartRace();
 			var blocker = new GameObject("Blocker");
 			blocker.AddComponent<Rigidbody>();
 			var mechanism = blocker.AddComponent<StartBlockerMechanism>();

@@ -47,6 +47,27 @@ static class Program
 			return 1;
 		}
 		Console.WriteLine("Logged in: user \"{0}\", id {1}", Profile.instance.userName, serverProfile.serverId);
+
+		// A ride started as a level's play button starts it; the server pushes the room, the race scene loads.
+		IPlayableInfo level = Vellatix.DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
+		level.GetModule().Play(level);
+		if (!EngineLoop.RunUntil(() => Ride.instance != null && Ride.instance.isRideStarted && Ride.instance.timeBeforeStart <= 0, TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The ride did not start");
+			return 1;
+		}
+		var ride = Ride.instance;
+		Console.WriteLine("Ride started: scene \"{0}\", players: {1}", Vellatix.Scenes.instance.currentScene.name, ride.players.Count);
+
+		// The local player reaches the finish; the finish command goes to the server and the rewards popup shows.
+		var finishPopup = Vellatix.DB.GetItem<Vellatix.GUIPopupInfo>("RideFinishPopup");
+		ride.Finish(ride.localPlayer);
+		if (!EngineLoop.RunUntil(() => GUIGame.IsPopupShowed(finishPopup), TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The ride finish was not shown");
+			return 1;
+		}
+		Console.WriteLine("Ride finished: position {0}, time {1:0.00} s", ride.localPlayer.stateData.rideResultPosition, ride.rideTime);
 		server.Stop();
 		return 0;
 	}

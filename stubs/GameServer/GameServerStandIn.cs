@@ -1,9 +1,12 @@
 // Stand-in for the game's outside game server: a plain server on the loopback address speaking the line format
 // of the Pomelo client replacement (see Pomelo/LineJson.cs). Routes are "{server}.{handler}.{commandName}"; a
 // route is matched by its full name or by its last part (the command name). It answers the gate command with its
-// own host and port, the login command with a new profile, the server-time command with the current time, and
-// every other route with result: true; every reply echoes the request's messageGuid. Tests can register their
-// own answer for a route (SetAnswer) and push a message to every connected client (Push).
+// own host and port, the login command with a new profile, the server-time command with the current time, the
+// start-ride command with the time the room comes by, then pushes the start-ride message with the room (the
+// profile logged in on that connection and one bot, on the ride settings' track, scene and room type), and every
+// other route with result: true; every reply echoes the request's messageGuid. Tests can register their own answer
+// for a route (SetAnswer; one for the start-ride message's route gets the room and returns the room to push) and
+// push a message to every connected client (Push); requestReceived tells each request with its command name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +25,15 @@ namespace Vellatix.StandIn
 		public string gateCommand = "gate";
 		public string loginCommand = "login";
 		public string serverTimeCommand = "getServerTime";
+		public string startRideCommand = "startRide";
+		public string startRideMessage = "onStartRide";
+
+		// The room of a started ride (RoomData's track string, scene and room type items).
+		public string rideTrack = "Start|Jump|Finish";
+		public string rideScene = "RideTrack";
+		public string rideRoomType = "RideRoom";
+
+		public event Action<string, JsonObject> requestReceived;
 
 		readonly object _lock = new object();
 		readonly List<StreamWriter> _clients = new List<StreamWriter>();
@@ -91,13 +103,14 @@ namespace Vellatix.StandIn
 			try
 			{
 				var reader = new StreamReader(stream, Encoding.UTF8);
+				IDictionary<string, object> login = null;
 				string line;
 				while ((line = reader.ReadLine()) != null)
 				{
 					var message = LineJson.DecodeObject(line);
 					if (message == null)
 						continue;
-					JsonObject reply;
+					JsonObject reply, push = null;
 					if (message.ContainsKey("handshake"))
 					{
 						reply = new JsonObject();
@@ -106,13 +119,17 @@ namespace Vellatix.StandIn
 					else if (message.TryGetValue("id", out var id))
 					{
 						var route = message.TryGetValue("route", out var r) ? r as string : null;
-						reply = LineJson.Message(id, null, Answer(route ?? string.Empty, message["body"] as JsonObject ?? new JsonObject()));
+						reply = LineJson.Message(id, null, Answer(route ?? string.Empty, message["body"] as JsonObject ?? new JsonObject(), ref login, out push));
 					}
 					else
 						continue;
 					var text = LineJson.Encode(reply);
 					lock (_lock)
+					{
 						Write(writer, text);
+						if (push != null)
+							Write(writer, LineJson.Encode(LineJson.Message(null, startRideMessage, push)));
+					}
 				}
 			}
 			catch (Exception) { }
@@ -121,14 +138,30 @@ namespace Vellatix.StandIn
 			tcp.Close();
 		}
 
-		JsonObject Answer(string route, JsonObject request)
+		// The login's answer is kept as the connection's profile; a default start-ride answer gives the room to push.
+		JsonObject Answer(string route, JsonObject request, ref IDictionary<string, object> login, out JsonObject push)
 		{
 			var commandName = route.Substring(route.LastIndexOf('.') + 1);
-			Func<JsonObject, JsonObject> answer;
+			requestReceived?.Invoke(commandName, request);
+			Func<JsonObject, JsonObject> answer, roomAnswer;
 			lock (_lock)
+			{
 				if (!_answers.TryGetValue(route, out answer))
 					_answers.TryGetValue(commandName, out answer);
+				_answers.TryGetValue(startRideMessage, out roomAnswer);
+			}
 			var reply = answer != null ? answer(request) ?? new JsonObject() : DefaultAnswer(commandName, request);
+			push = null;
+			if (commandName == loginCommand)
+				login = reply;
+			else if (commandName == startRideCommand && answer == null)
+			{
+				reply["result"] = login != null;
+				reply["roomDataAt"] = DateTime.UtcNow.AddSeconds(10).ToString("O");
+				push = login != null ? RideRoom(login) : null;
+				if (push != null && roomAnswer != null)
+					push = roomAnswer(push);
+			}
 			if (request.TryGetValue("messageGuid", out var guid))
 				reply["messageGuid"] = guid;
 			return reply;
@@ -162,6 +195,29 @@ namespace Vellatix.StandIn
 				reply["serverDateTime"] = DateTime.UtcNow.ToString("O");
 			}
 			return reply;
+		}
+
+		// The room of the profile logged in on the connection: that player (its current bike's parts from the login's
+		// parts, its rider) and one bot on the same bike and rider.
+		JsonObject RideRoom(IDictionary<string, object> login)
+		{
+			var profile = login.TryGetValue("profileData", out var p) ? p as IDictionary<string, object> : null;
+			var currentBike = profile != null && profile.TryGetValue("currentBikeData", out var b) ? b as IDictionary<string, object> : null;
+			var parts = new List<object>();
+			if (login.TryGetValue("bikeParts", out var allParts) && allParts is IEnumerable<object> list && currentBike != null)
+				foreach (var part in list)
+					if (part is IDictionary<string, object> partData && partData.TryGetValue("id", out var partId) && currentBike.Values.Contains(partId))
+						parts.Add(part);
+			var bikeData = new JsonObject();
+			bikeData["parts"] = parts;
+			var riderData = profile != null && profile.TryGetValue("currentRiderData", out var r) ? r : null;
+			var user = new JsonObject { ["id"] = login["id"], ["name"] = profile != null && profile.TryGetValue("userName", out var n) ? n : null, ["bikeData"] = bikeData, ["riderData"] = riderData };
+			var bot = new JsonObject { ["id"] = "bot1", ["name"] = "Bot", ["bikeData"] = bikeData, ["riderData"] = riderData, ["difficult"] = 0.5 };
+			return new JsonObject
+			{
+				["roomId"] = Guid.NewGuid().ToString("N"), ["track"] = rideTrack, ["scene"] = rideScene, ["roomType"] = rideRoomType,
+				["masterId"] = login["id"], ["users"] = new List<object> { user }, ["bots"] = new List<object> { bot }, ["waitUsersTime"] = 1L
+			};
 		}
 
 		static void Write(StreamWriter client, string line)

@@ -156,9 +156,9 @@ namespace UnityEngine
 		static string Str(JsonElement json, string property) =>
 			json.ValueKind == JsonValueKind.Object && json.TryGetProperty(property, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
 
-		// As Unity's serializer, a serialized field the file leaves out is not null: "" for a string, empty for an
+		// As Unity's serializer (also for AddComponent and CreateInstance), a serialized field the file leaves out is not null: "" for a string, empty for an
 		// array or List<T>, a new object (filled so, to a depth of 7) for a [Serializable] class.
-		static void FillDefaults(object target, int depth)
+		internal static void FillDefaults(object target, int depth)
 		{
 			foreach (FieldInfo f in Cloner.SerializedFields(target.GetType()))
 				if (!Cloner.IsStandIn(f.DeclaringType) && f.GetValue(target) == null && Default(f.FieldType, depth) is object value)

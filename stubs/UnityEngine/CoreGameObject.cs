@@ -59,6 +59,7 @@ namespace UnityEngine
 			foreach (Type req in Lifecycle.RequiredComponents(componentType))
 				if (!req.IsAbstract && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
+			AssetReader.FillDefaults(c, 0);
 			c._gameObject = this;
 			_components.Add(c);
 			if (c is MonoBehaviour mb) Lifecycle.Added(mb);
