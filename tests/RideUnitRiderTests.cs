@@ -1,0 +1,36 @@
+using UnityEngine;
+using Vellatix.Dirt;
+using Xunit;
+
+namespace Vellatix.Tests
+{
+	// E14: the crash hands the rider's pose to its ragdoll; the respawn brings back a rider on the bike.
+	public class RideUnitRiderTests : RideUnitRaceTestBase
+	{
+		[Fact]
+		public void CrashCopiesTheRiderPoseIntoItsRagdollAndRespawnBringsTheRiderBack()
+		{
+			var ride = StartRace();
+			var me = ride.localPlayer;
+			var head = me.unit.rider.GetBone("Head");
+			head.localPosition = new Vector3(0, 0.7f, 0.2f);
+			head.localRotation = Quaternion.Euler(0, 30, 0);
+
+			ride.CrashPlayer(me, ride.timer);
+
+			var ragdoll = me.unit.riderRagdoll;
+			var ragdollHead = ragdoll.rider.GetBone("Head");
+			Assert.True(ragdollHead.localPosition == new Vector3(0, 0.7f, 0.2f));
+			Assert.True(ragdollHead.localRotation == Quaternion.Euler(0, 30, 0));
+			Assert.Same(ragdoll.rider.GetBone("Hips").GetComponent<Rigidbody>(), ragdollHead.GetComponent<CharacterJoint>().connectedBody);
+			Assert.Same(ragdoll, ragdollHead.GetComponent<RiderBone>().ragdoll);
+			Assert.Same(ragdoll.rider.GetBone("Hips"), Assert.Single(ragdoll.rider.skins).rootBone);
+			Assert.Equal(12, ragdollHead.gameObject.layer);
+
+			RunUntil(() => !me.stateData.dead, "respawn");
+			Assert.Null(me.unit.riderRagdoll);
+			Assert.Equal(me.unit.bike.transform.position, me.unit.rider.transform.position);
+			Assert.Equal(Vector3.zero, me.unit.rider.GetBone("Head").localPosition);
+		}
+	}
+}
