@@ -67,6 +67,13 @@ namespace Vellatix.Tests
 			}
 		}
 
+		// A click as the GUI camera gives it: the global onClick event, then OnClick sent to the object.
+		protected static void Click(GameObject go)
+		{
+			UICamera.onClick?.Invoke(go);
+			UICamera.Notify(go, "OnClick", null);
+		}
+
 		protected static void RunUntil(Func<bool> condition, string what)
 		{
 			Assert(EngineLoop.RunUntil(condition, Timeout), what);
