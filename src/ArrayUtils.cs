@@ -216,14 +216,13 @@ namespace Vellatix
 
 		#region Min / Max
 
+		/// <summary>
+		/// The element with the smallest key, or default(T) for an empty sequence (App.Start checks the
+		/// platform that App.FindCurrentPlatform finds for null).
+		/// </summary>
 		public static T MinElement<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
 		{
-			T result;
-			if (!FindElement(source, keySelector, -1, out result))
-			{
-				throw new LinqReplacement.EmptyListException();
-			}
-			return result;
+			return MinElementOrDefault(source, keySelector);
 		}
 
 		public static T MaxElement<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)

@@ -221,6 +221,7 @@ namespace Vellatix
             
             var oldSelectedItem = selectedListItem;
             var items = data.list;
+            UpdateSelectedElement(data);
             var generatedElements = new ElementData[items.Length];
             var newElements = new List<ElementData>();
 
@@ -267,7 +268,6 @@ namespace Vellatix
                 }
             }
             
-            UpdateSelectedElement(data);
             OnUpdateItems(data);
             UpdateElementsPosition();
             

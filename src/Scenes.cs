@@ -194,7 +194,7 @@ namespace Vellatix {
 			if (isBack) {
 				PopElement(true);
 			}
-			else {
+			else if (!restore) {
 				SaveCurrentSceneState();
 			}
 

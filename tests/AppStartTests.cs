@@ -1,14 +1,19 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using SimpleJson;
 using UnityEngine;
 using Vellatix.Dirt;
 using Vellatix.Json;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Vellatix.Tests
 {
-	// A1, A2, A5, A9: the app booted from the shipped data.
+	// A1, A2, A5, A6, A9, A19: the app booted from the shipped data.
 	public class AppStartTests : AppTestBase
 	{
+		// The main scene is the MainMenu item's prefab, built in the shared prefab scene; it shows the main menu.
 		[Fact]
 		public void StartReachesGameStartWithTheMainSceneCurrent()
 		{
@@ -17,9 +22,12 @@ namespace Vellatix.Tests
 			Assert.Equal(1f, AppEnterPoint.initProgress);
 			Assert.True(App.isAppInited);
 			Assert.Equal(Scenes.instance.mainScene, Scenes.instance.currentScene);
-			Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal("PrefabScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.NotNull(App.instance.buildInfo);
+			Assert.NotNull(Object.FindObjectOfType<AppInitSteps>());
+			ShownFrame("MainMenuFrame");
 			RunUntil(() => Object.FindObjectOfType<AppEnterPoint>() == null, "the entry point ends");
+			Assert.Null(Object.FindObjectOfType<AppInitSteps>());
 		}
 
 		[Fact]
@@ -38,7 +46,9 @@ namespace Vellatix.Tests
 		[Fact]
 		public void PauseSavesChangedSettings()
 		{
+			Application.targetFrameRate = -1;
 			Boot();
+			Assert.Equal(60, Application.targetFrameRate);
 			var item = DB.GetItem<SceneInfo>("MainMenu");
 			item.settings["visits"] = 3;
 
@@ -51,17 +61,35 @@ namespace Vellatix.Tests
 			PlayerPrefs.Save();
 		}
 
+		// A login answer with needClearPlayerPrefs starts DB/App/ClearPrefsAction, which clears the settings.
 		[Fact]
-		public void ClearSettingsResetsChangedSettings()
+		public void LoginAskingToClearPrefsResetsChangedSettings()
 		{
-			BootOnline();
+			IDictionary<string, object> login = null;
+			Action<IDictionary<string, object>> onLogin = r => login = r;
+			ServerProfile.loggedInResult += onLogin;
+			ServerProfile serverProfile;
+			try
+			{
+				serverProfile = BootOnline();
+			}
+			finally
+			{
+				ServerProfile.loggedInResult -= onLogin;
+			}
 			var item = DB.GetItem<SceneInfo>("MainMenu");
 			item.settings["visits"] = 3;
-			EngineLoop.SendApplicationPause(true);
+			item.ForseSaveSettings();
+			var reply = new JsonObject();
+			foreach (var pair in login)
+				reply[pair.Key] = pair.Value;
+			reply["needClearPlayerPrefs"] = true;
+			server.SetAnswer("login", r => reply);
 
-			App.instance.ClearSettings();
+			serverProfile.Login(true);
 
-			Assert.False(item.settings.ContainsKey("visits"));
+			RunUntil(() => !item.settings.ContainsKey("visits"), "the settings are cleared");
+			Assert.True(serverProfile.needClearPrefs);
 			Restart(null);
 			Assert.False(DB.GetItem<SceneInfo>("MainMenu").settings.ContainsKey("visits"));
 		}
@@ -72,6 +100,8 @@ namespace Vellatix.Tests
 			Boot();
 			var scenes = Scenes.instance;
 			var hangar = DB.GetItem<SceneInfo>("Hangar");
+			var hangarMenu = HangarMenu.instance;
+			Assert.NotNull(hangarMenu);
 
 			scenes.LoadScene(hangar);
 			RunUntil(() => !scenes.sceneLoading, "scene load");
@@ -84,8 +114,21 @@ namespace Vellatix.Tests
 			Assert.Equal(scenes.mainScene, scenes.currentScene);
 			Assert.Null(scenes.prevScene);
 
-			scenes.LoadStack(saved);
-			RunUntil(() => !scenes.sceneLoading, "stack load");
+			Assert.NotSame(hangarMenu, HangarMenu.instance);
+			ShownFrame("MainMenuFrame");
+			var errors = new System.IO.StringWriter();
+			var console = Console.Error;
+			Console.SetError(errors);
+			try
+			{
+				scenes.LoadStack(saved);
+				RunUntil(() => !scenes.sceneLoading, "stack load");
+			}
+			finally
+			{
+				Console.SetError(console);
+			}
+			Assert.Equal("", errors.ToString());
 			Assert.Equal(hangar, scenes.currentScene);
 			Assert.Equal(scenes.mainScene, scenes.prevScene);
 			Assert.Equal("Hangar", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -74,6 +74,30 @@ namespace Vellatix.Tests
 			UICamera.Notify(go, "OnClick", null);
 		}
 
+		// The main menu frame as the main scene shows it (shown here when it is not the current frame).
+		protected static Transform MainMenu()
+		{
+			var frames = GUIFrames.instance;
+			var info = DB.GetItem<GUIFrameInfo>("MainMenuFrame");
+			if (frames.GetCurrentFrameInfo() != info)
+				frames.Show(info);
+			return ShownFrame("MainMenuFrame");
+		}
+
+		protected static Transform ShownFrame(string name)
+		{
+			var info = DB.GetItem<GUIFrameInfo>(name);
+			RunUntil(() => GUIFrames.instance.IsShowed(info), "the frame " + name + " is not shown");
+			return GUIFrames.instance.GetCurrentFrame().transform;
+		}
+
+		protected static Transform ShownPopup(string name)
+		{
+			var info = DB.GetItem<GUIPopupInfo>(name);
+			RunUntil(() => GUIPopups.instance.IsShowed(info), "the popup " + name + " is not shown");
+			return GUIPopups.instance.GetComponent(info).transform;
+		}
+
 		protected static void RunUntil(Func<bool> condition, string what)
 		{
 			Assert(EngineLoop.RunUntil(condition, Timeout), what);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// C12 and C13: the garage with the stand-in server's new profile (its bike and rider).
+	// C12, C13 and E22: the garage frame opened from the main menu, with the stand-in server's new profile (its bike and rider).
 	public class BikeGarageTests : BikeTestBase
 	{
 		readonly ConcurrentQueue<string> _sent = new ConcurrentQueue<string>();
@@ -38,6 +38,32 @@ namespace Vellatix.Tests
 			RunUntil(() => !GameServer.instance.executedCommands.Any(), "the command is answered");
 		}
 
+		// The garage frame opened from the main menu's button.
+		static Transform OpenGarage()
+		{
+			Click(MainMenu().Find("Garage").gameObject);
+			return ShownFrame("GarageFrame");
+		}
+
+		// The row of the list at the path in the form that shows the item.
+		static Transform Row(Transform form, string list, object item)
+		{
+			var rows = form.Find(list).GetComponent<GUIList>();
+			RunUntil(() => rows.currentElements.Contains(item), "the list " + list + " does not show " + item);
+			return rows.currentListItems.First(i => Equals(i.item, item)).transform;
+		}
+
+		static void Press(Transform form, string path)
+		{
+			Click(form.Find(path + "/Button").gameObject);
+		}
+
+		// The row of a part type in the garage.
+		static Transform PartType(Transform garage, string type)
+		{
+			return Row(garage, "PartTypes", DB.GetItem<BikePartType>(type));
+		}
+
 		[Fact]
 		public void PartViewEquipsUpgradesAndDisassemblesAndTheStatsFollow()
 		{
@@ -48,21 +74,23 @@ namespace Vellatix.Tests
 			Record("upgradeBikePart", "{\"result\":true,\"customChanges\":{\"updatedBikeParts\":[{\"id\":\"e2\",\"partInfo\":\"EngineBasic\"," +
 				"\"styleInfo\":\"EngineBasicRed\",\"level\":2,\"stats\":[{\"statInfo\":\"Speed\",\"value\":35}]}]}}", "partId");
 			Record("disassembleBikePart", "{\"result\":true}", "partId");
-			var view = new GameObject("part").AddComponent<GUIItemViewBikePartDataMenu>();
+			var garage = OpenGarage();
+			var engines = PartType(garage, "Engine");
 
-			view.SetItem(profileBike.GetPart("e2"));
-			view.Equip();
+			Press(Row(engines, "Parts", profileBike.GetPart("e2")), "Equip");
 			WaitForServer();
 			Assert.Equal(40f, profileBike.currentBikeStats.Single().value);
 			Assert.Same(profileBike.GetPart("e2"), BikeMenu.instance.bikeData.GetPart(DB.GetItem<BikePartType>("Engine")));
-			view.Upgrade();
+			Press(Row(engines, "Parts", profileBike.GetPart("e2")), "Upgrade");
 			WaitForServer();
 			Assert.Equal(45f, profileBike.currentBikeStats.Single().value);
-			view.SetItem(profileBike.GetPart("e1"));
-			view.Recycle();
+			Press(Row(engines, "Parts", profileBike.GetPart("e1")), "Recycle");
 			WaitForServer();
 
 			Assert.Equal(new[] { "equipBikeParts [e2]", "upgradeBikePart e2", "disassembleBikePart e1" }, _sent.ToArray());
+			// The bike's and the parts' icons are asked for by their views.
+			RunUntil(() => garage.Find("Bike/Icon").GetComponent<UITexture>().mainTexture != null, "the bike icon is shown");
+			RunUntil(() => Row(engines, "Parts", profileBike.GetPart("e2")).Find("Icon").GetComponent<UITexture>().mainTexture != null, "the part icon is shown");
 		}
 
 		[Fact]
@@ -71,10 +99,11 @@ namespace Vellatix.Tests
 			BootOnline();
 			Record("equipSuit", "{\"result\":true}", "suit", "styles");
 			var menu = RiderMenu.instance;
+			var garage = OpenGarage();
 
-			menu.SaveSuits();
-			menu.SetStyle(DB.GetItem<RiderSuitStyleInfo>("SuitBasicGreen"));
-			menu.SaveSuits();
+			Press(garage, "Rider/Save");
+			Click(Row(garage, "Rider/Styles", DB.GetItem<RiderSuitStyleInfo>("SuitBasicGreen")).Find("Button").gameObject);
+			Press(garage, "Rider/Save");
 			WaitForServer();
 
 			Assert.Equal("equipSuit SuitBasic [SuitBasicGreen]", _sent.Single());
@@ -94,8 +123,12 @@ namespace Vellatix.Tests
 				Record("disassembleBikeParts", "{\"result\":true,\"customChanges\":{\"removedBikeParts\":[\"e1\"]}," +
 					"\"changes\":{\"currentBikeData\":{\"Chassis\":\"c1\",\"Engine\":\"e2\"}}}", "partIds");
 
-				AppModules.GetInstance<BikeDisassembleMenu>().SelectPart(profileBike.GetPart("e1"));
-				AppModules.GetInstance<BikeDisassembleMenu>().DisassembleSelected();
+				// The menu selects the parts not on the bike; the player changes the selection to the current engine.
+				var engines = PartType(OpenGarage(), "Engine");
+				Press(engines, "Disassemble");
+				Press(Row(engines, "Parts", profileBike.GetPart("e2")), "Disassemble");
+				Press(Row(engines, "Parts", profileBike.GetPart("e1")), "Disassemble");
+				Press(engines, "DisassembleSelected");
 				WaitForServer();
 
 				Assert.Equal("disassembleBikeParts [e1]", _sent.Single());

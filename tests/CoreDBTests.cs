@@ -45,6 +45,11 @@ namespace Vellatix.Tests
 			Assert.True(feature.HasSupportedImplementation());
 			Assert.Same(DB.GetItem("FeatureDesktop"), feature.GetSupportedImplementationOrSelf());
 			Assert.Same(volume, volume.GetSupportedImplementationOrSelf());
+
+			// No supported platform: none is found, and App.Start reports it.
+			Assert.Same(DB.GetItem("Desktop"), Vellatix.Dirt.App.FindCurrentPlatform());
+			DB.GetItem<AppPlatformInfo>("Desktop").enabled = false;
+			Assert.Null(Vellatix.Dirt.App.FindCurrentPlatform());
 		}
 
 		// A6

@@ -9,8 +9,8 @@ using Vellatix.Private;
 namespace Vellatix.Tests
 {
 	// A clean engine for each test: the frame loop, asset cache and the project's static caches (DB, DBLoader,
-	// ImplementationUtils, Registry) are cleared before and after, Resources.rootPath and EngineLoop.timeStep
-	// are put back as they were.
+	// ImplementationUtils, Registry, AppModules' lookups) are cleared before and after, Resources.rootPath and
+	// EngineLoop.timeStep are put back as they were.
 	public abstract class CoreTestBase : IDisposable
 	{
 		// The tests' own assets (tests/CoreAssets, read in place).
@@ -40,6 +40,7 @@ namespace Vellatix.Tests
 			ClearStatic(typeof(ImplementationUtils), "_implementations");
 			ClearStatic(typeof(ImplementationUtils), "_supported");
 			ClearStatic(typeof(Registry), "_entries");
+			ClearStatic(typeof(AppModules), "_instanceCache");
 			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_suits");
 			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_riderSuits");
 			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_styles");

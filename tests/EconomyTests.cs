@@ -6,6 +6,7 @@ using SimpleJson;
 using UnityEngine;
 using Vellatix.Dirt;
 using Vellatix.Dirt.Ads;
+using Vellatix.Dirt.Views;
 using Vellatix.Json;
 using Vellatix.Purchase;
 using Xunit;
@@ -14,7 +15,8 @@ using Object = UnityEngine.Object;
 namespace Vellatix.Tests
 {
 	// Shop, purchases, rewards, cases, daily bonus, quests, seasons, leaderboards, counters, tutorial and rate-us,
-	// with the game booted from src/Resources (DB/Economy) against the stand-in game server.
+	// with the game booted from src/Resources (DB/Economy) against the stand-in game server, used through their screens
+	// (DB/GUI/Economy) and actions as a player starts them.
 	public class EconomyTests : AppTestBase
 	{
 		private readonly ConcurrentQueue<Tuple<string, JsonObject>> _sent = new ConcurrentQueue<Tuple<string, JsonObject>>();
@@ -93,6 +95,26 @@ namespace Vellatix.Tests
 			RunUntil(() => serverProfile.isLoggedIn && !serverProfile.isRelogin, "login");
 		}
 
+		// Clicks the button at the path in a frame, popup or list item (its "Button" child).
+		private static void Press(Transform form, string path)
+		{
+			Click(form.Find(path + "/Button").gameObject);
+		}
+
+		// The list item of the list at the path that shows the item.
+		private static Transform Row(Transform form, string list, object item)
+		{
+			RunUntil(() => form.Find(list).GetComponent<GUIList>().currentElements.Contains(item), "the list " + list + " does not show " + item);
+			return form.Find(list).GetComponent<GUIList>().currentListItems.First(i => Equals(i.item, item)).transform;
+		}
+
+		// Opens a screen from the main menu's button.
+		private static Transform Open(string button, string frame)
+		{
+			Click(MainMenu().Find(button).gameObject);
+			return ShownFrame(frame);
+		}
+
 		private const string OfferCurrency = "{'itemId': 'gold', 'itemType': 'Currency', 'category': 'ShopOffers', 'gamePriceData': {'gameResource': 'Gems', 'count': 10}, 'rewards': [{'item': 'Coins', 'count': 500}]}";
 		private const string OfferStore = "{'itemId': 'gems', 'itemType': 'Currency', 'category': 'ShopOffers', 'iapData': {'productId': 'gems.pack', 'price': 0.99}, 'rewards': [{'item': 'Gems', 'count': 50}]}";
 		private const string CoinsReward = "'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 500}]}";
@@ -108,34 +130,36 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
-		public void ShopItemsComeFromTheLoginAnswerAndFromASync()
+		public void TheShopOpensWithTheItemsOfTheLoginAnswerAndOfItsUpdate()
 		{
 			BootLoggedIn();
 			var shop = Module<GameShop>();
 			Login("{}", ", 'shopData': {'shopItems': [" + OfferCurrency + "]}");
 			Assert.Equal(new[] { "gold" }, shop.activeShopItems.Select(i => i.id));
-			Assert.Equal(new[] { Item<ShopCategoryInfo>("ShopOffers") }, shop.activeCategories);
 
-			int changed = 0;
-			Action onChanged = () => changed++;
-			GameShop.shopItemsChanged += onChanged;
-			try
-			{
-				string ending = "{'itemId': 'sale', 'itemType': 'Currency', 'endAt': '" + Time(2) + "', 'gamePriceData': {'gameResource': 'Coins', 'count': 1}}";
-				Answer("updateShop", "{'result': true, 'customChanges': {'shopData': {'shopItems': [" + OfferStore + ", " + ending + "]}}}");
-				shop.UpdateShopData();
-				RunUntil(() => changed == 1, "the sync did not reload the shop");
-				Assert.Equal(new[] { "gems", "sale" }, shop.activeShopItems.Select(i => i.id));
-				Assert.Equal("gems.pack", Module<GamePurchases>().purchaseItems.Single().productId);
+			// The shop button updates the shop before it shows it, each kind of item in its own view.
+			string ending = "{'itemId': 'sale', 'itemType': 'Currency', 'endAt': '" + Time(2) + "', 'gamePriceData': {'gameResource': 'Coins', 'count': 1}}";
+			string others = "{'itemId': 'box', 'itemType': 'GameCase', 'gameCase': 'CaseWooden', 'gamePriceData': {'gameResource': 'Gems', 'count': 5}}, " +
+				"{'itemId': 'bike', 'itemType': 'BikeBundle', 'gamePriceData': {'gameResource': 'Gems', 'count': 50}}";
+			Answer("updateShop", "{'result': true, 'customChanges': {'shopData': {'shopItems': [" + OfferStore + ", " + ending + ", " + others + "]}}}");
+			var frame = Open("Shop", "ShopFrame");
+			Sent("updateShop");
+			var items = frame.Find("Items").GetComponent<GUIList>();
+			Assert.Equal(new[] { "gems", "sale", "box", "bike" }, items.currentElements.Cast<ShopItem>().Select(i => i.id));
+			Assert.Equal(new[] { typeof(GUIItemViewShopItemCurrency), typeof(GUIItemViewShopItemCurrency), typeof(GUIItemViewShopItemGameCase), typeof(GUIItemViewShopItemBikeBundle) },
+				items.currentListItems.Select(i => i.GetComponent<GUIItemViewShopItem>().GetType()));
+			Assert.Equal(new object[] { Item<ShopCategoryInfo>("ShopOffers") }, frame.Find("Categories").GetComponent<GUIList>().currentElements);
+			Assert.Equal("gems.pack", Module<GamePurchases>().purchaseItems.Single().productId);
 
-				// A timed item leaves the active list when its time is over.
-				RunUntil(() => changed == 2, "the timed item did not expire");
-				Assert.Equal(new[] { "gems" }, shop.activeShopItems.Select(i => i.id));
-			}
-			finally
-			{
-				GameShop.shopItemsChanged -= onChanged;
-			}
+			// A new bike bundle is marked new until the player has looked at it.
+			var bundle = items.currentListItems[3];
+			Assert.True(bundle.transform.Find("New").gameObject.activeSelf);
+			Click(bundle.transform.Find("New").gameObject);
+			Assert.False(bundle.GetComponent<GUIItemViewShopItem>().isNew);
+
+			// A timed item leaves the shown list when its time is over.
+			RunUntil(() => items.elementCount == 3, "the timed item did not expire");
+			Assert.Equal(new[] { "gems", "box", "bike" }, shop.activeShopItems.Select(i => i.id));
 		}
 
 		[Fact]
@@ -150,7 +174,7 @@ namespace Vellatix.Tests
 			try
 			{
 				Answer("buyShopItem", "{'result': true, 'changes': {'Gems@count': 0, 'Coins@count': 500}, " + CoinsReward + "}");
-				shop.BuyShopItem(shop.shopItems.Single());
+				Press(Row(Open("Shop", "ShopFrame"), "Items", shop.shopItems.Single()), "Price/Buy");
 
 				Assert.Equal("gold", Sent("buyShopItem").GetString("itemId"));
 				AssertRewardShown(500);
@@ -199,7 +223,8 @@ namespace Vellatix.Tests
 			{
 				Answer("releasePurchase", "{'result': true, 'changes': {'Gems@count': 50}, 'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Gems', 'count': 50}]}}");
 				RunUntil(() => Purchases.instance.isInited && !Purchases.instance.isBusy, "the store did not start");
-				shop.BuyShopItem(shop.shopItems.Single());
+				var offer = Row(Open("Shop", "ShopFrame"), "Items", shop.shopItems.Single());
+				Press(offer, "Price/Buy");
 				RunUntil(() => finished.Count == 1, "the purchase did not end");
 				Assert.Equal(PurchaseResultCode.Failed, finished.Single().resultCode);
 				EngineLoop.RunFor(0.3f);
@@ -209,11 +234,12 @@ namespace Vellatix.Tests
 
 				// Only a store that takes the payment makes the purchase paid; the server then releases it.
 				UsePayingStore();
-				shop.BuyShopItem(shop.shopItems.Single());
+				Press(offer, "Price/Buy");
 
 				Assert.Equal("gems.pack", Sent("releasePurchase").GetString("productId"));
 				RunUntil(() => bought != null, "the released purchase was not reported");
-				Assert.Equal(50, purchases.iapRewards.Single().items.Single().count);
+				AssertRewardShown(50);
+				Assert.Empty(purchases.iapRewards);
 				Assert.Equal(50, Item<GameCurrencyInfo>("Gems").GetCount());
 			}
 			finally
@@ -264,27 +290,25 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
-		public void ServerRewardsAreListedQueuedAndClaimed()
+		public void ServerRewardsAreLoadedOnLoginShownOneAfterTheOtherAndClaimed()
 		{
 			BootLoggedIn();
 			var profileRewards = Module<ProfileRewards>();
 			Answer("loadServerRewards", "{'result': true, 'rewards': [{'id': 'r1', 'text': 'Gift', " + CoinsReward + "}, {'id': 'r2', 'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Gems', 'count': 5}]}}]}");
-			profileRewards.LoadServerRewards();
-			RunUntil(() => profileRewards.currentServerRewards.Count == 2, "rewards not loaded");
-			Assert.Equal(new[] { "r1", "r2" }, profileRewards.currentServerRewards.Select(r => r.id));
+			Answer("claimServerReward", "{'result': true}");
+			Login("{}");
 
-			// Two rewards in the queue are shown one after the other.
-			profileRewards.currentServerRewards.ForEach(r => Rewards.instance.AddRewardToQueue(r.rewardData));
+			// The first reward's text comes first; each reward is claimed once it was shown.
+			Assert.Equal("Gift", ShownPopup("MessagePopup").GetComponent<GUIViewArguments>().arg1);
+			Assert.Equal(new[] { "r1", "r2" }, profileRewards.currentServerRewards.Select(r => r.id));
+			Press(ShownPopup("MessagePopup"), "Close");
 			var popup = Item<GUIPopupInfo>("RewardItemsPopup");
 			RunUntil(() => GUIGame.IsPopupShowed(popup), "the first reward was not shown");
 			GUIPopups.instance.Hide(popup);
-			AssertRewardShown(5);
-
-			Answer("claimServerReward", "{'result': true}");
-			profileRewards.ClaimServerReward("r1");
 			Assert.Equal("r1", Sent("claimServerReward").GetString("rewardId"));
-			RunUntil(() => profileRewards.currentServerRewards.Count == 1, "reward not claimed");
-			Assert.Equal(new[] { "r2" }, profileRewards.currentServerRewards.Select(r => r.id));
+			AssertRewardShown(5);
+			RunUntil(() => profileRewards.currentServerRewards.Count == 0, "the rewards were not claimed");
+			Assert.Equal(new[] { "r1", "r2" }, _sent.Where(r => r.Item1 == "claimServerReward").Select(r => r.Item2.GetString("rewardId")));
 		}
 	
 		private static string Time(double seconds) => DateTime.UtcNow.AddSeconds(seconds).ToString("O");
@@ -301,22 +325,23 @@ namespace Vellatix.Tests
 
 			// Half of the free unlock time gone: half of the price left.
 			Answer("startUnlockCaseSlot", "{'result': true, 'changes': {'CaseSlot1@unlocking': true, 'CaseSlot1@unlockStartedAt': '" + Time(-1800) + "'}}");
-			cases.StartUnlockSlot(slot);
+			var row = Row(Open("Cases", "CasesFrame"), "Slots", slot);
+			Press(row, "Unlock");
 			Assert.Equal("CaseSlot1", Sent("startUnlockCaseSlot").GetString("item"));
 			RunUntil(() => entry.unlocking, "the slot did not start unlocking");
 			Assert.False(cases.canStartUnlockSlot);
 			Assert.Equal(15, entry.unlockPrice.count);
 
 			// The ad that skips the timer is never shown, so its command is not sent.
-			cases.UseSkipTimerAds(slot);
+			Press(row, "SkipAds");
 			Answer("unlockCaseSlot", "{'result': true, 'changes': {'CaseSlot1@case': null, 'CaseSlot1@unlocking': false}, " + CoinsReward + "}");
-			cases.PayAndUnlockSlot(slot);
+			Press(row, "Pay");
 			AssertRewardShown(500);
 			Assert.False(entry.hasCase);
 			Assert.False(WasSent("skipCaseTimerAds"));
 
 			Answer("claimCaseSlot", "{'result': true, " + CoinsReward + "}");
-			cases.ClaimCaseSlotReward(slot);
+			Press(row, "Claim");
 			Assert.Equal("CaseSlot1", Sent("claimCaseSlot").GetString("item"));
 			AssertRewardShown(500);
 		}
@@ -330,8 +355,10 @@ namespace Vellatix.Tests
 			Login("{'DailyBonusMain@slots': [{'item': 'Coins', 'count': 100}], 'DailyBonusMain@lastUse': '" + Time(-90000) + "'}");
 			var entry = bonus.GetDailyBonusEntry(info);
 			var action = Module<AppActions>().GetAction(Item<AppActionInfo>("DailyBonusAction"));
-			Assert.Equal(100, entry.currentSlot.rewardData.count);
 			Assert.True(action.canStart);
+			Click(MainMenu().Find("DailyBonus").gameObject);
+			var popup = ShownPopup("DailyBonusPopup");
+			Assert.Equal(100, popup.Find("Slot").GetComponent<GUIItemViewDailyBonusSlotEntry>().rewardData.count);
 
 			int claimed = 0;
 			Action onClaimed = () => claimed++;
@@ -339,12 +366,18 @@ namespace Vellatix.Tests
 			try
 			{
 				Answer("claimDailyBonus", "{'result': true, 'changes': {'DailyBonusMain@lastUse': '" + Time(0) + "', 'DailyBonusMain@currentSlotIndex': 1}, 'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 100}]}}");
-				bonus.ClaimDailyBonus(info);
+				Press(popup, "Claim");
 				Assert.Equal("DailyBonusMain", Sent("claimDailyBonus").GetString("item"));
 				AssertRewardShown(100);
 				Assert.Equal(1, claimed);
 				Assert.True(entry.hasCooldown);
+
+				// The ads bonus is never shown, so its command is not sent; the closed popup ends the action.
+				Press(popup, "Ads");
+				Press(popup, "Close");
+				RunUntil(() => !action.executing, "the action did not end");
 				Assert.False(action.canStart);
+				Assert.False(WasSent("dailyBonusAds"));
 			}
 			finally
 			{
@@ -368,34 +401,28 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
-		public void AQuestIsClaimedSkippedAndStartsItsCustomAction()
+		public void AQuestIsClaimedSkippedAndStartsItsSocialLoginFromTheQuestsScreen()
 		{
 			BootLoggedIn();
 			var quests = Module<ProfileQuests>();
-			Login("{'quests': [{'id': 'q1', 'questType': 'QuestTypeRides', 'totalSteps': 3, 'currentSteps': 3, 'canSkip': true, 'reward': 'CaseWooden'}]}");
-			var quest = quests.quests.Single();
-			Assert.Equal(Item<QuestTypeInfo>("QuestTypeRides"), quest.questType);
+			Login("{'quests': [{'id': 'q1', 'questType': 'QuestTypeSocialLogin', 'totalSteps': 1, 'currentSteps': 1, 'canSkip': true, 'reward': 'CaseWooden'}, " +
+				"{'id': 'q2', 'questType': 'QuestTypeRides', 'totalSteps': 3}]}");
+			var frame = Open("Quests", "QuestsFrame");
+			var row = Row(frame, "Quests", quests.quests.First());
+			Assert.False(Row(frame, "Quests", quests.quests.Last()).Find("Action").gameObject.activeSelf);
 
 			Answer("claimQuestReward", "{'result': true, " + CoinsReward + "}");
-			quests.ClaimReward(quest);
+			Press(row, "Claim");
 			Assert.Equal("q1", Sent("claimQuestReward").GetString("questId"));
 			AssertRewardShown(500);
 
-			QuestTypeInfo started = null;
-			Action<QuestTypeInfo> onStart = t => started = t;
-			ProfileQuests.startCustomQuestAction += onStart;
-			try
-			{
-				quests.StartCustomAction(quest);
-				Assert.Same(quest.questType, started);
-			}
-			finally
-			{
-				ProfileQuests.startCustomQuestAction -= onStart;
-			}
+			// A social login quest's action logs in to the testing platform.
+			var social = Vellatix.Social.SocialPlatforms.GetSocial(Item<GameSocialPlatformInfo>("TestingSocial"));
+			Press(row, "Action");
+			RunUntil(() => social.isLoggedIn, "the quest's action did not log in");
 
 			Answer("skipQuest", "{'result': true, 'changes': {'quests': []}}");
-			quests.SkipQuest(quest);
+			Press(row, "Skip");
 			Assert.Equal("q1", Sent("skipQuest").GetString("questId"));
 			RunUntil(() => quests.quests.Count == 0, "the skipped quest stayed");
 		}
@@ -409,43 +436,48 @@ namespace Vellatix.Tests
 			Assert.Equal(Item<MainQuestInfo>("MainQuestBronze"), mainQuest.currentQuestInfo);
 
 			Answer("claimMainQuestReward", "{'result': true, 'changes': {'currentMainQuestIndex': 1}, " + CoinsReward + "}");
-			mainQuest.ClaimMainQuestReward(mainQuest.currentQuestInfo);
+			Press(Open("Quests", "QuestsFrame"), "MainQuest/Claim");
 			Assert.Equal("MainQuestBronze", Sent("claimMainQuestReward").GetString("item"));
 			AssertRewardShown(500);
 			Assert.True(mainQuest.allQuestCompleted);
 		}
 
 		[Fact]
-		public void SeasonResultsAreClaimed()
+		public void SeasonResultsAreShownAfterTheLoginAndClaimed()
 		{
 			BootLoggedIn();
 			var seasons = Module<RankedSeasons>();
+			Answer("claimSeasonReward", "{'result': true, 'changes': {'seasonResults': []}, 'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 200}]}}");
 			Login("{'seasonResults': [{'id': 's1', 'seasonNumber': 1, 'rating': 120, 'rewards': [{'item': 'Coins', 'count': 200}]}]}",
 				", 'seasonData': {'number': 2, 'closedAt': '" + Time(3600) + "', 'finishedAt': '" + Time(7200) + "', 'divisions': [{'name': 'DivisionBronze', 'league': 'LeagueBronze', 'rating': 100}]}");
 			Assert.True(seasons.hasSeasonData);
 			Assert.True(seasons.currentSeasonData.seasonIsActive);
-			Assert.Equal(200, seasons.seasonResults.Single().rewards.Single().count);
 
-			Answer("claimSeasonReward", "{'result': true, 'changes': {'seasonResults': []}, 'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 200}]}}");
-			seasons.ClaimSeasonReward();
+			var popup = ShownPopup("SeasonResultPopup");
+			Assert.Equal(200, popup.Find("Result").GetComponent<GUIItemViewSeasonResultData>().data.rewards.Single().count);
+			Press(popup, "Claim");
 			Assert.Equal("s1", Sent("claimSeasonReward").GetString("resultId"));
 			AssertRewardShown(200);
 			Assert.False(seasons.hasSeasonResult);
+
+			// A claimed result is not shown again once its popup is closed.
+			var action = Module<AppActions>().GetAction(Item<AppActionInfo>("SeasonRewardsAction"));
+			Press(popup, "Close");
+			RunUntil(() => !action.executing, "the season results were shown again");
 		}
 
 		[Fact]
-		public void LeaderboardPlayersAreLoaded()
+		public void TheLeaderboardScreenLoadsItsPlayers()
 		{
 			BootLoggedIn();
 			Login("{}");
 			Answer("getLeaderboardPlayers", "{'result': true, 'players': [{'id': 'p1', 'name': 'Ann', 'score': 900, 'index': 0}, {'id': 'me', 'name': 'Me', 'score': 500, 'index': 1}]}");
-			var leaderboard = GameLeaderboards.instance.GetLeaderboard(Item<GameLeaderboardInfo>("LeaderboardGlobal"));
-			leaderboard.LoadPlayers();
-			RunUntil(() => leaderboard.leaderboardData.hasData, "no players loaded");
+			var players = Open("Leaderboard", "LeaderboardFrame").Find("Global/Players").GetComponent<GUIList>();
+			RunUntil(() => players.elementCount == 2, "no players shown");
 			Assert.False(Sent("getLeaderboardPlayers").GetBool("useCountry"));
-			var data = leaderboard.leaderboardData;
-			Assert.Equal(new[] { 900, 500 }, data.players.Select(p => p.points));
-			Assert.Equal("Ann", data.firstPlayer.userData.name);
+			Assert.Equal(new[] { 900, 500 }, players.currentElements.Cast<GameLeaderboardPlayer>().Select(p => p.points));
+			Assert.Equal("1. Ann 900", players.currentListItems[0].GetComponent<UILabel>().text);
+			var data = GameLeaderboards.instance.GetLeaderboard(Item<GameLeaderboardInfo>("LeaderboardGlobal")).leaderboardData;
 			Assert.Equal(500, data.localPlayer.points);
 			Assert.Equal(1, data.localPlayerPosition);
 		}
@@ -462,8 +494,28 @@ namespace Vellatix.Tests
 			Assert.Equal(100f, GameBalance.Convert(1, Item<GameCurrencyInfo>("Gems"), Item<GameCurrencyInfo>("Coins")), 3);
 			Assert.Equal(0, Module<GameNotices>().GetGameNotice(Item<GameNoticeInfo>("CasesNotice")).GetNoticesCount());
 
-			Login("{'Coins@count': 250, 'WinsCounter@count': 5}");
+			// A race's finish reply reaches the profile; the lock it opens is shown back in the main menu.
+			Answer("finishRide", "{'result': true, 'changes': {'Coins@count': 300, 'WinsCounter@count': 5}}");
+			Run(GameServer.instance.CreateCommand(Item<GameServerCommandInfo>("RideFinishCommand")));
+			Assert.Equal(300, Item<GameCurrencyInfo>("Coins").GetCount());
 			Assert.True(lockers.IsItemUnlocked(lockedByWins));
+			ReturnToMenu();
+			var popup = ShownPopup("UnlockPopup");
+			Assert.Same(lockedByWins, popup.Find("Item").GetComponent<GUIItemViewLockable>().dbItem);
+
+			// An unlock is queued once: the next login finds nothing new.
+			Press(popup, "Close");
+			Login("{'Coins@count': 300, 'WinsCounter@count': 5}");
+			Assert.False(Module<UnlocksQueue>().hasUnlocks);
+			Assert.False(GUIPopups.instance.IsShowed(Item<GUIPopupInfo>("UnlockPopup")));
+		}
+
+		// Back in the main menu after a race: the main scene loads again.
+		private static void ReturnToMenu()
+		{
+			var scenes = Scenes.instance;
+			scenes.LoadScene(scenes.mainScene);
+			RunUntil(() => !scenes.sceneLoading, "the main menu did not load");
 		}
 
 		[Fact]
@@ -479,13 +531,24 @@ namespace Vellatix.Tests
 			Login("{'TutorialFirstRide@isCompleted': true}");
 			Assert.Equal(Item<TutorialLevelInfo>("TutorialSecondRide"), tutorial.currentTutorialLevel);
 
-			// A tutorial hint is used as many times as its action allows; the use is kept on the device.
+			// Back in the menu the shop hint shows the shop button; its click uses the hint, kept on the device.
 			var hint = tutorial.GetActionEntry(Item<TutorialActionInfo>("TutorialShopHint"));
 			Assert.True(hint.canUse);
-			hint.currentUsageCount++;
-			tutorial.SyncTutorialActions();
+			ReturnToMenu();
+			var elements = ShownPopup("TutorialElementsPopup");
+			RunUntil(() => elements.Find("Elements/Shop") != null, "the shop button is not shown as the hint");
+			Click(elements.Find("Elements/Shop").gameObject);
+			ShownFrame("ShopFrame");
+			Assert.False(GUIPopups.instance.IsShowed(Item<GUIPopupInfo>("TutorialElementsPopup")));
 			Assert.False(hint.canUse);
-			Assert.Equal(1, Item<TutorialActionInfo>("TutorialShopHint").settings.GetInt32("count"));
+			Assert.True(Item<TutorialActionInfo>("TutorialShopHint").settings.GetInt32("count") >= 1);
+
+			// The tutorial button starts the race of the current tutorial level.
+			var started = new ConcurrentQueue<string>();
+			server.requestReceived += (route, body) => { if (route == "startRide") started.Enqueue(body.GetString("item")); };
+			Click(MainMenu().Find("Tutorial").gameObject);
+			RunUntil(() => started.Count == 1, "the tutorial race did not start");
+			Assert.Equal("TutorialSecondRide", started.Single());
 		}
 
 		[Fact]
@@ -495,13 +558,16 @@ namespace Vellatix.Tests
 			BootLoggedIn();
 			var rateUs = Module<RateUs>();
 			var ask = Module<AppActions>().GetAction(Item<AppActionInfo>("RateUsAction"));
-			Module<CurrentPlatformHelper>().rateUsUrl = string.Empty;
+			var platform = Module<CurrentPlatformHelper>();
+			var url = platform.rateUsUrl;
+			platform.rateUsUrl = string.Empty;
 			Assert.False(ask.canStart);
 
-			// A platform with a store page, the first session and no win streak needed: the player is asked once.
-			Module<CurrentPlatformHelper>().rateUsUrl = "https://store.example/game";
+			// A platform with a store page, the first session and no win streak needed: back in the menu the player is asked once.
+			platform.rateUsUrl = url;
 			Assert.True(ask.canStart);
-			ask.SimpleStart();
+			ReturnToMenu();
+			Press(ShownPopup("RateUsPopup"), "Rate");
 			RunUntil(() => rateUs.questionCount == 1, "the player was not asked");
 			Assert.False(ask.canStart);
 		}

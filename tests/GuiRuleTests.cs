@@ -16,7 +16,7 @@ namespace Vellatix.Tests
 			var frames = GUIFrames.instance;
 			var popups = GUIPopups.instance;
 			var message = DB.GetItem<GUIPopupInfo>("MessagePopup");
-			var frame = ShowFrame(mainMenu);
+			var frame = MainMenu().GetComponent<GUIFrame>();
 
 			Assert.Null(frames.Show(mainMenu));
 			Assert.Null(frames.Back(settingsFrame));
@@ -25,7 +25,7 @@ namespace Vellatix.Tests
 			Assert.Same(frame, frames.GetCurrentFrame());
 
 			Assert.Null(popups.Hide(message));
-			var popup = ShowPopup("MessagePopup");
+			var popup = ShowPopup("MessagePopup", "Hello");
 			Assert.Null(popups.Show(message));
 
 			// A hiding popup shown again with Force is taken over, not made twice.
@@ -61,6 +61,11 @@ namespace Vellatix.Tests
 			list.RemoveItems(new[] { "a" });
 			Assert.Equal(new object[] { "b", 5 }, list.currentElements.ToArray());
 			Assert.False(list.hasSelectedItem);
+
+			// The removed selection's freed view shows the new item, which is not selected by that.
+			list.selectedItem = "b";
+			list.SetItems(new[] { "c" });
+			Assert.False(list.hasSelectedItem);
 		}
 
 		[Fact]
@@ -70,7 +75,7 @@ namespace Vellatix.Tests
 			var info = DB.GetItem<AppActionInfo>("OpenSettingsAction");
 			var actions = AppModules.GetInstance<AppActions>();
 			var action = actions.GetAction(info);
-			ShowFrame(mainMenu);
+			MainMenu();
 
 			float start = Time.time;
 			actions.StartAction(info, true, null);
@@ -93,7 +98,7 @@ namespace Vellatix.Tests
 		public void EffectWithoutTimeJumpsToItsEndAndPlaysLinearlyOtherwise()
 		{
 			Boot();
-			var effect = ShowPopup("MessagePopup").GetComponent<GUIEffect>();
+			var effect = ShowPopup("MessagePopup", "Hello").GetComponent<GUIEffect>();
 
 			Assert.Null(effect.Play(false, 0f));
 			Assert.Equal(Vector3.zero, effect.transform.localScale);

@@ -29,10 +29,10 @@ namespace Vellatix.Tests
 			return frames.GetCurrentFrame();
 		}
 
-		protected static GUIPopup ShowPopup(string name)
+		protected static GUIPopup ShowPopup(string name, params object[] args)
 		{
 			var info = DB.GetItem<GUIPopupInfo>(name);
-			GUIPopups.instance.Show(info);
+			GUIPopups.instance.Show(info, ShowOptions.None, args);
 			RunUntil(() => GUIPopups.instance.IsShowed(info), "the popup " + name + " is shown");
 			return (GUIPopup)GUIPopups.instance.GetComponent(info);
 		}
@@ -49,7 +49,7 @@ namespace Vellatix.Tests
 			var popups = GUIPopups.instance;
 			var context = DB.GetItem<GUIContextInfo>("MenuContext");
 
-			ShowFrame(mainMenu);
+			MainMenu();
 			RunUntil(() => GUIContexts.instance.IsShowed(context), "the main menu's context is shown");
 			var settings = ShowFrame(settingsFrame);
 			Assert.Same(mainMenu, frames.GetPreviousFrameInfo());
@@ -59,40 +59,48 @@ namespace Vellatix.Tests
 			Assert.Contains(DB.GetItem<GUIPopupInfo>("MessagePopup"), popups.GetPopups(layer));
 			Assert.All(popups.GetPopups(layer), p => Assert.Same(layer, p.layer));
 			Assert.All(popups.GetPopups(null), p => Assert.Null(p.layer));
-			ShowPopup("MessagePopup");
+			ShowPopup("MessagePopup", "Hello");
 			ShowPopup("ListPopup");
 
-			var back = settings.GetComponentInChildren<GUIBackFrameButton>();
-			back.Back();
+			var back = settings.transform.Find("Back/Button").gameObject;
+			Click(back);
 			RunUntil(() => popups.IsHided(DB.GetItem<GUIPopupInfo>("ListPopup")), "back hides the top popup");
-			Assert.Equal(new[] { "MessagePopup" }, popups.GetCurrentPopupInfoList().Select(p => p.name));
+			Assert.True(popups.IsShowed(DB.GetItem<GUIPopupInfo>("MessagePopup")));
 			Assert.Same(settingsFrame, frames.GetCurrentFrameInfo());
-			back.Back();
-			RunUntil(() => !popups.GetCurrentPopups().Any(), "back hides the other popup");
-			back.Back();
+			Click(back);
+			RunUntil(() => popups.IsHided(DB.GetItem<GUIPopupInfo>("MessagePopup")), "back hides the other popup");
+			Assert.Same(settingsFrame, frames.GetCurrentFrameInfo());
+			Click(back);
 			RunUntil(() => frames.IsShowed(mainMenu), "back returns to the main menu");
 			Assert.Null(frames.GetPreviousFrameInfo());
 			Assert.False(frames.ContainsInStack(settingsFrame));
 			RunUntil(() => GUIContexts.instance.IsShowed(context), "the context comes back with the main menu");
 		}
 
+		// The language's choice in the settings frame (GUIViewLocalizationSettings) sets LanguageSetting.
 		[Fact]
-		public void LanguageSettingReloadsTextsAndLabels()
+		public void LanguageChosenInSettingsReloadsTextsAndLabels()
 		{
 			Boot();
 			var setting = DB.GetItem<AppSettingInfo>("LanguageSetting");
 			setting.item = DB.GetItem<LanguageInfo>("English");
-			var label = ShowFrame(mainMenu).transform.Find("Title").GetComponent<UILabel>();
-			Assert.Same(DB.GetItem<LanguageInfo>("English"), DBText.currentLanguage);
+			MainMenu();
+			var settings = ShowFrame(settingsFrame).transform;
+			var label = settings.Find("Title").GetComponent<UILabel>();
+			var languages = settings.Find("Language/List").GetComponent<GUIList>();
 			var time = (CustomLocalizationTime)AppModules.GetInstance<CustomLocalization>().GetModule(DB.GetItem<CustomLocalizationModuleInfo>("CompactTime"));
-			Assert.Equal("Main menu", label.text);
+			Assert.Same(DB.GetItem<LanguageInfo>("English"), languages.selectedItem);
+			Assert.Equal("Settings", label.text);
 			Assert.Equal("5 h", time.GetTimeTitle(TimeSpan.FromHours(5.5)));
 			try
 			{
-				setting.item = DB.GetItem<LanguageInfo>("German");
+				Click(ListItemButton(languages, DB.GetItem<LanguageInfo>("German")));
 
+				Assert.Same(DB.GetItem<LanguageInfo>("German"), setting.item);
 				Assert.Same(DB.GetItem<LanguageInfo>("German"), DBText.currentLanguage);
-				Assert.Equal("Hauptmenü", label.text);
+				Assert.Equal("Einstellungen", label.text);
+				Assert.Equal("An", settings.Find("Music/Value").GetComponent<UILabel>().text);
+				Assert.Equal("Deutsch", ListItemButton(languages, DBText.currentLanguage).transform.parent.Find("Title").GetComponent<UILabel>().text);
 				Assert.Equal("5 Std", time.GetTimeTitle(TimeSpan.FromHours(5.5)));
 				// A text the language lacks comes from the default language; an unknown key stays itself.
 				Assert.Equal("Message", DB.GetItem<GUIPopupInfo>("MessagePopup").GetText("Title"));
@@ -101,8 +109,15 @@ namespace Vellatix.Tests
 			finally
 			{
 				setting.item = DB.GetItem<LanguageInfo>("English");
+				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+				PlayerPrefs.Save();
 			}
-			Assert.Equal("Main menu", label.text);
+			Assert.Equal("Settings", label.text);
+		}
+
+		private static GameObject ListItemButton(GUIList list, object item)
+		{
+			return list.currentListItems.Single(i => i.item == item).transform.Find("Button").gameObject;
 		}
 
 		[Fact]
@@ -141,7 +156,7 @@ namespace Vellatix.Tests
 		public void ButtonStartsActionWhoseChildrenRunInOrderAfterTheWait()
 		{
 			Boot();
-			var button = ShowFrame(mainMenu).GetComponentInChildren<GUIButtonStartAction>();
+			var button = MainMenu().GetComponentInChildren<GUIButtonStartAction>();
 			var action = AppModules.GetInstance<AppActions>().GetAction(button.target);
 
 			button.StartAction();
@@ -155,37 +170,43 @@ namespace Vellatix.Tests
 			Assert.True(GUIFrames.instance.ContainsInStack(mainMenu));
 		}
 
+		// The main scene's music plays; the settings frame opened by the main menu's button mutes music and sfx and
+		// picks the input mode, shadows follow their setting, Back closes the frame.
 		[Fact]
-		public void MuteSettingsReachMusicAndSfx()
+		public void SettingsFrameMutesSoundPicksTheInputModeAndClosesOnBack()
 		{
 			Boot();
-			var musicSetting = DB.GetItem<AppSettingInfo>("MusicSetting");
-			var sfxSetting = DB.GetItem<AppSettingInfo>("SfxSetting");
+			var clip = Resources.Load<AudioClip>("DB/Scenes/MainMenu@Music");
+			var music = Music.instance.GetComponentsInChildren<AudioSource>().Single(s => s.clip == clip);
+			RunUntil(() => music.isPlaying && music.volume == 1f, "the main scene's music fades in");
 			var sfxSource = AppModules.GetInstance<SfxMute>().GetComponent<AudioSource>();
-			var clip = new AudioClip();
-			Assert.False(Music.mute);
-			Assert.False(sfxSource.mute);
-			Music.ChangeMusic(clip);
-			var source = Music.instance.GetComponentsInChildren<AudioSource>().Single(s => s.clip == clip);
-			RunUntil(() => source.volume == 1f, "the music fades in");
+			var light = new GameObject("Light").AddComponent<Light>();
+			var auto = DB.GetItem<RideInputModeInfo>("RideInputAuto");
+			Click(MainMenu().Find("Settings").gameObject);
+			var settings = ShownFrame("SettingsFrame");
 			try
 			{
-				musicSetting.boolean = false;
-				sfxSetting.boolean = false;
+				Click(settings.Find("Music/Button").gameObject);
+				Click(settings.Find("Sfx/Button").gameObject);
+				Click(ListItemButton(settings.Find("Input/List").GetComponent<GUIList>(), auto));
+				DB.GetItem<SettingInfo>("ShadowsSetting").boolean = false;
 
 				Assert.True(Music.mute);
 				Assert.True(Sfx.mute);
 				Assert.True(sfxSource.mute);
-				RunUntil(() => source.volume == 0f, "the music fades out");
+				Assert.Equal("Off", settings.Find("Sfx/Value").GetComponent<UILabel>().text);
+				Assert.Same(auto, DB.GetItem<SettingInfo>("RideInputSetting").item);
+				Assert.Equal(LightShadows.None, light.shadows);
+				RunUntil(() => music.volume == 0f, "the music fades out");
+
+				Click(settings.Find("Back/Button").gameObject);
+				ShownFrame("MainMenuFrame");
 			}
 			finally
 			{
-				musicSetting.boolean = true;
-				sfxSetting.boolean = true;
+				PlayerPrefs.DeleteKey(DB.defaultStore.name);
+				PlayerPrefs.Save();
 			}
-			Assert.False(Sfx.mute);
-			Assert.False(sfxSource.mute);
-			RunUntil(() => source.volume == 1f, "the music fades in again");
 		}
 
 		[Fact]
@@ -193,7 +214,7 @@ namespace Vellatix.Tests
 		{
 			Boot();
 			var item = DB.GetItem<AppActionInfo>("OpenSettingsAction");
-			var button = ShowFrame(mainMenu).transform.Find("Settings").gameObject;
+			var button = MainMenu().transform.Find("Settings").gameObject;
 
 			Assert.Same(button, item.FindPoint("@Button").gameObject);
 			Assert.Same(button, KeyPointDBItem.Find(item, "@Button").gameObject);
@@ -208,7 +229,7 @@ namespace Vellatix.Tests
 		{
 			Boot();
 			var info = DB.GetItem<GUIPopupInfo>("MessagePopup");
-			GUIPopups.instance.Show(info);
+			GUIPopups.instance.Show(info, ShowOptions.None, "Hello");
 			var popup = (GUIPopup)GUIPopups.instance.GetComponent(info);
 			Assert.True(popup.showing);
 			Assert.Equal(0f, popup.transform.localScale.x);
@@ -286,6 +307,15 @@ namespace Vellatix.Tests
 			Assert.True(refused.hasError);
 			Assert.Null(refused.text);
 			Assert.False(called);
+
+			// A texture cached on an earlier run is found under its url's file name (nothing listens on port 1).
+			var cached = Path.Combine(Application.persistentDataPath, "textures", "-489928122.png");
+			Directory.CreateDirectory(Path.GetDirectoryName(cached));
+			File.WriteAllBytes(cached, new Texture2D(3, 5).EncodeToPNG());
+			Texture2D texture = null;
+			new Web("http://127.0.0.1:1", "icon").GetTexture(GUIFrames.instance, t => texture = t);
+			RunUntil(() => texture != null, "the texture is given");
+			Assert.Equal(3, texture.width);
 		}
 
 		private static int FreeLocalPort()

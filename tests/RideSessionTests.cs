@@ -8,6 +8,7 @@ using UnityEngine.SceneManagement;
 using Vellatix.Dirt;
 using Vellatix.Json;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Vellatix.Tests
 {
@@ -61,23 +62,38 @@ namespace Vellatix.Tests
 			});
 		}
 
-		// Boots online and starts the level through ServerMatchmaking, the server pushing its room (with another
-		// user copied from the local one when asked); returns when the race is ready.
-		protected BaseRideNetwork StartRace(Action<bool> callback = null, string otherUser = null)
+		// Boots online (unless booted) and starts the level (the ranked "RideLevel" when none is given) as its module's Play starts it,
+		// the server pushing its room (its user with the smiles pack "SmilesBasic", and another user copied from the
+		// local one when asked); returns when the race is ready.
+		protected BaseRideNetwork StartRace(string otherUser = null, IPlayableInfo level = null)
 		{
-			BootRide();
-			if (otherUser != null)
-				server.SetAnswer("onStartRide", room =>
-				{
-					var users = (List<object>)room["users"];
-					var me = (JsonObject)users[0];
+			if (server == null)
+				BootRide();
+			server.SetAnswer("onStartRide", room =>
+			{
+				var users = (List<object>)room["users"];
+				var me = (JsonObject)users[0];
+				me["userSmiles"] = "SmilesBasic";
+				if (otherUser != null)
 					users.Add(new JsonObject { ["id"] = otherUser, ["name"] = otherUser, ["bikeData"] = me["bikeData"], ["riderData"] = me["riderData"] });
-					return room;
-				});
-			var level = DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
-			Assert.True(AppModules.GetInstance<ServerMatchmaking>().StartRide(level, callback ?? (r => { })));
+				return room;
+			});
+			level = level ?? DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
+			level.GetModule().Play(level);
 			RunUntil(() => Ride.instance != null && Ride.instance.isRideReady && !AppModules.GetInstance<ServerMatchmaking>().hasRequest, "the race is ready");
 			return (BaseRideNetwork)Ride.instance;
+		}
+
+		// A child of the shown ride screen (DB/Ride/RideFrame) or of a shown popup.
+		protected static GameObject FrameChild(string path)
+		{
+			Assert.Same(DB.GetItem<GUIFrameInfo>("RideFrame"), GUIFrames.instance.GetCurrentFrameInfo());
+			return GUIFrames.instance.GetCurrentFrame().transform.Find(path).gameObject;
+		}
+
+		protected static GameObject PopupChild(GUIPopupInfo popup, string path)
+		{
+			return GUIPopups.instance.GetComponent(popup).transform.Find(path).gameObject;
 		}
 
 		protected static void RunUntilStarted(Ride ride)
@@ -90,15 +106,26 @@ namespace Vellatix.Tests
 	public class RideSessionTests : RideSessionTestBase
 	{
 		[Fact]
-		public void StartRideLoadsTheRaceSceneWithTheRoomsPlayers()
+		public void StartRideShowsTheRoomsPlayersOnTheLoadingScreenAndLoadsTheRaceScene()
 		{
-			bool? started = null;
-			var ride = StartRace(r => started = r);
+			BootRide();
+			var loading = AppModules.GetInstance<RideLoading>();
+			IPlayableInfo level = DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
+			level.GetModule().Play(level);
 
-			Assert.True(started);
+			// While the race scene loads, the loading screen shows the local player and the room's bot on their bikes.
+			RunUntil(() => loading.players.Count(p => p.unitLoading.unit.rider != null) == 2, "the loading screen shows the room");
+			var shown = loading.players.Where(p => p.unitLoading.hasPlayerData).ToArray();
+			Assert.Equal(new[] { myId, "bot1" }, shown.Select(p => p.unitLoading.playerData.id));
+			Assert.All(shown, p => Assert.NotNull(p.unitLoading.unit.bike.GetComponentInChildren<BikePartModel>()));
+			Assert.All(shown, p => Assert.Equal(p.unitLoading.playerData.profileAnimationInfo.animationIndex, p.unitLoading.unit.rider.GetComponent<Animator>().GetInteger("ProfileAnimationIndex")));
+
+			RunUntil(() => Ride.instance != null && Ride.instance.isRideReady && !AppModules.GetInstance<ServerMatchmaking>().hasRequest, "the race is ready");
+			var ride = (BaseRideNetwork)Ride.instance;
+			RunUntil(() => loading.players.All(p => !p.unitLoading.hasPlayerData), "the loading screen is cleared");
 			Assert.Equal("RideLevel", Sent("startRide").GetString("item"));
 			Assert.Equal("RideTrack", SceneManager.GetActiveScene().name);
-			Assert.Same(DB.GetItem<GlobalRankedLevelInfo>("RideLevel"), ride.levelInfo);
+			Assert.Same(level, ride.levelInfo);
 			Assert.Equal(new[] { myId, "bot1" }, ride.players.Select(p => p.playerId));
 			Assert.Same(ride.players[0], ride.localPlayer);
 			Assert.True(ride.players[1].IsBot());
@@ -136,19 +163,22 @@ namespace Vellatix.Tests
 			Assert.True(ride.isRideFinished);
 			Assert.Equal(new[] { bot, me }, ride.playersByPosition.ToArray());
 			Assert.Equal(new[] { 1, 2 }, ride.playersByPosition.Select(p => p.stateData.rideResultPosition));
+			// The bot, after the local player in the room's order, finished first.
+			Assert.False(ride.isLocalPlayerWin);
 		}
 
 		[Fact]
-		public void ADeathTriggerKillsThePlayerWhoRespawnsAfterTheCooldown()
+		public void ATracksDeathTriggerKillsThePlayerWhoRespawnsAfterTheCooldown()
 		{
 			var ride = StartRace();
-			RunUntilStarted(ride);
 			var me = ride.localPlayer;
-			var trigger = new GameObject("Death").AddComponent<DeathTrigger>();
-			var collider = me.unit.bike.GetComponentInChildren<Collider>();
+			var triggers = Object.FindObjectsOfType<DeathTrigger>();
+			Assert.Equal(ride.track.generatedItems.Count(), triggers.Length);
+			var trigger = triggers.First(t => t.GetComponentInParent<TrackItemCustom>().transform.name == "Jump");
+			Assert.True(trigger.GetComponent<Collider>().isTrigger);
 
 			var diedAt = ride.timer;
-			trigger.SendMessage("OnTriggerEnter", collider);
+			trigger.SendMessage("OnTriggerEnter", me.unit.bike.transform.Find("RearWheel").GetComponent<Collider>());
 
 			Assert.True(me.stateData.dead);
 			Assert.NotNull(me.unit.riderRagdoll);
@@ -157,18 +187,29 @@ namespace Vellatix.Tests
 			RunUntil(() => !me.stateData.dead, "the player respawns");
 			Assert.True(ride.timer - diedAt >= cooldown - 0.05);
 			Assert.NotNull(me.unit.rider);
+			// Respawned at the start item's spawn point.
+			var spawn = Object.FindObjectOfType<TrackStart>().playersSpawnPoint;
+			Assert.NotNull(spawn.GetComponent<RideSpawnPoint>());
+			Assert.Equal(spawn.position.z, me.unit.bike.transform.position.z, 3);
 		}
 
 		[Fact]
-		public void FinishingSendsTheFinishCommandAndShowsTheRewards()
+		public void TheFinishPointShowsTheRewardsAndTheWinnerAndContinueGoesBackToTheMenu()
 		{
+			BootRide();
+			// The tutorial levels done, as the server's sync of a finish would give them.
+			var profile = AppModules.GetInstance<ServerProfile>();
+			profile.SyncChanges(new Hash { ["TutorialFirstRide@isCompleted"] = true, ["TutorialSecondRide@isCompleted"] = true }, null);
+			profile.ReloadProfile();
 			var ride = StartRace();
 			RunUntilStarted(ride);
 			Answer("finishRide", "{'result': true, 'ratingDelta': 7}");
 			var popup = DB.GetItem<GUIPopupInfo>("RideFinishPopup");
 			RunUntil(() => ride.rideTime > 0.5f, "the race runs");
 
-			ride.Finish(ride.localPlayer);
+			var finishPoint = Object.FindObjectOfType<RideFinishPoint>();
+			Assert.True(finishPoint.GetComponent<Collider>().isTrigger);
+			finishPoint.SendMessage("OnTriggerEnter", ride.localPlayer.unit.bike.transform.Find("FrontWheel").GetComponent<Collider>());
 
 			RunUntil(() => GUIGame.IsPopupShowed(popup), "the finish popup is shown");
 			var finish = Sent("finishRide");
@@ -178,7 +219,27 @@ namespace Vellatix.Tests
 			var view = GUIPopups.instance.GetComponent(popup).GetComponent<GUIViewRideFinish>();
 			Assert.True(view.hasRewards);
 			Assert.Equal(7, view.ratingDelta);
-			Assert.True(view.localPlayerWon);
+			Assert.True(PopupChild(popup, "Won").activeSelf);
+
+			Click(PopupChild(popup, "Continue/Button"));
+			RunUntil(() => Scenes.instance.currentScene.name == "MainMenu" && !Scenes.instance.sceneLoading, "back in the menu");
+			Assert.False(GUIGame.IsPopupShowed(popup));
+			Assert.True(Ride.instance == null);
+		}
+
+		[Fact]
+		public void ATutorialRidesFinishSendsItsResultAndShowsTheFinish()
+		{
+			var level = DB.GetItem<TutorialLevelInfo>("TutorialFirstRide");
+			var ride = StartRace(level: level);
+			RunUntilStarted(ride);
+			var popup = DB.GetItem<GUIPopupInfo>("RideFinishPopup");
+
+			ride.Finish(ride.localPlayer);
+
+			RunUntil(() => GUIGame.IsPopupShowed(popup), "the finish popup is shown");
+			Assert.Same(level, ride.levelInfo);
+			Assert.Equal("TutorialFirstRide", Sent("finishRide").GetString("item"));
 		}
 
 		[Fact]
@@ -205,25 +266,24 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
-		public void RideActionsPauseAndExitAndTheStartBlockerOpensAtTheStart()
+		public void TheRideScreenPausesResumesAndLeavesAndTheStartBlockerOpensAtTheStart()
 		{
 			var ride = StartRace();
-			var blocker = new GameObject("Blocker");
-			blocker.AddComponent<Rigidbody>();
-			var mechanism = blocker.AddComponent<StartBlockerMechanism>();
-			var actions = AppModules.GetInstance<AppActions>();
+			var blocker = Object.FindObjectOfType<StartBlockerMechanism>();
+			Assert.Equal("Start", blocker.GetComponentInParent<TrackItemCustom>().transform.name);
 			try
 			{
+				Assert.Equal(Quaternion.identity, blocker.transform.localRotation);
 				RunUntilStarted(ride);
-				RunUntil(() => Quaternion.Angle(mechanism.transform.localRotation, Quaternion.Euler(-90f, 0f, 0f)) < 1f, "the blocker opens");
+				RunUntil(() => Quaternion.Angle(blocker.transform.localRotation, Quaternion.Euler(-90f, 0f, 0f)) < 1f, "the blocker opens");
 
-				actions.StartAction(DB.GetItem<AppActionInfo>("RidePauseAction"), true, null);
+				Click(FrameChild("Pause"));
 				Assert.Equal(0f, Time.timeScale);
-				actions.StartAction(DB.GetItem<AppActionInfo>("RideResumeAction"), true, null);
+				Click(FrameChild("Resume"));
 				Assert.Equal(1f, Time.timeScale);
 
 				// With a tutorial level left, leaving the race goes on to that level.
-				actions.StartAction(DB.GetItem<AppActionInfo>("RideExitAction"), true, null);
+				Click(FrameChild("Exit"));
 				Assert.True(ride.isRideQuited);
 				Assert.IsType<TutorialLevelInfo>(AppModules.GetInstance<ServerMatchmaking>().request.target);
 			}
@@ -266,7 +326,7 @@ namespace Vellatix.Tests
 			Assert.Equal(new[] { false, false }, results);
 			Assert.Equal(2, failed);
 			Assert.False(matchmaking.hasRequest);
-			Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+			Assert.Equal("MainMenu", Scenes.instance.currentScene.name);
 		}
 
 		[Fact]

@@ -8,97 +8,6 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// A local race for the unit jobs, without matchmaking or a server: Ride's own steps (modules of the shipped
-	// "Ride" info, units from the "RideUnit" info, track, spawn, start) in the order BaseRideNetwork runs them,
-	// on the RideTrack scene. Dies and finishes are applied at once, as the network's own events would.
-	public class RideUnitTestRide : Ride
-	{
-		internal static IRidePlayer[] nextPlayers;
-
-		IRidePlayer[] _allPlayers;
-
-		protected override IEnumerable<IRidePlayer> GetAllPlayers()
-		{
-			return _allPlayers ?? new IRidePlayer[0];
-		}
-
-		public override float GetBotDifficult(IRidePlayer player)
-		{
-			return botDifficult;
-		}
-
-		internal static float botDifficult;
-
-		public override IPlayableInfo levelInfo
-		{
-			get { return DB.GetItem<GlobalRankedLevelInfo>("RideLevel"); }
-		}
-
-		protected override RideInfo GetRideInfo()
-		{
-			return DB.GetItem<RideInfo>("Ride");
-		}
-
-		protected override void Initialize()
-		{
-			typeof(Ride).GetField("_unitInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, DB.GetItem<RideUnitInfo>("RideUnit"));
-			ClearRideState();
-			StartCoroutine(C_Initialize());
-		}
-
-		IEnumerator C_Initialize()
-		{
-			yield return InitModules(false);
-			_allPlayers = nextPlayers;
-			CreateUnits();
-			InitUnits();
-			yield return CreateTrack(false);
-			OnTrackCreated();
-			foreach (var player in players)
-			{
-				ResetPlayer(player);
-				SpawnPlayer(player);
-			}
-			StartRide(timer);
-		}
-
-		public override string GetTrackString()
-		{
-			return "Start|Jump|Finish";
-		}
-
-		protected override void LocalPlayerDie(IRidePlayer player)
-		{
-			CrashPlayer(player, timer);
-		}
-
-		protected override void LocalPlayerFinished(IRidePlayer player)
-		{
-			PlayerFinished(player, timer);
-		}
-	}
-
-	public abstract class RideUnitRaceTestBase : RideUnitTestBase
-	{
-		// The local player "me", and a bot "bot" and another client's player "other" when asked for.
-		protected RideUnitTestRide StartRace(bool withBot = false, bool withOther = false)
-		{
-			Boot();
-			var players = new List<IRidePlayer> { CreatePlayer("me", true, false) };
-			if (withBot)
-				players.Add(CreatePlayer("bot", false, true));
-			if (withOther)
-				players.Add(CreatePlayer("other", false, false));
-			var scenes = Scenes.instance;
-			scenes.LoadScene(DB.GetItem<RideSceneInfo>("RideTrack"));
-			RunUntil(() => !scenes.sceneLoading, "race scene load");
-			RideUnitTestRide.nextPlayers = players.ToArray();
-			var ride = new GameObject("Ride").AddComponent<RideUnitTestRide>();
-			RunUntil(() => ride.isRideStarted && ride.timeBeforeStart <= 0, "ride start");
-			return ride;
-		}
-	}
-
 	// A key held down, as an on-screen or keyboard key reports itself to RideInputKeyCollection.
 	class RideUnitHeldKey : IRideInputKey
 	{
@@ -106,7 +15,8 @@ namespace Vellatix.Tests
 		public float value { get; set; } = 1f;
 	}
 
-	public class RideUnitRaceTests : RideUnitRaceTestBase
+	// E7-E12, E16-E18 on the race that the ranked level's play starts with the stand-in server's room.
+	public class RideUnitRaceTests : RideSessionTestBase
 	{
 		private static RideUnitHeldKey Hold(string key)
 		{
@@ -125,6 +35,7 @@ namespace Vellatix.Tests
 		public void HeldKeysBecomeBikeInputAndFinishClampsIt()
 		{
 			var ride = StartRace();
+			RunUntilStarted(ride);
 			var me = ride.localPlayer;
 			var keys = new[] { Hold("KeyTorque"), Hold("KeyTiltRight"), Hold("KeyNitro") };
 			try
@@ -151,8 +62,8 @@ namespace Vellatix.Tests
 		[Fact]
 		public void BotsGetTheirDifficultyAndDriveTheirBikes()
 		{
-			RideUnitTestRide.botDifficult = 0.5f;
-			var ride = StartRace(true);
+			var ride = StartRace();
+			RunUntilStarted(ride);
 			var bot = ride.players.Single(p => p.playerType == RidePlayerType.Bot);
 			EngineLoop.RunFrames(3);
 
@@ -170,6 +81,7 @@ namespace Vellatix.Tests
 		public void NitroComesAfterItsCooldownWithThePerkPowerAndIsUsedByItsKey()
 		{
 			var ride = StartRace();
+			RunUntilStarted(ride);
 			var nitro = ride.localPlayer.unit.bike.GetComponentInChildren<BikeDynamicNitro>();
 			var perk = ride.localPlayer.unit.GetComponent<RidePlayerPerks>().GetPerk<PlayerNitro>();
 			EngineLoop.RunFrames(2);
@@ -203,6 +115,7 @@ namespace Vellatix.Tests
 		public void HardHitsWearDurabilityDownToACrashAndTheUnitRespawnsAfterItsCooldown()
 		{
 			var ride = StartRace();
+			RunUntilStarted(ride);
 			var me = ride.localPlayer;
 			var durability = me.unit.GetComponent<RidePlayerPerks>().GetPerk<PlayerDurability>();
 			EngineLoop.RunFrames(2);
@@ -227,20 +140,13 @@ namespace Vellatix.Tests
 		[Fact]
 		public void AnotherClientsSyncStateMovesItsBikeAndCorruptStateCrashesIt()
 		{
-			var ride = StartRace(withOther: true);
-			var other = (RideNetworkPlayerSlot)ride.players.Single(p => p.playerType == RidePlayerType.OtherPlayer);
-			// Connected to the network (network time runs) with the other client in the room.
-			PhotonNetwork.ConnectUsingSettings("1");
-			try
-			{
-				other.connected = true;
-				RunUntil(() => ride.rideTime > 1.6f, "sync after the start");
-				SyncFromTheNetwork(ride, other);
-			}
-			finally
-			{
-				PhotonNetwork.Disconnect();
-			}
+			var ride = StartRace("other1");
+			RunUntilStarted(ride);
+			var other = ride.FindPlayer("other1");
+			// The other client joins the race's network room.
+			other.connected = true;
+			RunUntil(() => ride.rideTime > 1.6f, "sync after the start");
+			SyncFromTheNetwork(ride, other);
 		}
 
 		private void SyncFromTheNetwork(Ride ride, RideNetworkPlayerSlot other)
@@ -272,26 +178,30 @@ namespace Vellatix.Tests
 			PhotonNetwork.OnEventCall(NetworkRideUnit.SyncUnitDataCode, buffer, 2);
 		}
 
-		// E12
+		// E12: a smile of the local player's pack used from the ride screen.
 		[Fact]
-		public void SmilesAreShownForTheirTimeAndLimitedInNumber()
+		public void SmilesUsedOnTheRideScreenAreShownForTheirTimeAndLimitedInNumber()
 		{
 			var ride = StartRace();
 			var smiles = ride.localPlayer.unit.GetComponent<RideUnitSmiles>();
-			var hello = DB.GetItem<SmileInfo>("SmileHello");
+			var views = FrameChild("PlayerSmiles/Smiles").GetComponentsInChildren<GUIItemViewRideSmileInfo>();
+			Assert.Equal(new[] { "SmileHello", "SmileWow" }, views.Select(v => v.info.name));
+			Assert.All(views, v => Assert.NotNull(v.keyboardKey));
+			var hello = views[0].transform.Find("Use").gameObject;
 			var shown = 0;
 			System.Action localUsed = () => shown++;
 			RideUnitSmiles.localPlayerUsedSmile += localUsed;
 			try
 			{
-				smiles.UseSmile(hello);
+				Click(hello);
 				Assert.Equal(1, shown);
-				Assert.Same(hello, smiles.lastSmileUsage);
+				Assert.Same(views[0].info, smiles.lastSmileUsage);
+				Assert.True(FrameChild("PlayerSmiles").GetComponent<Vellatix.Dirt.Views.GUIItemViewRidePlayerSmiles>().hasUsedSmile);
 				RunUntil(() => smiles.lastSmileUsage == null, "smile cleared");
 
 				smiles.maxUsages = 2;
-				smiles.UseSmile(hello);
-				smiles.UseSmile(hello);
+				Click(hello);
+				Click(hello);
 				Assert.Equal(2, smiles.currenUsages);
 				Assert.Equal(2, shown);
 			}
@@ -307,12 +217,13 @@ namespace Vellatix.Tests
 		{
 			var ride = StartRace();
 			var module = ride.rideCameraModule;
+			var data = ride.localPlayer.playerData;
 
-			module.SetPlayers(new IRidePlayer[] { CreatePlayer("a", true, false), CreatePlayer("b", true, false) });
+			module.SetPlayers(new IRidePlayer[] { new RideNetworkPlayerSlot(data, true, false), new RideNetworkPlayerSlot(data, true, false) });
 			Assert.Equal(new[] { new Rect(0, 0.5f, 1, 0.5f), new Rect(0, 0, 1, 0.5f) }, module.cameras.Select(c => c.rect).ToArray());
 			Assert.Equal(new[] { "MainCamera", "Untagged" }, module.cameras.Select(c => c.tag).ToArray());
 
-			module.SetPlayers(new IRidePlayer[] { CreatePlayer("a", true, false), CreatePlayer("b", true, false), CreatePlayer("c", true, false) });
+			module.SetPlayers(new IRidePlayer[] { new RideNetworkPlayerSlot(data, true, false), new RideNetworkPlayerSlot(data, true, false), new RideNetworkPlayerSlot(data, true, false) });
 			Assert.Equal(new[] { new Rect(0, 0.5f, 0.5f, 0.5f), new Rect(0.5f, 0.5f, 0.5f, 0.5f), new Rect(0, 0, 0.5f, 0.5f) }, module.cameras.Select(c => c.rect).ToArray());
 		}
 
@@ -324,9 +235,10 @@ namespace Vellatix.Tests
 			var wheel = (BikePhysicalWheel)ride.localPlayer.unit.bike.GetComponent<IBikeDynamic>().rearWheel;
 			var fx = wheel.GetComponent<BikeWheelFX>();
 			var dirt = wheel.GetComponentInChildren<WheelDirt>();
-			var ground = new GameObject("Ground");
-			ground.AddComponent<MeshRenderer>().sharedMaterial = DB.GetItem<RideSceneInfo>("RideTrack").Load<RideFXData>("FX").wheelsDirtData[0].materials[0];
-			var hit = new Collision { collider = ground.AddComponent<BoxCollider>(), relativeVelocity = new Vector3(0, 0, 8), contacts = new[] { new ContactPoint { point = new Vector3(0, 0, 12) } } };
+			// The track's ground, of the scene's dirt material.
+			var ground = Object.FindObjectOfType<TrackStart>().transform.Find("Ground").gameObject;
+			var hit = new Collision { collider = ground.GetComponent<BoxCollider>(), relativeVelocity = new Vector3(0, 0, 8), contacts = new[] { new ContactPoint { point = new Vector3(0, 0, 12) } } };
+			Assert.Same(DB.GetItem<RideSceneInfo>("RideTrack").Load<RideFXData>("FX").wheelsDirtData[0].materials[0], ground.GetComponent<MeshRenderer>().sharedMaterial);
 
 			wheel.SendMessage("OnCollisionEnter", hit);
 			EngineLoop.RunFor(0.2f);
@@ -341,21 +253,33 @@ namespace Vellatix.Tests
 			Assert.False(dirt.dirtEnabled);
 		}
 
-		// E18
+		// E18: the race scene's render settings and the track's sun light; the loading screen's own (DB/Ride/RidePlayersPopup)
+		// over them while it shows.
 		[Fact]
-		public void TheRaceScenesRenderSettingsApplyWhileItsLoaderLives()
+		public void TheRaceScenesRenderSettingsAndSunApplyUnderTheLoadingScreensOwn()
 		{
-			RenderSettings.fog = false;
-			RenderSettings.fogDensity = 0.01f;
-			StartRace();
-
+			var ride = StartRace();
+			var loading = DB.GetItem<GUIPopupInfo>("RidePlayersPopup");
+			RunUntil(() => !GUIGame.IsPopupShowed(loading), "the loading screen hides");
+			var sun = Object.FindObjectOfType<TrackSun>();
+			var lightmaps = Object.FindObjectsOfType<TrackItemLightmaps>();
+			Assert.Equal(ride.track.generatedItems.Count(), lightmaps.Length);
+			Assert.All(lightmaps, l => Assert.Same(l.LoadLightmap(0), LightmapSettings.lightmaps[l.transform.Find("Ground").GetComponent<MeshRenderer>().lightmapIndex].lightmapColor));
+			Assert.Same(sun.runtimeLight, sun.currentLight);
 			Assert.True(RenderSettings.fog);
 			Assert.Equal(0.02f, RenderSettings.fogDensity);
+			Assert.True(sun.GetComponent<Light>().enabled);
 
-			Object.Destroy(Object.FindObjectOfType<RideSceneRenderSettingsLoader>().gameObject);
-			EngineLoop.RunFrames(1);
+			GUIPopups.instance.Show(loading, ShowOptions.ForceImmediate);
+			RunUntil(() => GUIGame.IsPopupShowed(loading), "the loading screen shows");
 			Assert.False(RenderSettings.fog);
-			Assert.Equal(0.01f, RenderSettings.fogDensity);
+			Assert.False(sun.GetComponent<Light>().enabled);
+			Assert.True(PopupChild(loading, "Light").GetComponent<Light>().enabled);
+
+			GUIPopups.instance.Hide(loading, ShowOptions.ForceImmediate);
+			RunUntil(() => !GUIGame.IsPopupShowed(loading), "the loading screen hides");
+			Assert.True(RenderSettings.fog);
+			Assert.True(sun.GetComponent<Light>().enabled);
 		}
 	}
 }

@@ -4,11 +4,11 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E14: the crash hands the rider's pose to its ragdoll; the respawn brings back a rider on the bike.
-	public class RideUnitRiderTests : RideUnitRaceTestBase
+	// E14: the crash hands the rider's pose to its ragdoll (DB/Bike/Rider); the respawn brings back a rider on the bike.
+	public class RideUnitRiderTests : RideSessionTestBase
 	{
 		[Fact]
-		public void CrashCopiesTheRiderPoseIntoItsRagdollAndRespawnBringsTheRiderBack()
+		public void CrashCopiesTheRiderPoseIntoItsRagdollThatCriesOnHardHitsAndRespawnBringsTheRiderBack()
 		{
 			var ride = StartRace();
 			var me = ride.localPlayer;
@@ -26,6 +26,12 @@ namespace Vellatix.Tests
 			Assert.Same(ragdoll, ragdollHead.GetComponent<RiderBone>().ragdoll);
 			Assert.Same(ragdoll.rider.GetBone("Hips"), Assert.Single(ragdoll.rider.skins).rootBone);
 			Assert.Equal(12, ragdollHead.gameObject.layer);
+
+			// A hard hit of a bone plays one of the ragdoll's hit sounds.
+			var ground = Object.FindObjectOfType<TrackStart>().transform.Find("Ground").GetComponent<Collider>();
+			ragdollHead.SendMessage("OnCollisionEnter", new Collision { collider = ground, relativeVelocity = new Vector3(0, 5, 0) });
+			var hit = ragdoll.hitsSfx.GetComponentInChildren<SfxMute>().GetComponent<AudioSource>();
+			Assert.Same(ragdoll.hitsSfx.clips[0], hit.clip);
 
 			RunUntil(() => !me.stateData.dead, "respawn");
 			Assert.Null(me.unit.riderRagdoll);

@@ -5,25 +5,16 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E15: the track built from the room's track string in the race scene (src/Resources/DB/RideUnit/RideTrack*).
-	public class RideUnitTrackTests : AppTestBase
+	// E15: the track of the race built from the room's track string (src/Resources/DB/RideUnit/RideTrack*).
+	public class RideUnitTrackTests : RideSessionTestBase
 	{
-		private TrackDBItems LoadTrackScene()
-		{
-			Boot();
-			var scenes = Scenes.instance;
-			scenes.LoadScene(DB.GetItem<RideSceneInfo>("RideTrack"));
-			RunUntil(() => !scenes.sceneLoading, "race scene load");
-			return new GameObject("Track").AddComponent<TrackDBItems>();
-		}
-
 		[Fact]
-		public void TrackStringBecomesTrackItemsJoinedEndToStart()
+		public void TheRoomsTrackStringBecomesTrackItemsJoinedEndToStartWithTheBackgroundAndANewStringReplacesIt()
 		{
-			var track = LoadTrackScene();
-
-			var done = track.CreateTrack("Start|Jump|Flat|Finish", false);
-			RunUntil(() => !done.keepWaiting, "track creation");
+			BootRide();
+			server.rideTrack = "Start|Jump|Flat|Finish";
+			var ride = StartRace();
+			var track = ride.track;
 
 			Assert.True(track.isReady);
 			var items = track.generatedItems.ToArray();
@@ -32,16 +23,13 @@ namespace Vellatix.Tests
 			for (int i = 1; i < items.Length; i++)
 				Assert.True(Vector3.Distance(items[i - 1].GetEndPoint(), items[i].GetStartPoint()) < 0.001f);
 			Assert.Equal(new Vector3(0, 2, 90), items[3].GetEndPoint());
-			Assert.NotNull(Object.FindObjectOfType<TrackStart>());
-			Assert.Equal(80f, Object.FindObjectOfType<RideFinishPoint>().transform.position.z, 3);
-		}
-
-		[Fact]
-		public void UnknownItemsAreSkippedAndANewStringReplacesTheTrack()
-		{
-			var track = LoadTrackScene();
-			var first = track.CreateTrack("Start|Finish", true);
-			RunUntil(() => !first.keepWaiting, "first track");
+			Assert.All(items, i => Assert.Equal(Layer.Floor, i.transform.Find("Ground").gameObject.layer));
+			Assert.Same(Object.FindObjectOfType<TrackStart>(), ride.trackStart);
+			Assert.Equal(80f, ride.endWorldPoint.z, 3);
+			// The background covers the track and its bonus length.
+			var hills = Object.FindObjectOfType<TrackBackgroundDBItems>().transform.Cast<Transform>().ToArray();
+			Assert.Equal(new[] { "Hills", "Hills" }, hills.Select(h => h.name));
+			Assert.Equal(new Vector3(0, 0, 100), hills[1].position);
 
 			var second = track.CreateTrack("Start|Loop|Jump|Finish", true);
 			RunUntil(() => !second.keepWaiting, "second track");
@@ -54,35 +42,14 @@ namespace Vellatix.Tests
 		[Fact]
 		public void GeneratedLevelHasStartItemsOfTheLengthAndFinish()
 		{
-			var scene = LoadTrackSceneInfo();
+			Boot();
+			var scene = DB.GetItem<RideSceneInfo>("RideTrack");
 
 			var level = scene.GenerateLevel(100).Split('|');
 
 			Assert.Equal("Start", level.First());
 			Assert.Equal("Finish", level.Last());
 			Assert.True(scene.GetTrackLength(string.Join("|", level)) >= 100);
-		}
-
-		[Fact]
-		public void BackgroundCoversTheTrackAndItsBonusLength()
-		{
-			var track = LoadTrackScene();
-			var background = new GameObject("Background").AddComponent<TrackBackgroundDBItems>();
-			background.bonusLength = 100;
-
-			var done = track.CreateTrack("Start|Jump|Finish", true);
-			RunUntil(() => !done.keepWaiting, "track creation");
-
-			var hills = background.transform.Cast<Transform>().ToArray();
-			Assert.Equal(2, hills.Length);
-			Assert.All(hills, h => Assert.Equal("Hills", h.name));
-			Assert.Equal(new Vector3(0, 0, 100), hills[1].position);
-		}
-
-		private RideSceneInfo LoadTrackSceneInfo()
-		{
-			Boot();
-			return DB.GetItem<RideSceneInfo>("RideTrack");
 		}
 	}
 }

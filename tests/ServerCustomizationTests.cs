@@ -5,7 +5,8 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// B7 through the customization: an edit is saved with its ServerProfile.Change* command when it is hidden.
+	// B7 through the customization: an edit is saved with its ServerProfile.Change* command when it is hidden, and the
+	// profile shows what the answer's changes hold.
 	public class ServerCustomizationTests : AppTestBase
 	{
 		[Fact]
@@ -17,6 +18,7 @@ namespace Vellatix.Tests
 				request = r;
 				var reply = new JsonObject();
 				reply["result"] = true;
+				reply["changes"] = new JsonObject { ["userAvatar"] = r["item"] };
 				return reply;
 			}));
 			var customization = ProfileCustomization.instance;
@@ -28,6 +30,7 @@ namespace Vellatix.Tests
 
 			RunUntil(() => request != null, "the edit was not sent");
 			Assert.Equal(avatar.name, request["item"]);
+			RunUntil(() => Profile.instance.userAvatarInfo == avatar, "the profile does not show the picked avatar");
 		}
 	}
 }

@@ -126,7 +126,7 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
-		public void ARefusedLoginLeavesTheProfileLoggedOut()
+		public void ARefusedLoginLeavesTheProfileLoggedOutAndItsPopupLogsInAgain()
 		{
 			var obsolete = 0;
 			Action onObsolete = () => obsolete++;
@@ -144,6 +144,13 @@ namespace Vellatix.Tests
 				Assert.True(serverProfile.isObsoleteVersion);
 				Assert.Equal(1, obsolete);
 				Assert.Equal(AppState.ServerDisconnected, AppModules.GetInstance<AppStateHandler>().GetState());
+
+				var popup = ShownPopup("LoginPopup");
+				Assert.Equal("83%", popup.Find("Steps").GetComponent<UILabel>().text);
+				server.SetAnswer("login", null);
+				Click(popup.Find("Retry/Label").gameObject);
+				RunUntil(() => serverProfile.isLoggedIn, "no login from the popup");
+				RunUntil(() => GUIPopups.instance.IsHided(DB.GetItem<GUIPopupInfo>("LoginPopup")), "the login popup stays");
 			}
 			finally
 			{
@@ -166,6 +173,7 @@ namespace Vellatix.Tests
 				return Reply(true, ("serverDateTime", (first ? slow : fast).ToString("O")));
 			});
 			var synchronizer = AppModules.GetInstance<ServerTimeSynchronizer>();
+			RunUntil(() => !synchronizer.syncInProcess, "the login's sync did not end");
 
 			synchronizer.SyncTimer(new JsonObject { ["syncTimeAttempts"] = 2L });
 			RunUntil(() => !synchronizer.syncInProcess, "the sync did not end");

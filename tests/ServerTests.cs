@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using SimpleJson;
 using UnityEngine;
@@ -104,25 +105,51 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
-		public void ServerTimeSyncSetsTheServerTimer()
+		public void TheTimeSynchronizerSyncsTheServerTimerAtLogin()
 		{
 			var serverTime = new DateTime(2031, 5, 1, 12, 0, 0, DateTimeKind.Utc);
-			var serverProfile = BootOnline();
-			server.SetAnswer("getServerTime", r => Reply(("serverDateTime", serverTime.ToString("O"))));
+			BootOnline(s => s.SetAnswer("getServerTime", r => Reply(("serverDateTime", serverTime.ToString("O")))));
+			var synchronizer = AppModules.GetInstance<ServerTimeSynchronizer>();
 
-			serverProfile.SyncServerTime();
-			RunUntil(() => Math.Abs((SyncTime.serverTimer.now - serverTime).TotalSeconds) < 5, "the server timer was not synced");
+			RunUntil(() => synchronizer.success && !synchronizer.syncInProcess, "the synchronizer did not run at login");
+			Assert.InRange((SyncTime.serverTimer.now - serverTime).TotalSeconds, 0, 5);
 		}
 
 		[Fact]
-		public void OnlineUsersCountIsReadFromTheAnswer()
+		public void ACoinSpendingReplyShowsItsEffectsAndPassesEveryMiddleware()
+		{
+			BootOnline(s => s.SetAnswer("changeUserName", r => Reply(("changes", (string)r["userName"] == "Rich"
+				? new JsonObject { ["Coins@count"] = 250L } : new JsonObject { ["Coins@count"] = 200L, ["Gems@count"] = 5L }))));
+			MainMenu();
+			Run(Command("ChangeUserNameCommand").With("userName", "Rich"));
+			var succeeded = new System.Collections.Generic.List<string>();
+			Action<GameServerCommandInfo> onSucceed = i => succeeded.Add(i.commandName);
+			Vellatix.Dirt.Server.MiddlewareCommandExecutionEvent.commandSucceed += onSucceed;
+			try
+			{
+				Run(Command("ChangeUserNameCommand").With("userName", "Payer"));
+			}
+			finally
+			{
+				Vellatix.Dirt.Server.MiddlewareCommandExecutionEvent.commandSucceed -= onSucceed;
+			}
+
+			Assert.Contains("changeUserName", succeeded);
+			var effects = GUIIndependentEffects.instance.transform;
+			var payment = Assert.Single(effects.GetComponentsInChildren<GUIViewGameResourcePaymentEffect>()).paymentData;
+			Assert.Equal(("Coins", 50), (payment.gameResource.name, payment.count));
+			Assert.Contains(("Gems", 5), effects.GetComponentsInChildren<GUIViewGameResourceRewardEffect>()
+				.Select(e => (e.rewardData.gameResource.name, e.rewardData.count)));
+		}
+
+		[Fact]
+		public void OnlineUsersCountShowsInTheMainMenu()
 		{
 			BootOnline(s => s.SetAnswer("getOnlineUsers", r => Reply(("onlineUsersCount", 42L))));
-			var activity = AppModules.GetInstance<GameServerActivity>();
 
-			activity.StartUpdateOnlineUsers();
+			var label = MainMenu().Find("OnlineUsers").GetComponent<UILabel>();
 
-			RunUntil(() => activity.onlineUsersCount == 42, "the online users count was not read");
+			RunUntil(() => label.text == "42", "the online users count is not shown");
 		}
 
 		[Fact]

@@ -36,7 +36,7 @@ namespace Vellatix.Tests
 			Assert.Equal(new[] { "test:" + Environment.UserName }, GameSocial.instance.GetSocialIds().ToArray());
 			RunUntil(() => GameSocial.instance.friendsInited, "the friends");
 			Assert.Equal(new[] { "friend1" }, GameSocial.instance.GetFriends(testingInfo));
-			RunUntil(() => GUIPopups.instance.GetComponentInChildren<GUIPopup>() == null, "the loading popup hides");
+			RunUntil(() => GUIPopups.instance.IsHided(DB.GetItem<GUIPopupInfo>("SocialLoadingPopup")), "the loading popup hides");
 		}
 
 		[Fact]

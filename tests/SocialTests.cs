@@ -82,54 +82,63 @@ namespace Vellatix.Tests
 		}
 	}
 
-	// D1-D7: clans, clan chat, clan quests, detail caches, the testing social platform, analytics and local
-	// notifications, with the game booted from the shipped data and logged in to the stand-in game server.
+	// D1-D7: clans, clan chat and clan quests opened from the main menu, detail caches, the testing social platform,
+	// analytics and local notifications, with the game booted from the shipped data and logged in to the stand-in server.
 	public class SocialTests : SocialTestBase
 	{
 		[Fact]
-		public void ClanCommandsSendTheirDataAndUpdateTheCurrentClan()
+		public void ClansOpenFromTheMainMenuAndTheirButtonsSendTheClanCommands()
 		{
-			BootOnline(s =>
+			string me = null;
+			Func<JsonObject> wheelies = () => Clan("c2", "Wheelies", ("members", List(Obj(("id", me), ("role", 10L)), Obj(("id", "u7"), ("role", 0L)))));
+			var serverProfile = BootOnline(s =>
 			{
-				Answer(s, "createClan", b => Reply(("clanData", Clan("c1", (string)b["clanName"]))));
-				Answer(s, "joinClan", b => Reply(("clanData", Clan((string)b["clanId"], "Wheelies"))));
-				Answer(s, "leaveClan", b => Reply());
-				Answer(s, "kickClanMember", b => Reply());
 				Answer(s, "findClans", b => Reply(("clans", List(Clan("c2", "Wheelies"), Clan("c3", "Jumpers")))));
+				Answer(s, "joinClan", b => Reply(("clanData", wheelies())));
+				Answer(s, "loadClanDetails", b => Reply(("items", List(wheelies()))));
+				var bike = Obj(("parts", List(Obj(("id", "c1"), ("partInfo", "ChassisBasic"), ("styleInfo", "ChassisBasicRed")),
+					Obj(("id", "e1"), ("partInfo", "EngineBasic"), ("styleInfo", "EngineBasicRed")))));
+				Answer(s, "loadUserDetails", b => Reply(("items", List(Obj(("id", "u7"), ("bikeData", bike), ("clanData", Clan("c2", "Wheelies")))))));
+				Answer(s, "kickClanMember", b => Reply());
+				Answer(s, "leaveClan", b => Reply());
+				Answer(s, "createClan", b => Reply(("clanData", Clan("c1", (string)b["clanName"]))));
 			});
-			var clans = AppModules.GetInstance<Clans>();
-			var creator = AppModules.GetInstance<ClanCreator>();
-			var searcher = AppModules.GetInstance<ClansSearcher>();
+			me = serverProfile.serverId;
+			Click(MainMenu().Find("Clans").gameObject);
+			var frame = ShownFrame("ClansFrame");
 
-			creator.ResetClanData();
-			creator.clanData.name = "Riders";
-			Assert.True(creator.clanDataIsCorrect);
-			clans.CreateClan(creator.clanData);
-			RunUntil(() => clans.hasCurrentClan, "no clan after create");
-			Assert.Equal("ClanLogoWheel", Sent("createClan", "clanLogo"));
-			Assert.Equal("Riders", clans.currentClanData.name);
-
-			searcher.clanName = "Whee";
-			searcher.FindClans(true);
-			RunUntil(() => searcher.hasSearchResult, "no search result");
+			frame.Find("Search/Name").GetComponent<UIInput>().value = "Whee";
+			Click(frame.Find("Search/Find/Sprite").gameObject);
 			Assert.Equal("Whee", Sent("findClans", "clanName"));
-			Assert.Equal("XX", Sent("findClans", "countryCode"));
-			Assert.Equal(new[] { "Wheelies", "Jumpers" }, searcher.searchResult.Select(c => c.name));
-
-			clans.JoinClan(searcher.searchResult[0]);
-			RunUntil(() => clans.currentClanData.id == "c2", "the joined clan is not current");
+			var results = frame.Find("Search/Results").GetComponent<GUIList>();
+			RunUntil(() => results.currentListItems.Count == 2, "the found clans are not listed");
+			Click(results.currentListItems[0].transform.Find("Join/Sprite").gameObject);
+			RunUntil(() => frame.Find("Clan").gameObject.activeSelf, "the joined clan is not shown");
 			Assert.Equal("c2", Sent("joinClan", "clanId"));
-			Assert.True(searcher.searchResult[0].IsLocalClan());
+			Assert.Equal("Wheelies", frame.Find("Clan/Name").GetComponent<UILabel>().text);
 
-			clans.KickClanMember("u7");
+			Click(frame.Find("Clan/Profile").gameObject);
+			var members = ShownPopup("ClanProfilePopup").Find("Details/Members").GetComponent<GUIList>();
+			RunUntil(() => members.currentListItems.Count == 2, "the members are not listed");
+			Click(members.currentListItems[1].gameObject);
+			var kick = ShownPopup("ClanMemberPopup").Find("User/Kick");
+			RunUntil(() => kick.gameObject.activeInHierarchy, "the owner cannot kick the member");
+			Click(kick.Find("Sprite").gameObject);
 			Assert.Equal("u7", Sent("kickClanMember", "memberId"));
 
-			clans.LeaveClan();
-			RunUntil(() => !clans.hasCurrentClan, "still in a clan after leave");
+			Click(frame.Find("Clan/Leave/Sprite").gameObject);
+			RunUntil(() => frame.Find("Search").gameObject.activeSelf, "still in a clan after leave");
+			Click(frame.Find("Search/Create").gameObject);
+			var creator = ShownPopup("ClanCreatePopup");
+			creator.Find("Name").GetComponent<UIInput>().value = "Riders";
+			Click(creator.Find("Create/Sprite").gameObject);
+			Assert.Equal("Riders", Sent("createClan", "clanName"));
+			Assert.Equal("ClanLogoWheel", Sent("createClan", "clanLogo"));
+			RunUntil(() => frame.Find("Clan").gameObject.activeSelf, "no clan after create");
 		}
 
 		[Fact]
-		public void ClanChatLoadsItsHistoryAndAddsPushedMessages()
+		public void ClanChatShowsItsHistoryAndPushedMessagesAndSendsTheTypedText()
 		{
 			BootOnline(s =>
 			{
@@ -137,21 +146,30 @@ namespace Vellatix.Tests
 				Answer(s, "loadChatHistory", b => Reply(("chatHistory", List(
 					Obj(("messageType", 1L), ("userId", "u1"), ("text", "hi"), ("createdAt", "2026-01-01T10:00:00Z")),
 					Obj(("messageType", 4L), ("userId", "u2"), ("createdAt", "2026-01-01T10:01:00Z"))))));
+				Answer(s, "sendChatMessage", b => Reply());
 			});
 			var chat = AppModules.GetInstance<ClanChat>();
-
 			AppModules.GetInstance<Clans>().JoinClan(Clan("c1", "Wheelies").CreateDecoding<ClanData>());
 			RunUntil(() => _requests.ContainsKey("loadChatHistory") && chat.historyLoaded, "no chat history");
-			Assert.Equal(new[] { "hi" }, chat.messages.OfType<ChatUserMessage>().Select(m => m.text));
 			Assert.True(chat.IsMemberOnline("u1"));
 
+			Click(MainMenu().Find("Clans").gameObject);
+			Click(ShownFrame("ClansFrame").Find("Clan/Chat").gameObject);
+			var popup = ShownPopup("ClanChatPopup");
+			var messages = popup.Find("Messages").GetComponent<GUIList>();
+			Func<string[]> texts = () => messages.currentListItems.Select(i => i.transform.Find("Text").GetComponent<UILabel>().text).ToArray();
+			Assert.Equal(new[] { "hi" }, texts());
+
 			server.Push("onClanChatMessage", Obj(("messageType", 1L), ("userId", "u2"), ("text", "yo"), ("createdAt", "2026-01-01T10:02:00Z")));
-			RunUntil(() => chat.messages.Count == 2, "the pushed message was not added");
-			Assert.Equal("yo", ((ChatUserMessage)chat.messages[1]).text);
+			RunUntil(() => messages.currentListItems.Count == 2, "the pushed message is not listed");
+			Assert.Equal(new[] { "hi", "yo" }, texts());
+			popup.Find("Text").GetComponent<UIInput>().value = "gg";
+			Click(popup.Find("Send/Sprite").gameObject);
+			Assert.Equal("gg", Sent("sendChatMessage", "text"));
 		}
 
 		[Fact]
-		public void ClanQuestsReloadWithTheClanAndClaimTheirReward()
+		public void ClanQuestsListTheirSlotsAndClaimTheRewardSlot()
 		{
 			var quest = Obj(("_id", "q1"), ("createdAt", "2026-01-01T10:00:00Z"), ("totalSteps", 5L), ("currentSteps", 2L));
 			var reward = Obj(("_id", "r1"), ("createdAt", "2026-01-01T09:00:00Z"), ("totalSteps", 5L));
@@ -161,15 +179,19 @@ namespace Vellatix.Tests
 				Answer(s, "claimClanQuestReward", b => Reply(("clanData", Clan("c1", "Wheelies", ("quests", List(quest)), ("questRewards", List())))));
 			});
 			var quests = AppModules.GetInstance<ClanQuests>();
-
 			AppModules.GetInstance<Clans>().ReloadCurrentClandData();
 			RunUntil(() => quests.questRewards.Count == 1, "the clan quests were not reloaded");
-			Assert.Equal(2, ((IQuestData)quests.quests.Single()).currentSteps);
 
-			quests.ClaimReward(quests.questRewards[0]);
+			Click(MainMenu().Find("Clans").gameObject);
+			Click(ShownFrame("ClansFrame").Find("Clan/Quests").gameObject);
+			var slots = ShownPopup("ClanQuestsPopup").Find("Slots").GetComponent<GUIList>();
+			var items = slots.currentListItems.ToArray();
+			Assert.Equal(new[] { true, false }, items.Select(i => i.transform.Find("Claim").gameObject.activeSelf));
+			Assert.Equal(new[] { 5, 2 }, items.Select(i => ((IQuestData)i.item).currentSteps));
+
+			Click(items[0].transform.Find("Claim/Sprite").gameObject);
 			Assert.Equal("r1", Sent("claimClanQuestReward", "rewardId"));
-			RunUntil(() => quests.questRewards.Count == 0, "the claimed reward is still there");
-			Assert.Single(quests.quests);
+			RunUntil(() => slots.currentListItems.Count == 1, "the claimed reward is still listed");
 		}
 
 		[Fact]

@@ -28,10 +28,9 @@ static class Program
 		}
 		Console.WriteLine("Game start: scene \"{0}\"", Vellatix.Scenes.instance.currentScene.name);
 
-		// The main menu frame, shown through GUIFrames as the main scene's start frame does.
+		// The main menu frame, shown by the main scene's start frame (DB/Scenes/MainMenu@Prefab).
 		var frames = Vellatix.GUIFrames.instance;
 		var mainMenu = Vellatix.DB.GetItem<Vellatix.GUIFrameInfo>("MainMenuFrame");
-		frames.Show(mainMenu, Vellatix.ShowOptions.ForceImmediate);
 		if (!EngineLoop.RunUntil(() => frames.IsShowed(mainMenu), TimeoutSeconds))
 		{
 			Console.Error.WriteLine("The main menu frame was not shown");

@@ -59,6 +59,7 @@ namespace Vellatix.Dirt
             Clans.currentClanChanged += this.OnBehaviourUpdated;
             Clans.currentClanDataChanged += this.OnBehaviourUpdated;
             ClanChat.onlineChanged += this.OnBehaviourUpdated;
+            ClanChat.messagesChanged += this.OnBehaviourUpdated;
         }
 
         private void OnDisable()
@@ -66,6 +67,7 @@ namespace Vellatix.Dirt
             Clans.currentClanChanged -= this.OnBehaviourUpdated;
             Clans.currentClanDataChanged -= this.OnBehaviourUpdated;
             ClanChat.onlineChanged -= this.OnBehaviourUpdated;
+            ClanChat.messagesChanged -= this.OnBehaviourUpdated;
         }
 
         public void SendChatMessage()

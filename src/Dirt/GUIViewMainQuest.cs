@@ -10,5 +10,7 @@ namespace Vellatix.Dirt
 
 		public bool hasQuest => currentQuestInfo != null;
 		public bool allQuestCompleted => module.allQuestCompleted;
+
+		public void Claim() => module.ClaimMainQuestReward( currentQuestInfo );
 	}
 }

@@ -172,7 +172,7 @@ namespace Vellatix.Dirt {
                 this.profile._userName = data.GetString("userName", profile.defaultUserName);
                 string serverId = data.id;
                 IDictionary<string, object> data2 = data.data;
-                this.profile._userAvatarInfo = AvatarInfoUtils.GetAvatarById(serverId);
+                this.profile._userAvatarInfo = data2.GetAvatarOrDefault(serverId);
                 this.profile._profileBackgroundInfo = data2.GetBackgroundOrDefault(serverId);
                 this.profile._profileAnimationInfo = data2.GetAnimationOrDefault(serverId);
                 this.profile._smilesPackInfo = data2.GetSmilesPackOrDefault(serverId);

@@ -6,6 +6,9 @@ namespace Vellatix.Dirt {
     public class ProfileLockers : MonoBehaviour {
         private readonly Dictionary<ProfileLockerInfo, ProfileLocker> _lockers = new Dictionary<ProfileLockerInfo, ProfileLocker>();
         private readonly List<ILockable> _items = new List<ILockable>();
+        private readonly HashSet<ILockable> _lockedItems = new HashSet<ILockable>();
+
+        public GUIPopupInfo unlockPopup;
 
         public ReadOnlyCollection<ILockable> items {
             get {
@@ -23,6 +26,25 @@ namespace Vellatix.Dirt {
             }
 
             ArrayUtils.SetItems(_items, ArrayUtils.SelectOfType<ILockable>(DB.GetItems<DBItem>()));
+        }
+
+        private void OnEnable() {
+            ServerProfile.profileChanged += OnProfileChanged;
+        }
+
+        private void OnDisable() {
+            ServerProfile.profileChanged -= OnProfileChanged;
+        }
+
+        // An item seen locked that a later profile change unlocks is queued for its unlock popup.
+        private void OnProfileChanged() {
+            foreach (ILockable item in _items) {
+                if (IsItemLocked(item)) {
+                    _lockedItems.Add(item);
+                } else if (_lockedItems.Remove(item)) {
+                    AppModules.GetInstance<UnlocksQueue>().AddUnlock(new UnlockShowData { popup = unlockPopup, item = item });
+                }
+            }
         }
 
         public ProfileLocker GetLocker(ProfileLockerInfo info) {

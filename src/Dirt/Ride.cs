@@ -229,7 +229,7 @@ namespace Vellatix.Dirt
 
         public bool isLocalPlayerWin
         {
-            get { return (finishedPlayers.FirstOrDefault() == localPlayer); }
+            get { return (playersByPosition.FirstOrDefault(p => p.stateData.finished) == localPlayer); }
         }
 
         public TrackStart trackStart

@@ -31,6 +31,16 @@ namespace Vellatix.Dirt
 			private set;
 		}
 		
+		private void OnEnable()
+		{
+			ServerProfile.loggedInResult += SyncTimer;
+		}
+
+		private void OnDisable()
+		{
+			ServerProfile.loggedInResult -= SyncTimer;
+		}
+
 		public void SyncTimer(IDictionary<string, object> data)
 		{
 			// Attempt count and per-attempt timeout come from data when the keys are present,

@@ -50,6 +50,7 @@ namespace UnityEngine
 	{
 		bool _enabled = true;
 		public bool enabled { get => _enabled; set => _enabled = value; }
+		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
 		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);

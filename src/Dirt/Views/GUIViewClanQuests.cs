@@ -62,6 +62,16 @@ namespace Vellatix.Dirt.Views
             }
         }
 
+        public List<ClanQuestSlotData> slots
+        {
+            get
+            {
+                var slots = this.questRewards.Select(r => new ClanQuestSlotData(r)).ToList();
+                slots.AddRange(this.quests.Select(q => new ClanQuestSlotData(q)));
+                return slots;
+            }
+        }
+
         private void OnEnable()
         {
             ClanQuests.questChanged += this.OnBehaviourUpdated;
