@@ -62,7 +62,8 @@ namespace Vellatix.Tests
 			});
 		}
 
-		// Boots online (unless booted) and starts the level (the ranked "RideLevel" when none is given) as its module's Play starts it,
+		// Boots online (unless booted) and starts the level as its module's Play starts it (the ranked "RideLevel" when none
+		// is given, by its Play button in the main menu's level list),
 		// the server pushing its room (its user with the smiles pack "SmilesBasic", and another user copied from the
 		// local one when asked); returns when the race is ready.
 		protected BaseRideNetwork StartRace(string otherUser = null, IPlayableInfo level = null)
@@ -78,8 +79,14 @@ namespace Vellatix.Tests
 					users.Add(new JsonObject { ["id"] = otherUser, ["name"] = otherUser, ["bikeData"] = me["bikeData"], ["riderData"] = me["riderData"] });
 				return room;
 			});
-			level = level ?? DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
-			level.GetModule().Play(level);
+			if (level == null)
+			{
+				var levels = MainMenu().Find("Levels").GetComponent<GUIList>();
+				RunUntil(() => levels.currentListItems.Any(), "the main menu lists the levels");
+				Click(levels.currentListItems.Single(i => i.item == DB.GetItem<GlobalRankedLevelInfo>("RideLevel")).transform.Find("Play").gameObject);
+			}
+			else
+				level.GetModule().Play(level);
 			RunUntil(() => Ride.instance != null && Ride.instance.isRideReady && !AppModules.GetInstance<ServerMatchmaking>().hasRequest, "the race is ready");
 			return (BaseRideNetwork)Ride.instance;
 		}

@@ -1,6 +1,7 @@
 // The engine's part of the game's start: creates the entry object as the first scene would (from the
 // "Entry" prefab asset in src/Resources), runs the frame loop and reports when the game has started.
 using System;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Vellatix.Dirt;
@@ -47,27 +48,65 @@ static class Program
 		}
 		Console.WriteLine("Logged in: user \"{0}\", id {1}", Profile.instance.userName, serverProfile.serverId);
 
-		// A ride started as a level's play button starts it; the server pushes the room, the race scene loads.
-		IPlayableInfo level = Vellatix.DB.GetItem<GlobalRankedLevelInfo>("RideLevel");
-		level.GetModule().Play(level);
+		// A new profile: the main menu's Tutorial button plays the tutorial's levels one after the other, then the
+		// main menu's level list plays the ranked level; each race's Continue goes on to the next or back to the menu.
+		var menu = frames.GetCurrentFrame().transform;
+		Click(menu.Find("Tutorial").gameObject);
+		var tutorial = Vellatix.AppModules.GetInstance<Tutorial>();
+		while (tutorial.currentTutorialLevel != null)
+			if (!Race()) return 1;
+		if (!EngineLoop.RunUntil(() => Vellatix.Scenes.instance.currentScene.name == "MainMenu" && frames.IsShowed(mainMenu), TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The tutorial did not go back to the main menu");
+			return 1;
+		}
+		Console.WriteLine("Tutorial done; back in \"{0}\"", frames.GetCurrentFrameInfo().name);
+		menu = frames.GetCurrentFrame().transform;
+		var levels = menu.Find("Levels").GetComponent<Vellatix.GUIList>();
+		if (!EngineLoop.RunUntil(() => levels.currentListItems.Any(), TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The main menu lists no level");
+			return 1;
+		}
+		Click(levels.currentListItems.First().transform.Find("Play").gameObject);
+		if (!Race()) return 1;
+		if (!EngineLoop.RunUntil(() => Vellatix.Scenes.instance.currentScene.name == "MainMenu" && frames.IsShowed(mainMenu), TimeoutSeconds))
+		{
+			Console.Error.WriteLine("The race did not go back to the main menu");
+			return 1;
+		}
+		Console.WriteLine("Back in \"{0}\"", frames.GetCurrentFrameInfo().name);
+		server.Stop();
+		return 0;
+	}
+
+	// One race: the server pushes the room and the race scene loads; the local bike reaches the finish point (the
+	// physics engine's trigger), the finish popup shows, and its Continue button leaves the race (its objects go with its scene).
+	static bool Race()
+	{
 		if (!EngineLoop.RunUntil(() => Ride.instance != null && Ride.instance.isRideStarted && Ride.instance.timeBeforeStart <= 0, TimeoutSeconds))
 		{
 			Console.Error.WriteLine("The ride did not start");
-			return 1;
+			return false;
 		}
 		var ride = Ride.instance;
-		Console.WriteLine("Ride started: scene \"{0}\", players: {1}", Vellatix.Scenes.instance.currentScene.name, ride.players.Count);
-
-		// The local player reaches the finish; the finish command goes to the server and the rewards popup shows.
+		Console.WriteLine("Ride started: {0}, scene \"{1}\", players: {2}", ride.levelInfo, Vellatix.Scenes.instance.currentScene.name, ride.players.Count);
 		var finishPopup = Vellatix.DB.GetItem<Vellatix.GUIPopupInfo>("RideFinishPopup");
-		ride.Finish(ride.localPlayer);
+		Object.FindObjectOfType<RideFinishPoint>().SendMessage("OnTriggerEnter", ride.localPlayer.unit.bike.transform.Find("FrontWheel").GetComponent<Collider>());
 		if (!EngineLoop.RunUntil(() => GUIGame.IsPopupShowed(finishPopup), TimeoutSeconds))
 		{
 			Console.Error.WriteLine("The ride finish was not shown");
-			return 1;
+			return false;
 		}
-		Console.WriteLine("Ride finished: position {0}, time {1:0.00} s", ride.localPlayer.stateData.rideResultPosition, ride.rideTime);
-		server.Stop();
-		return 0;
+		Console.WriteLine("Ride finished: position {0}, won: {1}, time {2:0.00} s", ride.localPlayer.stateData.rideResultPosition, ride.isLocalPlayerWin, ride.rideTime);
+		Click(Vellatix.GUIPopups.instance.GetComponent(finishPopup).transform.Find("Continue/Button").gameObject);
+		return EngineLoop.RunUntil(() => ride == null, TimeoutSeconds);
+	}
+
+	// A click as the GUI camera gives it: the global onClick event, then OnClick sent to the object.
+	static void Click(GameObject go)
+	{
+		UICamera.onClick?.Invoke(go);
+		UICamera.Notify(go, "OnClick", null);
 	}
 }

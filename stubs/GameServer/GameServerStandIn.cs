@@ -3,8 +3,9 @@
 // route is matched by its full name or by its last part (the command name). It answers the gate command with its
 // own host and port, the login command with a new profile, the server-time command with the current time, the
 // start-ride command with the time the room comes by, then pushes the start-ride message with the room (the
-// profile logged in on that connection and one bot, on the ride settings' track, scene and room type), and every
-// other route with result: true; every reply echoes the request's messageGuid. Tests can register their own answer
+// profile logged in on that connection and one bot, on the ride settings' track, scene and room type), the
+// finish-ride command with the finished item marked completed in the profile's changes, and every other route with
+// result: true; every reply echoes the request's messageGuid. Tests can register their own answer
 // for a route (SetAnswer; one for the start-ride message's route gets the room and returns the room to push) and
 // push a message to every connected client (Push); requestReceived tells each request with its command name.
 using System;
@@ -21,12 +22,13 @@ namespace Vellatix.StandIn
 {
 	public class GameServerStandIn
 	{
-		// Command names (last part of the route) of the three routes with their own answers.
+		// Command names (last part of the route) of the routes with their own answers.
 		public string gateCommand = "gate";
 		public string loginCommand = "login";
 		public string serverTimeCommand = "getServerTime";
 		public string startRideCommand = "startRide";
 		public string startRideMessage = "onStartRide";
+		public string finishRideCommand = "finishRide";
 
 		// The room of a started ride (RoomData's track string, scene and room type items).
 		public string rideTrack = "Start|Jump|Finish";
@@ -189,6 +191,10 @@ namespace Vellatix.StandIn
 					"{\"id\":\"e2\",\"partInfo\":\"EngineBasic\",\"styleInfo\":\"EngineBasicRed\",\"stats\":[{\"statInfo\":\"Speed\",\"value\":30}]}]");
 				profileData["currentBikeData"] = LineJson.DecodeObject("{\"Chassis\":\"c1\",\"Engine\":\"e1\"}");
 				profileData["currentRiderData"] = LineJson.DecodeObject("{\"suit\":\"SuitBasic\"}");
+			}
+			else if (commandName == finishRideCommand && request.TryGetValue("item", out var item))
+			{
+				reply["changes"] = new JsonObject { [item + "@isCompleted"] = true };
 			}
 			else if (commandName == serverTimeCommand)
 			{
