@@ -97,6 +97,20 @@ namespace Vellatix.Tests
 		}
 
 		[Fact]
+		public void AMissingPartIsTheDefaultPartOfItsType()
+		{
+			Boot();
+			var bike = DecodeBike("[" + Engine + "]");
+
+			bike.FixBikeData();
+
+			var chassis = bike.GetPart(DB.GetItem<BikePartType>("Chassis"));
+			Assert.Same(DB.GetItem<BikePartInfo>("ChassisBasic"), chassis.partInfo);
+			Assert.Same(DB.GetItem<BikePartStyleInfo>("ChassisBasicRed"), chassis.styleInfo);
+			Assert.Equal(5f, bike.stats.Single().value);
+		}
+
+		[Fact]
 		public void ReconstructAgainReplacesTheModelsAndAMissingPointFallsBackToTheRoot()
 		{
 			Boot();
