@@ -40,6 +40,7 @@ namespace Vellatix.Tests
 			ClearStatic(typeof(ImplementationUtils), "_implementations");
 			ClearStatic(typeof(ImplementationUtils), "_supported");
 			ClearStatic(typeof(Registry), "_entries");
+			ClearStatic(typeof(Vellatix.Dirt.GameServerConnectSteps), "_currentSteps");
 			ClearStatic(typeof(AppModules), "_instanceCache");
 			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_suits");
 			ClearStatic(typeof(Vellatix.Dirt.RiderInfoUtils), "_riderSuits");

@@ -73,7 +73,7 @@ namespace Vellatix.Tests
 			BootOnline(s =>
 			{
 				s.SetAnswer("login", b => Reply(("id", "p1"), ("serverDateTime", DateTime.UtcNow.ToString("O")),
-					("profileData", Obj(("userName", "Rider"))), ("clanData", Clan("c1", "Wheelies"))));
+					("profileData", Obj(("userName", "Rider"), ("currentRiderData", Obj(("suit", "SuitBasic"))))), ("clanData", Clan("c1", "Wheelies"))));
 				Answer(s, "loadChatHistory", b => Reply(("chatHistory", List())));
 				Answer(s, "reloadClan", b => Reply(("clanData", Clan("c1", "Wheelies Two"))));
 			});

@@ -217,7 +217,7 @@ namespace Vellatix.Tests
 			{
 				Answer(s, "updateSocialIds", b => Reply());
 				s.SetAnswer("login", b => Reply(("id", "p1"), ("serverDateTime", DateTime.UtcNow.ToString("O")),
-					("profileData", Obj(("userName", "Rider"), ("wins", 4L)))));
+					("profileData", Obj(("userName", "Rider"), ("wins", 4L), ("currentRiderData", Obj(("suit", "SuitBasic")))))));
 			});
 			var info = DB.GetItem<GameSocialPlatformInfo>("TestingSocial");
 			var social = SocialPlatforms.GetSocial(info);
@@ -273,6 +273,8 @@ namespace Vellatix.Tests
 				EngineLoop.SendApplicationPause(true);
 				var scheduled = notifications.scheduledNotifications.Single();
 				Assert.Equal((int)TimeSpan.FromDays(3).TotalSeconds, scheduled.seconds);
+				Assert.Equal("InactiveNotification@Title".Localize(), scheduled.title);
+				Assert.NotEqual("InactiveNotification@Title", scheduled.title);
 
 				EngineLoop.SendApplicationPause(false);
 				Assert.Empty(notifications.scheduledNotifications);

@@ -332,8 +332,7 @@ namespace Vellatix.Dirt
 
 		private void OnRequestResult(JsonObject result)
 		{
-			string guid = result.GetString("messageGuid", string.Empty);
-			ServerCommand command = executedCommands.FirstOrDefault((ServerCommand c) => c.guid == guid);
+			ServerCommand command = null;
 			object nextFinishedCommands = _nextFinishedCommands;
 			Monitor.Enter(nextFinishedCommands);
 			try
@@ -352,6 +351,8 @@ namespace Vellatix.Dirt
 
 		private void FinishCommand(FinishedCommand finishedCommand)
 		{
+			string guid = finishedCommand.result.GetString("messageGuid", string.Empty);
+			finishedCommand.command = finishedCommand.command ?? executedCommands.FirstOrDefault((ServerCommand c) => c.guid == guid);
 			if (finishedCommand.command == null)
 			{
 				this.LogWarningFormat("Result for unknown command: {0}", finishedCommand.result);
