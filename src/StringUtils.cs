@@ -24,6 +24,19 @@ namespace Vellatix
 
 		#endregion
 
+		#region GetStableHashCode
+
+		/// <summary>A hash of the characters that is the same on every run, unlike string.GetHashCode.</summary>
+		public static int GetStableHashCode(this string s)
+		{
+			var hashcode = 0;
+			foreach (var c in s)
+				hashcode = hashcode.MergeHashcode(c);
+			return hashcode;
+		}
+
+		#endregion
+
 		#region IsNullOrEmpty
 
 		public static bool IsNullOrEmpty(this string s)

@@ -242,7 +242,7 @@ namespace Vellatix {
 			var dir = GetDirectory();
 			System.IO.Directory.CreateDirectory(dir);
 
-			var filename = url.Aggregate(0, (h, c) => h.MergeHashcode(c)) + ".png";
+			var filename = url.GetStableHashCode() + ".png";
 			return System.IO.Path.Combine(dir, filename);
 		}
 

@@ -1,6 +1,8 @@
 using System;
+using SimpleJson;
 using UnityEngine;
 using Vellatix.Dirt;
+using Vellatix.Json;
 using Vellatix.Server;
 using Vellatix.StandIn;
 using Object = UnityEngine.Object;
@@ -65,6 +67,15 @@ namespace Vellatix.Tests
 			{
 				App.gameStart -= OnGameStart;
 			}
+		}
+
+		// A JSON object from text written with single quotes.
+		protected static JsonObject Json(string text)
+		{
+			var json = new JsonObject();
+			foreach (var pair in Hash.FromString(text.Replace('\'', '"')))
+				json[pair.Key] = pair.Value;
+			return json;
 		}
 
 		// A click as the GUI camera gives it: the global onClick event, then OnClick sent to the object.

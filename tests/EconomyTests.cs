@@ -25,15 +25,6 @@ namespace Vellatix.Tests
 
 		private static T Module<T>() where T : Component => AppModules.GetInstance<T>();
 
-		// A JSON object from text written with single quotes.
-		private static JsonObject Json(string text)
-		{
-			var json = new JsonObject();
-			foreach (var pair in Hash.FromString(text.Replace('\'', '"')))
-				json[pair.Key] = pair.Value;
-			return json;
-		}
-
 		// The server answers the command with this reply and records what was sent.
 		private void Answer(string command, string reply)
 		{

@@ -32,14 +32,6 @@ namespace Vellatix.Tests
 			get { return AppModules.GetInstance<ServerProfile>().serverId; }
 		}
 
-		protected static JsonObject Json(string text)
-		{
-			var result = new JsonObject();
-			foreach (var pair in Hash.FromString(text.Replace('\'', '"')))
-				result[pair.Key] = pair.Value;
-			return result;
-		}
-
 		protected void Answer(string command, string answer)
 		{
 			server.SetAnswer(command, request => Json(answer));

@@ -47,7 +47,7 @@ namespace Vellatix.Dirt
 
 		public static AvatarInfo GetAvatarById(string id)
 		{
-			return AvatarInfoUtils.defaultAvatars[Mathf.Abs(id.Aggregate(0, (h, c) => h.MergeHashcode(c)) % 117) % AvatarInfoUtils.defaultAvatars.Length];
+			return AvatarInfoUtils.defaultAvatars[Mathf.Abs(id.GetStableHashCode() % 117) % AvatarInfoUtils.defaultAvatars.Length];
 		}
 
 		public static Texture2D GetTexture(this AvatarInfo item)

@@ -33,7 +33,7 @@ namespace Vellatix.Dirt {
         private static CachedQueries _queries = new CachedQueries();
 
         public static ProfileAnimationInfo GetById(string id) {
-            return defaultAnimations[Mathf.Abs(id.Aggregate(0, (h, c) => h.MergeHashcode(c)) % 117) % defaultAnimations.Length];
+            return defaultAnimations[Mathf.Abs(id.GetStableHashCode() % 117) % defaultAnimations.Length];
         }
 
         public static ProfileAnimationInfo GetAnimationOrDefault(this IDictionary<string, object> jsonObject, string serverId) {

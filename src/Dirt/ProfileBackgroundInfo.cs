@@ -32,7 +32,7 @@ namespace Vellatix.Dirt {
         private static CachedQueries _queries = new CachedQueries();
 
         public static ProfileBackgroundInfo GetBackgroundById(string id) {
-            return defaultBackgrounds[Mathf.Abs(id.Aggregate(0, (h, c) => h.MergeHashcode(c)) % 117) % defaultBackgrounds.Length];
+            return defaultBackgrounds[Mathf.Abs(id.GetStableHashCode() % 117) % defaultBackgrounds.Length];
         }
 
         public static Texture2D GetTexture(this ProfileBackgroundInfo item) {

@@ -31,7 +31,7 @@ namespace Vellatix.Dirt
 		
 		public static SmilePackInfo GetPackById(string id)
 		{
-			return defaultPacks[Mathf.Abs(id.Aggregate(0, (h, c) => h.MergeHashcode(c)) % 117) % defaultPacks.Length];
+			return defaultPacks[Mathf.Abs(id.GetStableHashCode() % 117) % defaultPacks.Length];
 		}
 
 		public static SmilePackInfo GetSmilesPackOrDefault(this IDictionary<string, object> jsonObject, string serverId)

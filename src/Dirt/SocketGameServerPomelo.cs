@@ -332,14 +332,12 @@ namespace Vellatix.Dirt
 
 		private void OnRequestResult(JsonObject result)
 		{
-			ServerCommand command = null;
 			object nextFinishedCommands = _nextFinishedCommands;
 			Monitor.Enter(nextFinishedCommands);
 			try
 			{
 				_nextFinishedCommands.Enqueue(new FinishedCommand
 				{
-					command = command,
 					result = result
 				});
 			}
