@@ -110,13 +110,17 @@ namespace Vellatix.Tests
 		private const string OfferStore = "{'itemId': 'gems', 'itemType': 'Currency', 'category': 'ShopOffers', 'iapData': {'productId': 'gems.pack', 'price': 0.99}, 'rewards': [{'item': 'Gems', 'count': 50}]}";
 		private const string CoinsReward = "'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 500}]}";
 
-		private void AssertRewardShown(int count)
+		// The reward popup lists the reward's items; the player closes it with its Close button.
+		private static void CloseReward(string text)
 		{
-			var popup = Item<GUIPopupInfo>("RewardItemsPopup");
-			RunUntil(() => GUIGame.IsPopupShowed(popup), "the reward popup was not shown");
-			var shown = (RewardData)GUIPopups.instance.GetCurrentPopups().First(p => p.info == popup).GetComponent<GUIViewArguments>().arg1;
-			Assert.Equal(count, shown.items.Single().count);
-			GUIPopups.instance.Hide(popup);
+			var popup = ShownPopup("RewardItemsPopup");
+			Assert.Equal(text, popup.Find("Items").GetComponent<GUIList>().currentListItems.Single().GetComponent<UILabel>().text);
+			Press(popup, "Close");
+		}
+
+		private static void AssertRewardShown(string text)
+		{
+			CloseReward(text);
 			RunUntil(() => !Rewards.instance.showingRewards, "the reward queue did not end");
 		}
 
@@ -143,10 +147,10 @@ namespace Vellatix.Tests
 			Assert.Equal("gems.pack", Module<GamePurchases>().purchaseItems.Single().productId);
 
 			// A new bike bundle is marked new until the player has looked at it.
-			var bundle = items.currentListItems[3];
-			Assert.True(bundle.transform.Find("New").gameObject.activeSelf);
-			Click(bundle.transform.Find("New").gameObject);
-			Assert.False(bundle.GetComponent<GUIItemViewShopItem>().isNew);
+			var mark = items.currentListItems[3].transform.Find("New").gameObject;
+			Assert.True(mark.activeSelf);
+			Click(mark);
+			Assert.False(mark.activeSelf);
 
 			// A timed item leaves the shown list when its time is over.
 			RunUntil(() => items.elementCount == 3, "the timed item did not expire");
@@ -168,7 +172,7 @@ namespace Vellatix.Tests
 				Press(Row(Open("Shop", "ShopFrame"), "Items", shop.shopItems.Single()), "Price/Buy");
 
 				Assert.Equal("gold", Sent("buyShopItem").GetString("itemId"));
-				AssertRewardShown(500);
+				AssertRewardShown("500 coins");
 				Assert.Same(shop.shopItems.Single(), bought);
 				Assert.Equal(500, Item<GameCurrencyInfo>("Coins").GetCount());
 				Assert.Equal(0, Item<GameCurrencyInfo>("Gems").GetCount());
@@ -229,7 +233,7 @@ namespace Vellatix.Tests
 
 				Assert.Equal("gems.pack", Sent("releasePurchase").GetString("productId"));
 				RunUntil(() => bought != null, "the released purchase was not reported");
-				AssertRewardShown(50);
+				AssertRewardShown("50 gems");
 				Assert.Empty(purchases.iapRewards);
 				Assert.Equal(50, Item<GameCurrencyInfo>("Gems").GetCount());
 			}
@@ -293,11 +297,9 @@ namespace Vellatix.Tests
 			Assert.Equal("Gift", ShownPopup("MessagePopup").GetComponent<GUIViewArguments>().arg1);
 			Assert.Equal(new[] { "r1", "r2" }, profileRewards.currentServerRewards.Select(r => r.id));
 			Press(ShownPopup("MessagePopup"), "Close");
-			var popup = Item<GUIPopupInfo>("RewardItemsPopup");
-			RunUntil(() => GUIGame.IsPopupShowed(popup), "the first reward was not shown");
-			GUIPopups.instance.Hide(popup);
+			CloseReward("500 coins");
 			Assert.Equal("r1", Sent("claimServerReward").GetString("rewardId"));
-			AssertRewardShown(5);
+			AssertRewardShown("5 gems");
 			RunUntil(() => profileRewards.currentServerRewards.Count == 0, "the rewards were not claimed");
 			Assert.Equal(new[] { "r1", "r2" }, _sent.Where(r => r.Item1 == "claimServerReward").Select(r => r.Item2.GetString("rewardId")));
 		}
@@ -323,18 +325,29 @@ namespace Vellatix.Tests
 			Assert.False(cases.canStartUnlockSlot);
 			Assert.Equal(15, entry.unlockPrice.count);
 
+			// The started slot counts its time left down.
+			var state = row.Find("State").GetComponent<UILabel>();
+			RunUntil(() => state.text.StartsWith("00:29:"), "the slot does not show its time left");
+			string shown = state.text;
+			RunUntil(() => state.text != shown, "the slot's time does not count down");
+
 			// The ad that skips the timer is never shown, so its command is not sent.
 			Press(row, "SkipAds");
 			Answer("unlockCaseSlot", "{'result': true, 'changes': {'CaseSlot1@case': null, 'CaseSlot1@unlocking': false}, " + CoinsReward + "}");
 			Press(row, "Pay");
-			AssertRewardShown(500);
+			AssertRewardShown("500 coins");
 			Assert.False(entry.hasCase);
 			Assert.False(WasSent("skipCaseTimerAds"));
 
-			Answer("claimCaseSlot", "{'result': true, " + CoinsReward + "}");
+			// A case's reward shows the case, then its items; each popup closes with its Close button.
+			Answer("claimCaseSlot", "{'result': true, 'reward': {'gameCase': 'CaseWooden', 'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 500}]}}");
 			Press(row, "Claim");
 			Assert.Equal("CaseSlot1", Sent("claimCaseSlot").GetString("item"));
-			AssertRewardShown(500);
+			var opened = ShownPopup("RewardCasePopup");
+			Assert.Equal("Wooden case", opened.Find("Case").GetComponent<UILabel>().text);
+			AssertRewardShown("500 coins");
+			Press(opened, "Close");
+			Assert.True(GUIPopups.instance.IsHided(Item<GUIPopupInfo>("RewardCasePopup")));
 		}
 
 		[Fact]
@@ -359,7 +372,7 @@ namespace Vellatix.Tests
 				Answer("claimDailyBonus", "{'result': true, 'changes': {'DailyBonusMain@lastUse': '" + Time(0) + "', 'DailyBonusMain@currentSlotIndex': 1}, 'reward': {'rewardItems': [{'rewardItemType': 'Currency', 'item': 'Coins', 'count': 100}]}}");
 				Press(popup, "Claim");
 				Assert.Equal("DailyBonusMain", Sent("claimDailyBonus").GetString("item"));
-				AssertRewardShown(100);
+				AssertRewardShown("100 coins");
 				Assert.Equal(1, claimed);
 				Assert.True(entry.hasCooldown);
 
@@ -396,26 +409,29 @@ namespace Vellatix.Tests
 		{
 			BootLoggedIn();
 			var quests = Module<ProfileQuests>();
-			Login("{'quests': [{'id': 'q1', 'questType': 'QuestTypeSocialLogin', 'totalSteps': 1, 'currentSteps': 1, 'canSkip': true, 'reward': 'CaseWooden'}, " +
-				"{'id': 'q2', 'questType': 'QuestTypeRides', 'totalSteps': 3}]}");
+			const string rides = "{'id': 'q2', 'questType': 'QuestTypeRides', 'totalSteps': 3, 'canSkip': true}";
+			Login("{'quests': [{'id': 'q1', 'questType': 'QuestTypeSocialLogin', 'totalSteps': 1, 'currentSteps': 1, 'reward': 'CaseWooden'}, " + rides + "]}");
 			var frame = Open("Quests", "QuestsFrame");
+			var list = frame.Find("Quests").GetComponent<GUIList>();
 			var row = Row(frame, "Quests", quests.quests.First());
 			Assert.False(Row(frame, "Quests", quests.quests.Last()).Find("Action").gameObject.activeSelf);
-
-			Answer("claimQuestReward", "{'result': true, " + CoinsReward + "}");
-			Press(row, "Claim");
-			Assert.Equal("q1", Sent("claimQuestReward").GetString("questId"));
-			AssertRewardShown(500);
 
 			// A social login quest's action logs in to the testing platform.
 			var social = Vellatix.Social.SocialPlatforms.GetSocial(Item<GameSocialPlatformInfo>("TestingSocial"));
 			Press(row, "Action");
 			RunUntil(() => social.isLoggedIn, "the quest's action did not log in");
 
+			// A claimed or skipped quest leaves the shown list.
+			Answer("claimQuestReward", "{'result': true, 'changes': {'quests': [" + rides + "]}, " + CoinsReward + "}");
+			Press(row, "Claim");
+			Assert.Equal("q1", Sent("claimQuestReward").GetString("questId"));
+			AssertRewardShown("500 coins");
+			Assert.Equal(new[] { "q2" }, list.currentElements.Cast<ProfileQuestData>().Select(q => q.id));
+
 			Answer("skipQuest", "{'result': true, 'changes': {'quests': []}}");
-			Press(row, "Skip");
-			Assert.Equal("q1", Sent("skipQuest").GetString("questId"));
-			RunUntil(() => quests.quests.Count == 0, "the skipped quest stayed");
+			Press(Row(frame, "Quests", quests.quests.Single()), "Skip");
+			Assert.Equal("q2", Sent("skipQuest").GetString("questId"));
+			RunUntil(() => list.elementCount == 0, "the skipped quest stayed");
 		}
 
 		[Fact]
@@ -427,10 +443,12 @@ namespace Vellatix.Tests
 			Assert.Equal(Item<MainQuestInfo>("MainQuestBronze"), mainQuest.currentQuestInfo);
 
 			Answer("claimMainQuestReward", "{'result': true, 'changes': {'currentMainQuestIndex': 1}, " + CoinsReward + "}");
-			Press(Open("Quests", "QuestsFrame"), "MainQuest/Claim");
+			var block = Open("Quests", "QuestsFrame").Find("MainQuest");
+			Press(block, "Claim");
 			Assert.Equal("MainQuestBronze", Sent("claimMainQuestReward").GetString("item"));
-			AssertRewardShown(500);
+			AssertRewardShown("500 coins");
 			Assert.True(mainQuest.allQuestCompleted);
+			Assert.False(block.gameObject.activeSelf);
 		}
 
 		[Fact]
@@ -448,7 +466,7 @@ namespace Vellatix.Tests
 			Assert.Equal(200, popup.Find("Result").GetComponent<GUIItemViewSeasonResultData>().data.rewards.Single().count);
 			Press(popup, "Claim");
 			Assert.Equal("s1", Sent("claimSeasonReward").GetString("resultId"));
-			AssertRewardShown(200);
+			AssertRewardShown("200 coins");
 			Assert.False(seasons.hasSeasonResult);
 
 			// A claimed result is not shown again once its popup is closed.

@@ -77,11 +77,13 @@ namespace Vellatix.Dirt.Views
 		void OnEnable()
 		{
 			GameShop.shopItemPurchased += OnShopItemPurchased;
+			ShopNewItems.itemStateChanged += OnShopItemStateChanged;
 		}
 
 		void OnDisable()
 		{
 			GameShop.shopItemPurchased -= OnShopItemPurchased;
+			ShopNewItems.itemStateChanged -= OnShopItemStateChanged;
 		}
 
 		void OnShopItemPurchased(ShopItem shopItem)
@@ -89,6 +91,14 @@ namespace Vellatix.Dirt.Views
 			if( (object)this.shopItem == (object)shopItem )
 			{
 				purchased.SafeInvoke();
+			}
+		}
+
+		void OnShopItemStateChanged(ShopItem shopItem)
+		{
+			if( (object)this.shopItem == (object)shopItem )
+			{
+				OnBehaviourUpdated();
 			}
 		}
 	}
