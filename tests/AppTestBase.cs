@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using SimpleJson;
 using UnityEngine;
 using Vellatix.Dirt;
@@ -83,6 +84,34 @@ namespace Vellatix.Tests
 		{
 			UICamera.onClick?.Invoke(go);
 			UICamera.Notify(go, "OnClick", null);
+		}
+
+		// Typing as NGUI's field takes it: the field gets the focus, takes the text and loses the focus.
+		protected static void TypeInto(Transform field, string text)
+		{
+			var input = field.GetComponent<UIInput>();
+			input.isSelected = true;
+			EngineLoop.RunFrame();
+			input.value = text;
+			input.isSelected = false;
+			EngineLoop.RunFrame();
+		}
+
+		// What the run wrote to the console.
+		protected static string Captured(Action run)
+		{
+			var output = Console.Out;
+			var log = new StringWriter();
+			Console.SetOut(log);
+			try
+			{
+				run();
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
+			return log.ToString();
 		}
 
 		// The main menu frame as the main scene shows it (shown here when it is not the current frame).

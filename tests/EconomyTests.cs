@@ -558,9 +558,16 @@ namespace Vellatix.Tests
 			platform.rateUsUrl = url;
 			Assert.True(ask.canStart);
 			ReturnToMenu();
-			Press(ShownPopup("RateUsPopup"), "Rate");
+			var popup = ShownPopup("RateUsPopup");
+			Assert.Contains("Application.OpenURL: " + url, Captured(() => Press(popup, "Rate")));
 			RunUntil(() => rateUs.questionCount == 1, "the player was not asked");
 			Assert.False(ask.canStart);
+			Assert.True(Item<AppModuleInfo>("RateUs").settings.GetBool("completed", false));
+
+			// A login answer that finds this version obsolete shows the new-version popup; its button opens the update page.
+			Login("{}", ", 'isObsoleteVersion': true");
+			popup = ShownPopup("NewVersionPopup");
+			Assert.Contains("Application.OpenURL: " + platform.appUpdateUrl, Captured(() => Press(popup, "Update")));
 		}
 	}
 }

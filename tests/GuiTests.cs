@@ -171,7 +171,7 @@ namespace Vellatix.Tests
 		}
 
 		// The main scene's music plays; the settings frame opened by the main menu's button mutes music and sfx and
-		// picks the input mode, shadows follow their setting, Back closes the frame.
+		// picks the input mode, shadows follow their setting, Contact opens the support page, Back closes the frame.
 		[Fact]
 		public void SettingsFrameMutesSoundPicksTheInputModeAndClosesOnBack()
 		{
@@ -190,6 +190,8 @@ namespace Vellatix.Tests
 				Click(settings.Find("Sfx/Button").gameObject);
 				Click(ListItemButton(settings.Find("Input/List").GetComponent<GUIList>(), auto));
 				DB.GetItem<SettingInfo>("ShadowsSetting").boolean = false;
+				var support = AppModules.GetInstance<CurrentPlatformHelper>().supportLink;
+				Assert.Contains("Application.OpenURL: " + support, Captured(() => Click(settings.Find("Contact/Button").gameObject)));
 
 				Assert.True(Music.mute);
 				Assert.True(Sfx.mute);

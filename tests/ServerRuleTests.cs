@@ -197,10 +197,14 @@ namespace Vellatix.Tests
 			ProfileSync.profileWasSynced += onSynced;
 			try
 			{
-				profileSync.GetToken();
-				RunUntil(() => profileSync.myToken == "T-42", "no token");
-				profileSync.otherProfileToken = "OTHER";
-				profileSync.SyncWithOherProfile();
+				Click(MainMenu().Find("Settings").gameObject);
+				Click(ShownFrame("SettingsFrame").Find("Link/Button").gameObject);
+				var popup = ShownPopup("ProfileSyncPopup");
+				Click(popup.Find("GetToken/Button").gameObject);
+				var token = popup.Find("Token").GetComponent<UILabel>();
+				RunUntil(() => token.text == "T-42", "the token is not shown");
+				TypeInto(popup.Find("OtherToken"), "OTHER");
+				Click(popup.Find("Sync/Button").gameObject);
 				RunUntil(() => synced == 1, "not synced");
 			}
 			finally

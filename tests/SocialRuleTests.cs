@@ -101,7 +101,8 @@ namespace Vellatix.Tests
 			var notifications = (LocalNotificationsTest)AppModules.GetInstance<LocalNotifications>();
 			try
 			{
-				DB.GetItem<SettingInfo>("NotificationsSetting").boolean = false;
+				Click(MainMenu().Find("Settings").gameObject);
+				Click(ShownFrame("SettingsFrame").Find("Notifications/Button").gameObject);
 				EngineLoop.SendApplicationPause(true);
 				Assert.Empty(notifications.scheduledNotifications);
 			}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using SimpleJson;
 using UnityEngine;
@@ -64,22 +63,6 @@ namespace Vellatix.Tests
 			RunUntil(() => _requests.ContainsKey(command), command + " was not sent");
 			return Convert.ToString(_requests[command][key]);
 		}
-
-		protected static string Captured(Action run)
-		{
-			var output = Console.Out;
-			var log = new StringWriter();
-			Console.SetOut(log);
-			try
-			{
-				run();
-			}
-			finally
-			{
-				Console.SetOut(output);
-			}
-			return log.ToString();
-		}
 	}
 
 	// D1-D7: clans, clan chat and clan quests opened from the main menu, detail caches, the testing social platform,
@@ -130,9 +113,11 @@ namespace Vellatix.Tests
 			RunUntil(() => frame.Find("Search").gameObject.activeSelf, "still in a clan after leave");
 			Click(frame.Find("Search/Create").gameObject);
 			var creator = ShownPopup("ClanCreatePopup");
-			creator.Find("Name").GetComponent<UIInput>().value = "Riders";
+			TypeInto(creator.Find("Name"), "Night Riders");
+			TypeInto(creator.Find("Description"), "We ride at night");
 			Click(creator.Find("Create/Sprite").gameObject);
-			Assert.Equal("Riders", Sent("createClan", "clanName"));
+			Assert.Equal("Night Riders", Sent("createClan", "clanName"));
+			Assert.Equal("We ride at night", Sent("createClan", "clanDescription"));
 			Assert.Equal("ClanLogoWheel", Sent("createClan", "clanLogo"));
 			RunUntil(() => frame.Find("Clan").gameObject.activeSelf, "no clan after create");
 		}

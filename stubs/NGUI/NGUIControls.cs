@@ -1,15 +1,24 @@
-// Stand-in for the NGUI library (EventDelegate, UIInput, UIPopupList): callback lists, a text input that keeps its
-// value, selection and submits, and a popup list that keeps its items and value and reports changes.
+// Stand-in for the NGUI library (EventDelegate, UIInput, UIPopupList): callback lists (code callbacks or an
+// inspector's target and method), a text input that keeps its value, selection and submits, and a popup list that
+// keeps its items and value and reports changes.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A callback kept in a list that controls run on their events.</summary>
+/// <summary>A callback kept in a list that controls run on their events: a code callback, or the target and
+/// method name that NGUI's inspector sets (serialized, so an asset can wire it).</summary>
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	readonly Callback _callback;
+
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+
+	public EventDelegate()
+	{
+	}
 
 	public EventDelegate(Callback call)
 	{
@@ -18,8 +27,13 @@ public class EventDelegate
 
 	public bool Execute()
 	{
-		if (_callback == null) return false;
-		_callback();
+		if (_callback != null)
+		{
+			_callback();
+			return true;
+		}
+		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+		mTarget.GetType().GetMethod(mMethodName, Type.EmptyTypes).Invoke(mTarget, null);
 		return true;
 	}
 
