@@ -56,9 +56,9 @@ namespace Vellatix.Tests
 
 		// Boots online (unless booted) and starts the level as its module's Play starts it (the ranked "RideLevel" when none
 		// is given, by its Play button in the main menu's level list),
-		// the server pushing its room (its user with the smiles pack "SmilesBasic", and another user copied from the
-		// local one when asked); returns when the race is ready.
-		protected BaseRideNetwork StartRace(string otherUser = null, IPlayableInfo level = null)
+		// the server pushing its room (and another user copied from the local one when asked); returns when the race is
+		// ready. everyFrame runs in each frame until then.
+		protected BaseRideNetwork StartRace(string otherUser = null, IPlayableInfo level = null, Action everyFrame = null)
 		{
 			if (server == null)
 				BootRide();
@@ -66,7 +66,6 @@ namespace Vellatix.Tests
 			{
 				var users = (List<object>)room["users"];
 				var me = (JsonObject)users[0];
-				me["userSmiles"] = "SmilesBasic";
 				if (otherUser != null)
 					users.Add(new JsonObject { ["id"] = otherUser, ["name"] = otherUser, ["bikeData"] = me["bikeData"], ["riderData"] = me["riderData"] });
 				return room;
@@ -79,7 +78,7 @@ namespace Vellatix.Tests
 			}
 			else
 				level.GetModule().Play(level);
-			RunUntil(() => Ride.instance != null && Ride.instance.isRideReady && !AppModules.GetInstance<ServerMatchmaking>().hasRequest, "the race is ready");
+			RunUntil(() => { everyFrame?.Invoke(); return Ride.instance != null && Ride.instance.isRideReady && !AppModules.GetInstance<ServerMatchmaking>().hasRequest; }, "the race is ready");
 			return (BaseRideNetwork)Ride.instance;
 		}
 

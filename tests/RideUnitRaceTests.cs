@@ -8,21 +8,13 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// A key held down, as an on-screen or keyboard key reports itself to RideInputKeyCollection.
-	class RideUnitHeldKey : IRideInputKey
-	{
-		public RideInputKeyInfo info { get; set; }
-		public float value { get; set; } = 1f;
-	}
-
 	// E7-E12, E16-E18 on the race that the ranked level's play starts with the stand-in server's room.
 	public class RideUnitRaceTests : RideSessionTestBase
 	{
-		private static RideUnitHeldKey Hold(string key)
+		// A press or release of the ride screen's on-screen key, as the GUI camera gives it.
+		private static void Press(string key, bool pressed)
 		{
-			var held = new RideUnitHeldKey { info = DB.GetItem<RideInputKeyInfo>(key) };
-			RideInputKeyCollection.AddInputKey(held);
-			return held;
+			UICamera.Notify(FrameChild(key), "OnPress", pressed);
 		}
 
 		private static BikeDynamicInput LastInput(IRidePlayer player)
@@ -30,32 +22,26 @@ namespace Vellatix.Tests
 			return player.unit.bike.GetComponent<IBikeDynamic>().lastInput;
 		}
 
-		// E7
+		// E7: the ride screen's on-screen keys (DB/Ride/RideFrame) in the buttons input mode, the default one.
 		[Fact]
 		public void HeldKeysBecomeBikeInputAndFinishClampsIt()
 		{
 			var ride = StartRace();
 			RunUntilStarted(ride);
 			var me = ride.localPlayer;
-			var keys = new[] { Hold("KeyTorque"), Hold("KeyTiltRight"), Hold("KeyNitro") };
-			try
-			{
-				EngineLoop.RunFrames(3);
-				var input = LastInput(me);
-				Assert.Equal(new[] { 1f, 0f, 1f, 1f }, new[] { input.torque, input.brakes, input.tilt, input.nitro });
+			Assert.Same(DB.GetItem<RideInputModeInfo>("RideInputButtons"), DB.GetItem<SettingInfo>("RideInputSetting").item);
+			new[] { "Torque", "TiltRight", "Nitro" }.ForEach(k => Press(k, true));
+			EngineLoop.RunFrames(3);
+			var input = LastInput(me);
+			Assert.Equal(new[] { 1f, 0f, 1f, 1f }, new[] { input.torque, input.brakes, input.tilt, input.nitro });
 
-				Assert.True(ride.Finish(me));
-				EngineLoop.RunFrames(3);
+			Assert.True(ride.Finish(me));
+			EngineLoop.RunFrames(3);
 
-				input = LastInput(me);
-				Assert.True(me.stateData.finished);
-				Assert.Equal(new[] { 0f, 1f, 0f }, new[] { input.torque, input.brakes, input.nitro });
-				Assert.True(input.tilt < 0.1f);
-			}
-			finally
-			{
-				keys.ForEach(RideInputKeyCollection.RemoveInputKet);
-			}
+			input = LastInput(me);
+			Assert.True(me.stateData.finished);
+			Assert.Equal(new[] { 0f, 1f, 0f }, new[] { input.torque, input.brakes, input.nitro });
+			Assert.True(input.tilt < 0.1f);
 		}
 
 		// E8
@@ -92,11 +78,11 @@ namespace Vellatix.Tests
 			var used = 0;
 			System.Action<BikeDynamicNitro> onUsed = n => used++;
 			BikeDynamicNitro.nitroUsed += onUsed;
-			var key = Hold("KeyNitro");
+			Press("Nitro", true);
 			try
 			{
 				RunUntil(() => nitro.usingNitro, "nitro use");
-				RideInputKeyCollection.RemoveInputKet(key);
+				Press("Nitro", false);
 				EngineLoop.RunFrames(2);
 				Assert.Equal(1, used);
 				Assert.False(nitro.nitroAvailable);
@@ -106,7 +92,6 @@ namespace Vellatix.Tests
 			finally
 			{
 				BikeDynamicNitro.nitroUsed -= onUsed;
-				RideInputKeyCollection.RemoveInputKet(key);
 			}
 		}
 
@@ -178,7 +163,7 @@ namespace Vellatix.Tests
 			PhotonNetwork.OnEventCall(NetworkRideUnit.SyncUnitDataCode, buffer, 2);
 		}
 
-		// E12: a smile of the local player's pack used from the ride screen.
+		// E12: a smile of the local player's pack (the one its id picks) used from the ride screen by its key and its button.
 		[Fact]
 		public void SmilesUsedOnTheRideScreenAreShownForTheirTimeAndLimitedInNumber()
 		{
@@ -186,14 +171,18 @@ namespace Vellatix.Tests
 			var smiles = ride.localPlayer.unit.GetComponent<RideUnitSmiles>();
 			var views = FrameChild("PlayerSmiles/Smiles").GetComponentsInChildren<GUIItemViewRideSmileInfo>();
 			Assert.Equal(new[] { "SmileHello", "SmileWow" }, views.Select(v => v.info.name));
-			Assert.All(views, v => Assert.NotNull(v.keyboardKey));
+			// Every free pack that a new user's id can pick holds smiles.
+			Assert.All(SmilesPackInfoUtils.defaultPacks, p => Assert.NotEmpty(p.smiles));
 			var hello = views[0].transform.Find("Use").gameObject;
+			var helloKey = views[0].keyboardKey.keys[0];
 			var shown = 0;
 			System.Action localUsed = () => shown++;
 			RideUnitSmiles.localPlayerUsedSmile += localUsed;
 			try
 			{
-				Click(hello);
+				// The smile's keyboard key (KeyboardSmileHello), held over two frames, sends it once.
+				Input.SetKey(helloKey, true);
+				EngineLoop.RunFrames(2);
 				Assert.Equal(1, shown);
 				Assert.Same(views[0].info, smiles.lastSmileUsage);
 				Assert.True(FrameChild("PlayerSmiles").GetComponent<Vellatix.Dirt.Views.GUIItemViewRidePlayerSmiles>().hasUsedSmile);
@@ -207,6 +196,7 @@ namespace Vellatix.Tests
 			}
 			finally
 			{
+				Input.SetKey(helloKey, false);
 				RideUnitSmiles.localPlayerUsedSmile -= localUsed;
 			}
 		}
@@ -253,14 +243,22 @@ namespace Vellatix.Tests
 			Assert.False(dirt.dirtEnabled);
 		}
 
-		// E18: the race scene's render settings and the track's sun light; the loading screen's own (DB/Ride/RidePlayersPopup)
-		// over them while it shows.
+		// E18: the loading screen's own light and render settings (DB/Ride/RidePlayersPopup) alone in every frame it shows
+		// while the race loads; then the race scene's render settings and the track's sun light, whose shadows the shadows
+		// setting (on: Soft) decides (A18).
 		[Fact]
-		public void TheRaceScenesRenderSettingsAndSunApplyUnderTheLoadingScreensOwn()
+		public void TheLoadingScreensLightAloneShowsOverTheRaceSceneAndTheSunFollowsTheShadowsSetting()
 		{
-			var ride = StartRace();
 			var loading = DB.GetItem<GUIPopupInfo>("RidePlayersPopup");
-			RunUntil(() => !GUIGame.IsPopupShowed(loading), "the loading screen hides");
+			var seen = new HashSet<string>();
+			System.Action check = () =>
+			{
+				if (GUIGame.IsPopupShowed(loading))
+					seen.Add(string.Join(",", Object.FindObjectsOfType<Light>().Where(l => l.enabled).Select(l => l.name)) + " fog " + RenderSettings.fog);
+			};
+			var ride = StartRace(everyFrame: check);
+			RunUntil(() => { check(); return !GUIGame.IsPopupShowed(loading); }, "the loading screen hides");
+			Assert.Equal(new[] { "Light fog False" }, seen);
 			var sun = Object.FindObjectOfType<TrackSun>();
 			var lightmaps = Object.FindObjectsOfType<TrackItemLightmaps>();
 			Assert.Equal(ride.track.generatedItems.Count(), lightmaps.Length);
@@ -269,17 +267,7 @@ namespace Vellatix.Tests
 			Assert.True(RenderSettings.fog);
 			Assert.Equal(0.02f, RenderSettings.fogDensity);
 			Assert.True(sun.GetComponent<Light>().enabled);
-
-			GUIPopups.instance.Show(loading, ShowOptions.ForceImmediate);
-			RunUntil(() => GUIGame.IsPopupShowed(loading), "the loading screen shows");
-			Assert.False(RenderSettings.fog);
-			Assert.False(sun.GetComponent<Light>().enabled);
-			Assert.True(PopupChild(loading, "Light").GetComponent<Light>().enabled);
-
-			GUIPopups.instance.Hide(loading, ShowOptions.ForceImmediate);
-			RunUntil(() => !GUIGame.IsPopupShowed(loading), "the loading screen hides");
-			Assert.True(RenderSettings.fog);
-			Assert.True(sun.GetComponent<Light>().enabled);
+			Assert.Equal(LightShadows.Soft, sun.GetComponent<Light>().shadows);
 		}
 	}
 }

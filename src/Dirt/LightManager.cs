@@ -61,7 +61,7 @@ namespace Vellatix.Dirt {
         public static void AddCustomLight(Light light, int depth) {
             _lights.Add(new LightData { light = light, depth = depth });
 
-            UpdateCurrentSceneLightData(false);
+            UpdateCurrentSceneLightData(true);
         }
 
         public static void RemoveCustomLights(Light light, int depth) {

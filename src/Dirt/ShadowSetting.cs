@@ -21,12 +21,14 @@ namespace Vellatix.Dirt
 		{
 			base.OnEnable();
 			Scenes.SceneShow += UpdateShadows;
+			Ride.trackCreated += UpdateShadows;
 		}
 
 		protected override void OnDisable()
 		{
 			base.OnDisable();
 			Scenes.SceneShow -= UpdateShadows;
+			Ride.trackCreated -= UpdateShadows;
 		}
 
 		#endregion

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.UnityException, Physics, Input, Screen, SystemInfo, Gizmos, RenderSettings, LightmapSettings, LightmapData):
-// no physics world (every raycast misses), no input device (no keys, no touches, mouse at 0), a screen of a set size,
-// and plain settings holders; gizmos draw nothing.
+// no physics world (every raycast misses), no input device (no keys unless a test holds one with Input.SetKey, no touches,
+// mouse at 0), a screen of a set size, and plain settings holders; gizmos draw nothing.
 using System;
+using System.Collections.Generic;
 using UnityEngine.Rendering;
 
 namespace UnityEngine
@@ -22,11 +23,18 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool anyKeyDown => false;
+		// Test hook: the keys a test holds, each with the frame it goes down in (the frame after SetKey).
+		static readonly Dictionary<KeyCode, int> _held = new Dictionary<KeyCode, int>();
+		public static void SetKey(KeyCode key, bool held)
+		{
+			if (!held) _held.Remove(key);
+			else if (!_held.ContainsKey(key)) _held[key] = Time.frameCount + 1;
+		}
+		public static bool anyKeyDown => _held.ContainsValue(Time.frameCount);
 		public static Vector3 mousePosition => Vector3.zero;
 		public static Vector3 acceleration => Vector3.zero;
-		public static bool GetKey(KeyCode key) => false;
-		public static bool GetKeyDown(KeyCode key) => false;
+		public static bool GetKey(KeyCode key) => _held.ContainsKey(key);
+		public static bool GetKeyDown(KeyCode key) => _held.TryGetValue(key, out int frame) && frame == Time.frameCount;
 		public static bool GetMouseButton(int button) => false;
 	}
 
