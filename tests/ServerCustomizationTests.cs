@@ -1,36 +1,43 @@
 using System.Linq;
-using SimpleJson;
+using UnityEngine;
 using Vellatix.Dirt;
 using Xunit;
 
 namespace Vellatix.Tests
 {
-	// B7 through the customization: an edit is saved with its ServerProfile.Change* command when it is hidden, and the
-	// profile shows what the answer's changes hold.
+	// B7 through the customization screen opened from the main menu: each picked item is saved with its
+	// ServerProfile.Change* command when the screen is left, and the profile shows what the answer's changes hold.
 	public class ServerCustomizationTests : AppTestBase
 	{
 		[Fact]
-		public void CustomizationEditSendsItsCommandOnHide()
+		public void CustomizationScreenSavesThePickedItemsOnBackAndTheProfileShowsThem()
 		{
-			JsonObject request = null;
-			BootOnline(s => s.SetAnswer("connector.profile.changeUserAvatar", r =>
-			{
-				request = r;
-				var reply = new JsonObject();
-				reply["result"] = true;
-				reply["changes"] = new JsonObject { ["userAvatar"] = r["item"] };
-				return reply;
-			}));
-			var customization = ProfileCustomization.instance;
-			var avatar = AvatarInfoUtils.avatars.First(a => a != Profile.instance.userAvatarInfo);
+			BootOnline();
+			var profile = Profile.instance;
+			Click(MainMenu().Find("Customization").gameObject);
+			var frame = ShownFrame("CustomizationFrame");
 
-			customization.Show();
-			customization.avatarInfo = avatar;
-			customization.Hide();
+			var avatar = Pick(frame, "Avatars", profile.userAvatarInfo);
+			var background = Pick(frame, "Backgrounds", profile.profileBackgroundInfo);
+			var animation = Pick(frame, "Animations", profile.profileAnimationInfo);
+			var smiles = Pick(frame, "SmilePacks", profile.smilesPackInfo);
+			// Nothing is saved before the screen is left.
+			Assert.NotSame(avatar, profile.userAvatarInfo);
+			Click(frame.Find("Back/Button").gameObject);
 
-			RunUntil(() => request != null, "the edit was not sent");
-			Assert.Equal(avatar.name, request["item"]);
-			RunUntil(() => Profile.instance.userAvatarInfo == avatar, "the profile does not show the picked avatar");
+			RunUntil(() => profile.userAvatarInfo == avatar && profile.profileBackgroundInfo == background
+				&& profile.profileAnimationInfo == animation && profile.smilesPackInfo == smiles, "the profile does not show the picked items");
+		}
+
+		// Clicks the list's first item that is not the current one and returns it.
+		static T Pick<T>(Transform frame, string list, T current) where T : class
+		{
+			var items = frame.Find(list).GetComponent<GUIList>();
+			RunUntil(() => items.selectedItem == current && items.currentElements.Count() > 1, "the list " + list + " does not show the choices");
+			var item = items.currentListItems.First(i => i.item != current);
+			Click(item.transform.Find("Button").gameObject);
+			Assert.Same(item.item, items.selectedItem);
+			return (T)item.item;
 		}
 	}
 }

@@ -7,7 +7,8 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// D5 (offline part): the project's testing social platform, SocialTesting, as SocialPlatforms builds it.
+	// D5 (offline part): the project's testing social platform, SocialTesting, as SocialPlatforms builds it, logged in and
+	// out from the main menu's social menu.
 	public class SocialPlatformTests : AppTestBase
 	{
 		private static GameSocialPlatformInfo testingInfo
@@ -22,13 +23,20 @@ namespace Vellatix.Tests
 			return SocialPlatforms.GetSocial(testingInfo);
 		}
 
+		// Clicks the main menu's social menu element.
+		private static void ClickMenuElement(string name)
+		{
+			var elements = MainMenu().Find("Socials/Elements").GetComponent<GUIList>();
+			Click(elements.currentListItems.Single(i => i.item == DB.GetItem<SocialMenuElementInfo>(name)).transform.Find("Button").gameObject);
+		}
+
 		[Fact]
-		public void TestingPlatformLogsInAfterItsDelayAndGameSocialGetsItsIdAndFriends()
+		public void MainMenuLogsInAfterThePlatformsDelayGameSocialGetsItsIdAndFriendsAndLogsOut()
 		{
 			Boot();
 			var social = BootSocial();
 
-			SocialMenu.InvokeMenuElement(DB.GetItem<SocialMenuElementInfo>("TestingSocialLogin"));
+			ClickMenuElement("TestingSocialLogin");
 			EngineLoop.RunFor(0.3f);
 			Assert.False(social.isLoggedIn);
 			RunUntil(() => social.isLoggedIn, "the login");
@@ -37,6 +45,10 @@ namespace Vellatix.Tests
 			RunUntil(() => GameSocial.instance.friendsInited, "the friends");
 			Assert.Equal(new[] { "friend1" }, GameSocial.instance.GetFriends(testingInfo));
 			RunUntil(() => GUIPopups.instance.IsHided(DB.GetItem<GUIPopupInfo>("SocialLoadingPopup")), "the loading popup hides");
+
+			ClickMenuElement("TestingSocialLogout");
+			RunUntil(() => !social.isLoggedIn && GUIPopups.instance.IsHided(DB.GetItem<GUIPopupInfo>("SocialLoadingPopup")), "the logout");
+			Assert.Empty(GameSocial.instance.GetSocialIds());
 		}
 
 		[Fact]

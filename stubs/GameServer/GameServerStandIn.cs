@@ -4,7 +4,8 @@
 // own host and port, the login command with a new profile, the server-time command with the current time, the
 // start-ride command with the time the room comes by, then pushes the start-ride message with the room (the
 // profile logged in on that connection and one bot, on the ride settings' track, scene and room type), the
-// finish-ride command with the finished item marked completed in the profile's changes, and every other route with
+// finish-ride command with the finished item marked completed in the profile's changes, a profile edit (avatar,
+// background, animation, smile pack) with the edited item in the profile's changes, and every other route with
 // result: true; every reply echoes the request's messageGuid. Tests can register their own answer
 // for a route (SetAnswer; one for the start-ride message's route gets the room and returns the room to push) and
 // push a message to every connected client (Push); requestReceived tells each request with its command name.
@@ -29,6 +30,13 @@ namespace Vellatix.StandIn
 		public string startRideCommand = "startRide";
 		public string startRideMessage = "onStartRide";
 		public string finishRideCommand = "finishRide";
+
+		// Command names of the profile edits and the profile field that each one changes to the request's item.
+		public Dictionary<string, string> profileEditCommands = new Dictionary<string, string>
+		{
+			["changeUserAvatar"] = "userAvatar", ["changeUserBackground"] = "userBackground",
+			["changeUserAnimation"] = "userAnimation", ["changeUserSmilePack"] = "userSmiles"
+		};
 
 		// The room of a started ride (RoomData's track string, scene and room type items).
 		public string rideTrack = "Start|Jump|Finish";
@@ -195,6 +203,10 @@ namespace Vellatix.StandIn
 			else if (commandName == finishRideCommand && request.TryGetValue("item", out var item))
 			{
 				reply["changes"] = new JsonObject { [item + "@isCompleted"] = true };
+			}
+			else if (profileEditCommands.TryGetValue(commandName, out var field) && request.TryGetValue("item", out var edited))
+			{
+				reply["changes"] = new JsonObject { [field] = edited };
 			}
 			else if (commandName == serverTimeCommand)
 			{
