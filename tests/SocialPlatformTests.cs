@@ -44,11 +44,22 @@ namespace Vellatix.Tests
 			Assert.Equal(new[] { "test:" + Environment.UserName }, GameSocial.instance.GetSocialIds().ToArray());
 			RunUntil(() => GameSocial.instance.friendsInited, "the friends");
 			Assert.Equal(new[] { "friend1" }, GameSocial.instance.GetFriends(testingInfo));
-			RunUntil(() => GUIPopups.instance.IsHided(DB.GetItem<GUIPopupInfo>("SocialLoadingPopup")), "the loading popup hides");
+			var loading = DB.GetItem<GUIPopupInfo>("SocialLoadingPopup");
+			RunUntil(() => GUIPopups.instance.IsHided(loading), "the loading popup hides");
+
+			// Log in while logged in (and out while logged out): the platform answers again, so the loading popup hides.
+			ClickMenuElement("TestingSocialLogin");
+			Assert.False(GUIPopups.instance.IsHided(loading));
+			RunUntil(() => GUIPopups.instance.IsHided(loading), "the second login's loading popup hides");
+			Assert.True(social.isLoggedIn);
 
 			ClickMenuElement("TestingSocialLogout");
-			RunUntil(() => !social.isLoggedIn && GUIPopups.instance.IsHided(DB.GetItem<GUIPopupInfo>("SocialLoadingPopup")), "the logout");
+			RunUntil(() => !social.isLoggedIn && GUIPopups.instance.IsHided(loading), "the logout");
 			Assert.Empty(GameSocial.instance.GetSocialIds());
+			ClickMenuElement("TestingSocialLogout");
+			Assert.False(GUIPopups.instance.IsHided(loading));
+			RunUntil(() => GUIPopups.instance.IsHided(loading), "the second logout's loading popup hides");
+			Assert.False(social.isLoggedIn);
 		}
 
 		[Fact]

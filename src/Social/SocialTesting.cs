@@ -98,6 +98,10 @@ namespace Vellatix.Social
         {
             if (_loggedIn || _loggingIn)
             {
+                if (_loggedIn)
+                {
+                    OnLoggedIn();
+                }
                 return;
             }
 
@@ -125,6 +129,7 @@ namespace Vellatix.Social
         {
             if (!_loggedIn)
             {
+                OnLoggedOut();
                 return;
             }
 
