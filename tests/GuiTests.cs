@@ -334,25 +334,17 @@ namespace Vellatix.Tests
 		{
 			Boot();
 			var list = ShowPopup("ListPopup").GetComponentInChildren<GUIList>();
-			var output = new StringWriter();
-			var console = Console.Out;
-			Console.SetOut(output);
+			Assert.DoesNotContain("List updated", Captured(() => list.SetItems(new[] { "a" })));
+			list.debugSettings.log = true;
+			Assert.Contains("List updated: ", Captured(() => list.SetItems(new[] { "a", "b" })));
+			Debug.logger.filterLogType = LogType.Warning;
 			try
 			{
-				list.SetItems(new[] { "a" });
-				Assert.DoesNotContain("List updated", output.ToString());
-				list.debugSettings.log = true;
-				list.SetItems(new[] { "a", "b" });
-				Assert.Contains("List updated: ", output.ToString());
-				output.GetStringBuilder().Clear();
-				Debug.logger.filterLogType = LogType.Warning;
-				list.SetItems(new[] { "b" });
-				Assert.DoesNotContain("List updated", output.ToString());
+				Assert.DoesNotContain("List updated", Captured(() => list.SetItems(new[] { "b" })));
 			}
 			finally
 			{
 				Debug.logger.filterLogType = LogType.Log;
-				Console.SetOut(console);
 			}
 		}
 
