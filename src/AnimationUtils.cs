@@ -48,7 +48,7 @@ public static class AnimationCurveUtils
             var prev = keys[i - 1];
             var next = keys[i];
 
-            SplinePoint prevPoint = new SplinePoint(prev.time, prev.value, prev.outTangent, dist);
+            SplinePoint prevPoint = new SplinePoint(prev.time, prev.value, Mathf.Atan(prev.outTangent) * Mathf.Rad2Deg, dist);
 
             yield return prevPoint;
 
