@@ -108,7 +108,7 @@ namespace Vellatix
                 .ToArraySorted(i => i.priority);
 
             this.LogFormat("Found {0} supported app modules in {1:0.00} ms: {2}",
-                info.name, now.ElapsedMilliseconds(), modules.PrintAll(m => m.name, "\n"));
+                modules.Length, now.ElapsedMilliseconds(), modules.PrintAll(m => m.name, "\n"));
 
             var allModulesInitStart = Time.realtimeSinceStartup;
             var frameStartTime = Time.time;
