@@ -17,7 +17,7 @@ public class DataReceiverLinkString : DataReceiver
 
     protected override void OnUpdateReceiver()
     {
-        this._targetProperty.Set(this._sourceProperty.Get<object>().ToString());
+        this._targetProperty.Set(this._sourceProperty.Get<object>()?.ToString());
     }
 
     protected override System.Collections.Generic.IEnumerable<object> GetDataSources()
