@@ -26,7 +26,7 @@ namespace Vellatix.Binding
 		public float currentValue { get { return _currentValue; } set { _currentValue = value; } }
 		public int currentValueInt { get { return (int)currentValue; } set { _currentValue = value; } }
 
-		protected float GetTime() { return _useRealTime ? Time.realtimeSinceStartup : Time.unscaledTime; }
+		protected float GetTime() { return _useRealTime ? Time.realtimeSinceStartup : Time.time; }
 
 		public Coroutine ChangeFromTo(float start, float target, float duration)
 		{
