@@ -69,7 +69,7 @@ public static class DBUtils
     public static T LoadComponent<T>(this DBItem item, string key) where T : Component
     {
         GameObject obj = item.Load<GameObject>(key);
-        return obj.GetComponent<T>();
+        return obj != null ? obj.GetComponent<T>() : null;
     }
 
     public static GameObject LoadPrefab(this DBItem item)
