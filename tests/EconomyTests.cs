@@ -552,12 +552,18 @@ namespace Vellatix.Tests
 			Assert.False(hint.canUse);
 			Assert.True(Item<TutorialActionInfo>("TutorialShopHint").settings.GetInt32("count") >= 1);
 
-			// The tutorial button starts the race of the current tutorial level.
+			// The tutorial button starts the race of the current tutorial level; a start the server refuses ends
+			// the button's action, so the next tap asks again.
 			var started = new ConcurrentQueue<string>();
 			server.requestReceived += (route, body) => { if (route == "startRide") started.Enqueue(body.GetString("item")); };
+			var action = Module<AppActions>().GetAction(Item<AppActionInfo>("TutorialRideAction"));
+			Answer("startRide", "{'result': false}");
 			Click(MainMenu().Find("Tutorial").gameObject);
-			RunUntil(() => started.Count == 1, "the tutorial race did not start");
-			Assert.Equal("TutorialSecondRide", started.Single());
+			RunUntil(() => started.Count == 1 && !action.executing, "the refused start did not end the tutorial action");
+			server.SetAnswer("startRide", null);
+			Click(MainMenu().Find("Tutorial").gameObject);
+			RunUntil(() => started.Count == 2, "the tutorial race did not start");
+			Assert.Equal(new[] { "TutorialSecondRide", "TutorialSecondRide" }, started);
 		}
 
 		[Fact]

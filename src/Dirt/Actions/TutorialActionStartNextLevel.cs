@@ -50,6 +50,10 @@ namespace Vellatix.Dirt.Actions
                     this.Log("Start again");
                     StartNext();
                 }
+                else
+                {
+                    _wait = false;
+                }
             }
         }
     }
