@@ -27,10 +27,10 @@ namespace Vellatix.Dirt {
             }
 
             if(connectedBodyPoint != null && jointPoint != null) {
-                // The joint point's position plus its anchor is turned into the connected point's
+                // The joint's anchor, placed in world space by the joint point, is turned into the connected point's
                 // local space. Automatic setup is turned off so the physics engine keeps this
                 // anchor instead of working out its own.
-                var connectedAnchor = connectedBodyPoint.InverseTransformPoint(jointPoint.position + joint.anchor);
+                var connectedAnchor = connectedBodyPoint.InverseTransformPoint(jointPoint.TransformPoint(joint.anchor));
 
                 joint.autoConfigureConnectedAnchor = false;
                 joint.connectedAnchor = connectedAnchor;
