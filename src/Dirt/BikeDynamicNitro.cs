@@ -84,7 +84,7 @@ namespace Vellatix.Dirt
 			{
 				var progress = powerAttenuationCurve.Evaluate(1.0f - Mathf.InverseLerp(startedAt, effectEndAt, Time.realtimeSinceStartup));
 
-				var imp = (Quaternion.Euler(vectorRotation)) * bikeRigidbody.transform.forward * nitroPower;
+				var imp = (Quaternion.Euler(vectorRotation)) * bikeRigidbody.transform.forward * nitroPower * progress;
 
 				foreach(var r in rigidbodies)
 				{
