@@ -39,7 +39,7 @@ public class BikeExhaust : MonoBehaviour, IDataSource {
             }
             _rpm = 0;
             _forsage = 0;
-            if (_dynamic.transform != null && _dynamic.lastInput.torque >= 0.9f) {
+            if (_dynamic.transform != null && _dynamic.lastInput != null && _dynamic.lastInput.torque >= 0.9f) {
                 _rpm = 1;
                 if (_dynamic.rearWheel.isGrounded) {
                     _forsage = 1;
