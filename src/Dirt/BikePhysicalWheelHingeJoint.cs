@@ -35,7 +35,7 @@ namespace Vellatix.Dirt {
 				return;
 			}
 			JointMotor motor = new JointMotor();
-			_brakeTorque = brakeInput * Mathf.Lerp(0f, brakeForce, Time.deltaTime);
+			_brakeTorque = brakeInput * brakeForce;
 			_motorTorque = motorInput * motorForce;
 			if (_brakeTorque > 0) {
 				motor.force = _brakeTorque * brakeFactor;
