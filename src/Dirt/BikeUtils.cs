@@ -225,7 +225,7 @@ namespace Vellatix.Dirt
 
 		public static bool ResetBikeLocalPositionByEngine (Transform root)
 		{
-			bool success = true;
+			bool success = false;
 
 			var parts = root.GetComponentsInChildren<BikePartModel> ();
 
