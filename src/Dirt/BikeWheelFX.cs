@@ -143,7 +143,7 @@ namespace Vellatix.Dirt
             }
             
             var dyn = GetComponentInParent<IBikeDynamic>();
-            var isFront = dyn.frontWheel == this;
+            var isFront = dyn.frontWheel == _wheel;
 
             foreach (var md in module.materialsData)
             {
