@@ -14,9 +14,9 @@ namespace Vellatix.Dirt.Binding
 
 		private int _compareValue;
 
-		public bool less { get { return _compareValue > 0; } }
+		public bool less { get { return _compareValue < 0; } }
 
-		public bool greater { get { return _compareValue < 1; } }
+		public bool greater { get { return _compareValue > 0; } }
 
 		public bool equal { get { return _compareValue == 0; } }
 
