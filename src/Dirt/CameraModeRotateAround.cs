@@ -26,7 +26,7 @@ namespace Vellatix.Dirt
 
 		void OnDrawGizmos ()
 		{
-			var rotation = Quaternion.Euler (0,x,y)*transform.rotation;
+			var rotation = Quaternion.Euler (y, x, 0)*transform.rotation;
 			var direction = rotation*Vector3.forward;
 
 			Gizmos.color = Color.yellow;
