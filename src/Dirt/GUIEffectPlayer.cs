@@ -60,6 +60,7 @@ namespace Vellatix.Dirt {
     {
       this.CheckInitialization();
       this.StopAllCoroutines();
+      this._playing = false;
       switch (this.playMode)
       {
         case GUIEffectPlayer.PlayMode.Once:
@@ -163,9 +164,9 @@ namespace Vellatix.Dirt {
     private float GetGlobalEffectTime( bool pingPong, float length)
     {
       float num1 = this.GetTimer();
-      // Without ping-pong, the clock is wrapped into the range from 0 to length.
+      // Without ping-pong, the clock is wrapped into the range from 0 to length and scaled to 0..1.
       if ( !pingPong )
-        return Mathf.Repeat( num1, length);
+        return Mathf.Repeat( num1, length) / length;
       float num2 = length * 2f;
       float num3 = Mathf.Repeat( num1, num2);
       // Ping-pong folds the clock into a triangle wave over twice the length. With length 1, times
