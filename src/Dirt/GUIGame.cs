@@ -108,11 +108,11 @@ namespace Vellatix.Dirt {
 
 			if (show) {
 				if (state != GUIModuleState.Ready && state != GUIModuleState.Showing) {
-					module.Show(popupInfo, options: ShowOptions.Force);
+					module.Show(popupInfo, options: immediate ? ShowOptions.ForceImmediate : ShowOptions.Force);
 				}
 			} else {
 				if (state != GUIModuleState.Hiding && state != GUIModuleState.None) {
-					module.Hide(popupInfo, options: ShowOptions.Force);
+					module.Hide(popupInfo, options: immediate ? ShowOptions.ForceImmediate : ShowOptions.Force);
 				}
 			}
 		}
