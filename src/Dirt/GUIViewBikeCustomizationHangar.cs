@@ -60,7 +60,7 @@ namespace Vellatix.Dirt
 
     private void Update()
     {
-      if (this.rotationLocked || !this.showed || (this._dragging || (double) Time.time - (double) this._lastDragTime < (double) this.autoRotationAfterDragDelay))
+      if (!this.showed || this.rotationLocked || (this._dragging || (double) Time.time - (double) this._lastDragTime < (double) this.autoRotationAfterDragDelay))
         return;
       this.rotation += this.autoRotationSpeed;
     }
