@@ -32,14 +32,14 @@ namespace Vellatix.Dirt
 
 		void OnAfterShow(GUIPopupInfo info)
 		{
-			if(popups.Contains(info))
+			if(!popups.Any() || popups.Contains(info))
 			{
 				OnBehaviourUpdated();
 			}
 		}
 		void OnAfterHide(GUIPopupInfo info)
 		{
-			if(popups.Contains(info))
+			if(!popups.Any() || popups.Contains(info))
 			{
 				OnBehaviourUpdated();
 			}
