@@ -62,8 +62,12 @@ namespace Vellatix.Dirt
 
                 if (position.x > halfWidth)
                     position.x = -halfWidth;
+                else if (position.x < -halfWidth)
+                    position.x = halfWidth;
                 if (position.y > halfHeight)
                     position.y = -halfHeight;
+                else if (position.y < -halfHeight)
+                    position.y = halfHeight;
 
                 cloud.localPosition = position;
             }
