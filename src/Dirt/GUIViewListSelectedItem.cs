@@ -96,7 +96,7 @@ namespace Vellatix.Dirt
 		{
 			get
 			{
-				return _selectedItemIndex > 0
+				return _selectedItemIndex >= 0
 					? currentListElements.ElementAtOrDefault(Mathf.Clamp(_selectedItemIndex, 0, itemsCount - 1))
 					: null;
 			}
@@ -144,10 +144,11 @@ namespace Vellatix.Dirt
 				_list.selectedItem = item;
 			}
 
-			if (item != _selectedItem)
+			var index = _list.selectedItemIndex;
+			if (item != _selectedItem || index != _selectedItemIndex)
 			{
 				_selectedItem = item;
-				_selectedItemIndex = _list.selectedItemIndex;
+				_selectedItemIndex = index;
 				OnBehaviourUpdated();
 			}
 		}
