@@ -23,7 +23,7 @@ namespace Vellatix.Dirt
 
 		GameLeaderboardPlayer _localPlayer;
 
-		int _localPlayerPosition;
+		int _localPlayerPosition = -1;
 
 		public GameLeaderboardData (IGameLeaderboardController controller)
 		{
