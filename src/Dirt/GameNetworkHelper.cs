@@ -26,7 +26,8 @@ namespace Vellatix.Dirt
 
         private void Awake()
         {
-            MonoBehaviourUtils.CheckGlobalInstance(this, ref _instance);
+            if(!MonoBehaviourUtils.CheckGlobalInstance(this, ref _instance))
+                return;
 
             gameNetwork = GetComponent<IGameNetwork>();
             networkConnector = GetComponent<INetworkConnector>();
