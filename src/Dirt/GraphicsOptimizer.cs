@@ -23,7 +23,7 @@ namespace Vellatix.Dirt
 
 			Transform root = new GameObject(sourceRoot + "_Optimized").transform;
 
-			IEnumerable<Renderer> renderers = sourceRoot.GetComponentsInChildren<Renderer>().Where(r => IsObjectSimpleInHierarchyAndSelf(r, sourceRoot, currentSimpleTypes));
+			IEnumerable<Renderer> renderers = sourceRoot.GetComponentsInChildren<Renderer>().Where(r => r.sharedMaterial != null && IsObjectSimpleInHierarchyAndSelf(r, sourceRoot, currentSimpleTypes));
 			Dictionary<Material, Renderer[]> materialsToRenderers = renderers.ToGroupDictionary(r => r.sharedMaterial);
 			LinkedList<Collider> colliders = sourceRoot.GetComponentsInChildren<Collider>().Where(r => IsObjectSimpleInHierarchyAndSelf(r, sourceRoot, currentSimpleTypes)).ToLinkedList();
 
@@ -61,7 +61,7 @@ namespace Vellatix.Dirt
 				resultRenderer.sharedMaterial = material;
 			}
 
-			Transform[] complicated = sourceRoot.GetComponentsInChildren<Transform>().Where(t => IsComplecatedObjectRoot(t, sourceRoot, currentSimpleTypes)).ToArray();
+			Transform[] complicated = sourceRoot.GetComponentsInChildren<Transform>().Where(t => t != sourceRoot && IsComplecatedObjectRoot(t, sourceRoot, currentSimpleTypes)).ToArray();
 			foreach (Transform c in complicated)
 			{
 				Transform wrapper = new GameObject("Complicated_" + c.name).transform;
