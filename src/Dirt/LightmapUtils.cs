@@ -15,7 +15,10 @@ namespace Vellatix.Dirt
 			LightmapData[] originalData = LightmapSettings.lightmaps;
 
 			if (originalData.Any(d => d.lightmapColor == null))
+			{
 				originalData = originalData.Where(s => s.lightmapColor != null).ToArray();
+				LightmapSettings.lightmaps = originalData;
+			}
 
 			int fromIndex = originalData.FirstIndexOf(d => d.lightmapColor == lightmap);
 			if (fromIndex == -1)
