@@ -57,6 +57,20 @@ namespace Vellatix.Tests
 			Assert.Equal(Vellatix.Dirt.Server.MiddlewareCheckActiveCommand.ErrorCode, second.GetErrorCode());
 			Assert.True(first.GetResultFlag());
 			Assert.Equal(1, sent);
+
+			// A refused sync command that has no result of its own leaves the chain whole, so a later one runs.
+			var third = Command("ChangeUserNameCommand");
+			third.data["userName"] = "Three";
+			var finish = Command("RideFinishCommand");
+			third.start();
+			finish.start();
+			CloseErrorPopup(finish);
+			RunUntil(() => third.finished, "the third command did not finish");
+			var fourth = Command("ChangeUserNameCommand");
+			fourth.data["userName"] = "Four";
+			fourth.start();
+			RunUntil(() => fourth.finished, "a sync command after the refused one did not finish");
+			Assert.True(fourth.GetResultFlag());
 		}
 
 		[Fact]

@@ -31,6 +31,10 @@ namespace Vellatix.Dirt
 				return true;
 			}
 			var result = command.result;
+			if (result == null)
+			{
+				return true;
+			}
 			ServerProfile instance = AppModules.GetInstance<ServerProfile>();
 			ServerProfile.SyncResult syncResult = instance.SyncChanges(result.GetChildOrCreate("changes"), result.GetChildOrCreate("customChanges"));
 			if (syncResult == ServerProfile.SyncResult.Change && !serverCommandInfo.customReload)
