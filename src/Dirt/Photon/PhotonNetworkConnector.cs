@@ -295,6 +295,12 @@ namespace Vellatix.Dirt.Photon
         /// </summary>
         private void OnDisconnectedPhoton()
         {
+            if (connecting)
+            {
+                StopAllCoroutines();
+                ConnectFailed(false);
+            }
+
             disconnecting = false;
         }
     }
