@@ -47,7 +47,7 @@ namespace Vellatix.Dirt
 
         private void UpdateSize()
         {
-            if (sizeSource == null || sizeType == SizeType.None)
+            if ((sizeSource == null && !useScreenSize) || sizeType == SizeType.None)
             {
                 return;
             }
