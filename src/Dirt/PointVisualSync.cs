@@ -26,6 +26,9 @@ namespace Vellatix.Dirt {
 
             if(syncRotation)
                 target.rotation = t.rotation;
+
+            if(syncScale)
+                target.localScale = t.localScale;
         }
     }
 }
