@@ -40,7 +40,7 @@ namespace Vellatix.Dirt {
 			int count = 0;
 			int required = 0;
 			foreach (ReceiptBlueprintData b in upgradeData.blueprints) {
-				count += GetEntry(b.blueprintInfo).count;
+				count += Mathf.Min(GetEntry(b.blueprintInfo).count, b.count);
 				required += b.count;
 			}
 			return Mathf.InverseLerp(0f, required, count);
