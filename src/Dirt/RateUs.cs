@@ -36,7 +36,7 @@ namespace Vellatix.Dirt
 		{ get { return _currentWinStreak >= winStreakToAsk; } }
 
 		public bool canAskNow
-		{ get { return platformHasRateUs && canAskMore && canAskInCurrentSession && hasEnoughWinStreak; } }
+		{ get { return platformHasRateUs && !_completed && canAskMore && canAskInCurrentSession && hasEnoughWinStreak; } }
 
 		public int questionCount
 		{ get { return _questionCount; } }
@@ -63,6 +63,8 @@ namespace Vellatix.Dirt
 		{
 			if (Ride.instance.localPlayer.stateData.rideResultPosition == 1)
 				++_currentWinStreak;
+			else
+				_currentWinStreak = 0;
 		}
 		
 		private void OnReloadSettings()
