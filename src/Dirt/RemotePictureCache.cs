@@ -34,6 +34,7 @@ namespace Vellatix.Dirt
             yield return www;
 
             var texture = www.texture;
+            www.Dispose();
             data.texture = texture;
             CommonUtils.SafeInvoke(dataChanged);
         }
