@@ -352,8 +352,9 @@ namespace Vellatix.Dirt {
                 }
 
                 // Nitro lasts only this pass, and a new wait is drawn at once.
-                if (waitNitroTimeLeft < 0) {
+                if (waitNitroTimeLeft < 0 && _nitroLeft > 0) {
                     waitNitroTimeLeft = Random.Range(0f, 5f + 30f * _difficult);
+                    _nitroLeft--;
                     nitro = true;
                 }
 
