@@ -190,7 +190,11 @@ public class RideBotControllerTest : MonoBehaviour, IRideBotController {
 			float nextActionDelay = Random.Range(5f, 10f) * Mathf.Max(0.25f, difficultFactor);
 			yield return new WaitForSeconds(nextActionDelay);
 
-			_crazyRight = true;
+			if (difficultRandom < 0f) {
+				_crazyLeft = true;
+			} else {
+				_crazyRight = true;
+			}
 
 			float actionLength = Random.Range(0.5f, 1f) * (1f - difficultFactor);
 			yield return new WaitForSeconds(actionLength);
@@ -463,7 +467,8 @@ public class RideBotControllerTest : MonoBehaviour, IRideBotController {
 
 				if (_needNitro) {
 					nitro = true;
-				} else if (waitNitroTimeLeft < 0f) {
+				} else if (waitNitroTimeLeft < 0f && _nitroLeft > 0) {
+					_nitroLeft--;
 					waitNitroTimeLeft = Random.Range(0f, 5f + 30 * _difficult);
 					nitro = true;
 				}
