@@ -33,6 +33,7 @@ public class RideCamera2 : RideCamera {
 	}
 
 	Vector3 targetError;
+	Vector3 errorGoal;
 	float errorTime;
 	protected override void UpdateCamera () {
 		if (target == null) {
@@ -43,9 +44,9 @@ public class RideCamera2 : RideCamera {
 
 		cameraTransform.position = target.position + direction * distance +_deltaPosition;
 
-		Vector3 newError = Random.onUnitSphere;
+		Vector3 newError = errorGoal;
 		if (Time.time - errorTime > 1f) {
-			newError = Random.onUnitSphere;
+			errorGoal = newError = Random.onUnitSphere;
 			errorTime = Time.time;
 		}
 		targetError = Vector3.Lerp(targetError, newError, Time.deltaTime);
