@@ -96,6 +96,8 @@ namespace Vellatix.Dirt
 					else if (lastData != null)
 					{
                         lostPlayer.SafeInvoke(player);
+                        player.unitLoading.Hide();
+                        player.unitLoading.Clear();
                     }
 				}
 			}
