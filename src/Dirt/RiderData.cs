@@ -90,8 +90,8 @@ namespace Vellatix.Dirt
 
 		public RiderData Clone()
 		{
-			// Only the suit is copied; the clone gets its style from the one-argument constructor.
-			var	ret = new RiderData(_suit);
+			// The clone copies both the suit and the current style.
+			var	ret = new RiderData(_suit, _styleInfo);
 			return ret;
 		}
 
