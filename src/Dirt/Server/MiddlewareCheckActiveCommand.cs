@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Vellatix.Server;
 
@@ -7,6 +8,8 @@ public class MiddlewareCheckActiveCommand : ServerMiddleware
     public const int ErrorCode = 1;
 
     private int _activeCommands;
+
+    private readonly HashSet<ServerCommand> _countedCommands = new HashSet<ServerCommand>();
 
     protected override bool PreProcessImmediate(ServerCommand command)
     {
@@ -19,6 +22,7 @@ public class MiddlewareCheckActiveCommand : ServerMiddleware
             return true;
         }
         _activeCommands = Mathf.Max(_activeCommands, 0) + 1;
+        _countedCommands.Add(command);
         if (_activeCommands > 1)
         {
             command.SetErrorCode(ErrorCode);
@@ -30,6 +34,10 @@ public class MiddlewareCheckActiveCommand : ServerMiddleware
     protected override bool PostProcessImmediate(ServerCommand command)
     {
         if (!command.GetSyncFlag() || command.GetBackgroundFlag())
+        {
+            return true;
+        }
+        if (!_countedCommands.Remove(command))
         {
             return true;
         }
