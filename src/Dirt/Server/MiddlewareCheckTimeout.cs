@@ -34,7 +34,7 @@ namespace Vellatix.Dirt.Server
 		{
 			GameServer instance = GameServer.instance;
 			GameServerCommandInfo serverCommandInfo = command.GetServerCommandInfo();
-			if (!serverCommandInfo.sync || serverCommandInfo.background)
+			if (serverCommandInfo == null || !serverCommandInfo.sync || serverCommandInfo.background)
 			{
 				return true;
 			}
