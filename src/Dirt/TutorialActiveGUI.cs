@@ -40,7 +40,7 @@ namespace Vellatix.Dirt
                 return;
             }
 
-            if (_blockInput)
+            if (_closeByAnyTap)
             {
                 ClearElements();
                 return;
