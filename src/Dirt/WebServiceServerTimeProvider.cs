@@ -11,11 +11,28 @@ namespace Vellatix.Dirt
 {
 	public class WebServiceServerTimeProvider : MonoBehaviour, IServerTimeProvider
 	{
+		private WWW _currentWww;
+
+		private void DisposeCurrentWww()
+		{
+			if (_currentWww != null)
+			{
+				_currentWww.Dispose();
+				_currentWww = null;
+			}
+		}
+
+		private void OnDestroy()
+		{
+			DisposeCurrentWww();
+		}
+
 		ServerTimeRequest IServerTimeProvider.CreateRequest(IDictionary<string, object> data)
 		{
 			// Only one request runs at a time: any earlier C_Request is stopped, and its request
 			// stays not done.
 			StopAllCoroutines();
+			DisposeCurrentWww();
 			var serverTimeHost = data.GetString("serverTimeHost", global::System.String.Empty);
 			var request = new ServerTimeRequest();
 			StartCoroutine(C_Request(request, serverTimeHost));
@@ -26,6 +43,7 @@ namespace Vellatix.Dirt
 		{
 			var startedAt = global::System.DateTime.UtcNow;
 			var www = new WWW(host);
+			_currentWww = www;
 			yield return www;
 			var finishedAt = global::System.DateTime.UtcNow;
 			
@@ -43,6 +61,12 @@ namespace Vellatix.Dirt
 			catch (System.Exception e)
 			{
 				Debug.LogException(e);
+			}
+			
+			www.Dispose();
+			if (_currentWww == www)
+			{
+				_currentWww = null;
 			}
 			
 			request.startedAt = startedAt;
