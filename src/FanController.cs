@@ -15,7 +15,7 @@ public class FanController : MonoBehaviour
 	void OnTriggerStay(Collider col)
 	{
 		Rigidbody physics =col.gameObject.GetComponent<Rigidbody>();
-		if(physics!=null)physics.AddRelativeForce(transform.forward*_forceAmount,ForceMode.Acceleration);
+		if(physics!=null)physics.AddForce(transform.forward*_forceAmount,ForceMode.Acceleration);
 
 	}
 }
