@@ -39,6 +39,7 @@ namespace Vellatix {
             StopEffect();
             if(time <= 0.0f) {
                 effect.SetProgress(forward, 1.0f);
+                CommonUtils.SafeInvoke(finished);
                 return null;
             }
             return StartCoroutine(C_Play(forward, time));
