@@ -117,6 +117,15 @@ namespace Vellatix
                 options = options
             };
 
+            if (_frameData.inProcess && !options.IsFlag(ShowOptions.Force))
+            {
+                Debug.LogError("Some showing was started: " + _frameData.item);
+                return null;
+            }
+
+            _frameData.Stop();
+            _frameData.showData = data;
+
             return this.StartCoroutine(C_ShowFrame, data);
         }
 
@@ -180,6 +189,15 @@ namespace Vellatix
                 Debug.LogError("No previous frame");
                 return null;
             }
+
+            if (_frameData.inProcess && !data.options.IsFlag(ShowOptions.Force))
+            {
+                Debug.LogError("Some showing was started: " + _frameData.item);
+                return null;
+            }
+
+            _frameData.Stop();
+            _frameData.showData = data;
 
             return this.StartCoroutine(C_ShowFrame, data);
         }
