@@ -21,7 +21,7 @@ namespace Vellatix
                     Pool pool = Pool.CreateLocalPool(prefab);
                     pool.transform.ResetPRS(transform);
                     pool.FillElements(itemInfo.poolCount, true);
-                    _pools.Add(itemInfo, pool);
+                    _pools[itemInfo] = pool;
                 }
             }
         }
