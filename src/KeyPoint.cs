@@ -70,7 +70,8 @@ namespace Vellatix
 
 		public static IEnumerable<GameObject> FindAllGO(string key)
 		{
-			return FindAll(key).Select(p => p.gameObject);
+			var points = FindAll(key);
+			return points != null ? points.Select(p => p.gameObject) : Enumerable.Empty<GameObject>();
 		}
 	}
 }
