@@ -55,7 +55,7 @@ namespace Vellatix
         public static int RandomRange(int min, int max)
         {
             var v = (int)(Time.deltaTime + Mathf.Sqrt(Time.realtimeSinceStartup)) * 1000 % UnityEngine.Random.Range(10, 1000) + min;
-            return (v % (max - min)) + min;
+            return ((v % (max - min)) + (max - min)) % (max - min) + min;
         }
 
         public static float Angle(Vector3 a, Vector3 b, Vector3 n)
@@ -189,13 +189,13 @@ namespace Vellatix
          */
         public static bool Near(this Vector2 v1, Vector2 v2)
         {
-            var d = (v1.x - v2.x) + (v1.y - v2.y);
+            var d = Mathf.Abs(v1.x - v2.x) + Mathf.Abs(v1.y - v2.y);
             return d <= 0.001f && d >= -0.001f;
         }
 
         public static bool Near(this Vector2 v1, Vector2 v2, float delta)
         {
-            var d = (v1.x - v2.x) + (v1.y - v2.y);
+            var d = Mathf.Abs(v1.x - v2.x) + Mathf.Abs(v1.y - v2.y);
             return d <= delta && d >= -delta;
         }
 
@@ -212,25 +212,25 @@ namespace Vellatix
         */
         public static bool Near(this Vector3 v1, Vector3 v2)
         {
-            var d = (v1.x - v2.x) + (v1.y - v2.y) + (v1.z - v2.z);
+            var d = Mathf.Abs(v1.x - v2.x) + Mathf.Abs(v1.y - v2.y) + Mathf.Abs(v1.z - v2.z);
             return d <= 0.001f && d >= -0.001f;
         }
 
         public static bool Near(this Vector3 v1, Vector3 v2, float delta)
         {
-            var d = (v1.x - v2.x) + (v1.y - v2.y) + (v1.z - v2.z);
+            var d = Mathf.Abs(v1.x - v2.x) + Mathf.Abs(v1.y - v2.y) + Mathf.Abs(v1.z - v2.z);
             return d <= delta && d >= -delta;
         }
 
         public static bool Near(this Vector4 v1, Vector4 v2)
         {
-            var d = (v1.x - v2.x) + (v1.y - v2.y) + (v1.z - v2.z) + (v1.w - v2.w);
+            var d = Mathf.Abs(v1.x - v2.x) + Mathf.Abs(v1.y - v2.y) + Mathf.Abs(v1.z - v2.z) + Mathf.Abs(v1.w - v2.w);
             return d <= 0.001f && d >= -0.001f;
         }
 
         public static bool Near(this Vector4 v1, Vector4 v2, float delta)
         {
-            var d = (v1.x - v2.x) + (v1.y - v2.y) + (v1.z - v2.z) + (v1.w - v2.w);
+            var d = Mathf.Abs(v1.x - v2.x) + Mathf.Abs(v1.y - v2.y) + Mathf.Abs(v1.z - v2.z) + Mathf.Abs(v1.w - v2.w);
             return d <= delta && d >= -delta;
         }
 
