@@ -231,6 +231,9 @@ namespace Vellatix {
             Type type = _converterTypes[parameters.Length];
             Type[] signature = new Type[parameters.Length + 1];
             for (int i = 0; i < parameters.Length; i++) {
+                if (parameters[i].ParameterType.IsByRef) {
+                    return null;
+                }
                 signature[i] = parameters[i].ParameterType;
             }
             if (returnType.IsClass || returnType == typeof(void)) {
@@ -245,9 +248,11 @@ namespace Vellatix {
                 .MergeHashcode(methodName)
                 .MergeHashcode(argsCount);
             MethodInfo methodInfo;
-            if (!_methodsCache.TryGetValue(hashCode, out methodInfo)) {
+            if (!_methodsCache.TryGetValue(hashCode, out methodInfo) || methodInfo == null
+                || methodInfo.ReflectedType != type || methodInfo.Name != methodName
+                || methodInfo.GetParameters().Length != argsCount) {
                 methodInfo = FindMethodInfo(type, methodName, argsCount);
-                _methodsCache.Add(hashCode, methodInfo);
+                _methodsCache[hashCode] = methodInfo;
             }
             return methodInfo;
         }
