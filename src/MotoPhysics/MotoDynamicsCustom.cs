@@ -94,7 +94,10 @@ namespace Vellatix.MotoPhysics
 			}
 
 			yield return new WaitForSeconds(0.01f);
-			_riderBody.AddForceAtPosition(Vector3.up * _motoJump * 0.5f, _centerOfMass.position, ForceMode.Impulse);
+			if (_riderBody)
+			{
+				_riderBody.AddForceAtPosition(Vector3.up * _motoJump * 0.5f, _centerOfMass.position, ForceMode.Impulse);
+			}
 			yield return new WaitForSeconds(0.01f);
 			_rigidbody.AddForceAtPosition(Vector3.up * _motoJump, _centerOfMass.position, ForceMode.Impulse);
 
