@@ -63,7 +63,17 @@ namespace Vellatix.NGUI.Binding
                 return;
             }
             var atlas = spriteInfo.atlas;
+            if (atlas == null)
+            {
+				Debug.LogWarning("No atlas in GUISpriteInfo", this);
+                return;
+            }
 			var sprite = atlas.GetSprite(spriteInfo.spriteName);
+            if (sprite == null)
+            {
+				Debug.LogWarning("Sprite not found in atlas: " + spriteInfo.spriteName, this);
+                return;
+            }
             _sprite.atlas = atlas;
             // The name is taken from the atlas entry found above, so the atlas and the name come
             // from the same lookup.
