@@ -80,6 +80,8 @@ namespace Vellatix.NGUI {
     private Vector2 GetListSize()
     {
       LinkedList<Vector3> linkedList = this._list.currentListItems.Select<GUIListItem, UnityEngine.Transform>( (Func<GUIListItem, UnityEngine.Transform>) ( i => i.transform)).Select<UnityEngine.Transform, Vector3>( (Func<UnityEngine.Transform, Vector3>) ( t => t.localPosition)).ToLinkedList<Vector3>();
+      if ( linkedList.Count == 0 )
+        return Vector2.zero;
       // Each axis is the span of item positions plus one cell, so items at x 0, 100 and 200 with
       // cellWidth 100 give a width of 300.
       return new Vector2( linkedList.Max<Vector3>( (Func<Vector3, float>) ( p => p.x)) - linkedList.Min<Vector3>( (Func<Vector3, float>) ( p => p.x)) + this._list.cellWidth, linkedList.Max<Vector3>( (Func<Vector3, float>) ( p => p.y)) - linkedList.Min<Vector3>( (Func<Vector3, float>) ( p => p.y)) + this._list.cellHeight);
