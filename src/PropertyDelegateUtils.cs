@@ -7,7 +7,9 @@ namespace Vellatix {
         }
 
         public static T Get<T>(this PropertyDelegateBase property) {
-            CheckInitialization<T>(property, true);
+            if (!CheckInitialization<T>(property, true) || !property.canRead) {
+                return default(T);
+            }
             return property.GetValue<T>();
         }
 
@@ -16,7 +18,9 @@ namespace Vellatix {
         }
 
         public static void Set<T>(this PropertyDelegateBase property, T value) {
-            CheckInitialization<T>(property, true);
+            if (!CheckInitialization<T>(property, true) || !property.canWrite) {
+                return;
+            }
             property.SetValue(value);
         }
 
