@@ -268,6 +268,17 @@ namespace Vellatix
             }
 
 
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var sourceList = (IList)original;
+                var resultList = (IList)Activator.CreateInstance(type);
+                foreach (var item in sourceList)
+                {
+                    resultList.Add(CloneField(item, deep + 1));
+                }
+                return resultList;
+            }
+
             object clone = Activator.CreateInstance(type);
             foreach (var field in type.GetSerializableFields())
             {
