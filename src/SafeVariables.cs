@@ -29,7 +29,7 @@ namespace Vellatix
 			set
             {
 				var rational = UnityEngine.Mathf.FloorToInt(value);
-				var currency = (int) ((value - rational)*_round);
+				var currency = UnityEngine.Mathf.RoundToInt((value - rational)*_round);
 				_irrationalPart = currency ^ _key;
 				_rationalPart = rational ^ _key;
             }
