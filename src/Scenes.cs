@@ -430,7 +430,7 @@ namespace Vellatix {
 			// создать и загрузить список
 			var list = new List<StackElementData>();
 			
-			var datas = data.ToArraySorted((n) => n.Key);
+			var datas = data.ToArraySorted((n) => int.Parse(n.Key));
 			SceneInfo currentInfo = null;
 			foreach (var d in datas) {
 				var elemData = d.Value as Json.Hash;
