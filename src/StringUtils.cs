@@ -53,7 +53,7 @@ namespace Vellatix
 		{
 			return Regex.Replace(
 			                     value,
-			                     @"\\u(?<Value>[a-zA-Z0-9]{4})",
+			                     @"\\u(?<Value>[a-fA-F0-9]{4})",
 			                     m => {
 				                     return ((char)int.Parse(m.Groups["Value"].Value, NumberStyles.HexNumber)).ToString();
 			                     });
