@@ -299,7 +299,8 @@ namespace Vellatix
 		{
 			var i = 0;
 			var children = transform.GetChildrenArray();
-			children.Sort(t => t.name);
+			// A natural compare pads each run of digits, so "Item2" sorts before "Item10".
+			children.Sort(t => naturalCompare ? System.Text.RegularExpressions.Regex.Replace(t.name, @"\d+", m => m.Value.PadLeft(10, '0')) : t.name);
 			foreach(var child in children)
 			{
 				child.SetSiblingIndex(i++);
