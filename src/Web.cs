@@ -71,7 +71,12 @@ namespace Vellatix {
 		public float timeout;
 
 		public Texture2D texture {
-			get { return _texture; }
+			get {
+				if(_texture == null && _query != null && _text != null && !hasError) {
+					_texture = _query.texture;
+				}
+				return _texture;
+			}
 		}
 
 		public string text {
@@ -174,7 +179,7 @@ namespace Vellatix {
 			var hasError = !string.IsNullOrEmpty(_error);
 
 			_text = isTimeout || hasError ? null : _query.text;
-			_texture = isTimeout || hasError ? null : _query.texture;
+			_texture = null;
 
 			_hash = string.IsNullOrEmpty(_text) ? null : Json.Hash.FromString(_text);
 
@@ -491,8 +496,10 @@ namespace Vellatix {
 
 			var target = this.GetTarget();
 
-			TryCreateAdder(_eventInfo, target, out _adder);
-			TryCreateRemover(_eventInfo, target, out _remover);
+			if(!TryCreateAdder(_eventInfo, target, out _adder) || !TryCreateRemover(_eventInfo, target, out _remover)) {
+				if(log) Debug.LogErrorFormat(target as UnityEngine.Object, "Event {0} in {1} has unsupported delegate type", _eventInfo.Name, _eventInfo.DeclaringType.Name);
+				return false;
+			}
 
 			if(hasArg) {
 				var converterType = typeof(EventDelegateConverter<>).MakeGenericType(_argType);
@@ -576,7 +583,7 @@ namespace Vellatix {
 
 		private static Component GetInstance(Type type) {
 			Component instance;
-			if(!_instances.TryGetValue(type, out instance)) {
+			if(!_instances.TryGetValue(type, out instance) || instance == null) {
 				instance = (Component)UnityEngine.Object.FindObjectOfType(type);
 				_instances.AddOrSet(type, instance);
 			}

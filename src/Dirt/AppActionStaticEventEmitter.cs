@@ -15,6 +15,8 @@ public class AppActionStaticEventEmitter : AppActionEmitter {
 
 	void OnEnable()
 	{
+		if (!eventDelagate.isInitialized)
+			return;
 		if (eventDelagate.hasArg)
 			eventDelagate.AddReceiver<object>(InvokeSelf);
 		else
@@ -23,6 +25,8 @@ public class AppActionStaticEventEmitter : AppActionEmitter {
 
 	void OnDisable()
 	{
+		if (!eventDelagate.isInitialized)
+			return;
 		if (eventDelagate.hasArg)
 			eventDelagate.RemoveReceiver<object>(InvokeSelf);
 		else
