@@ -108,6 +108,7 @@ namespace Vellatix.Dirt {
       if ( (double) time <= 0.0 )
       {
         this._effect.SetProgress( forward, 1f);
+        CommonUtils.SafeInvoke( this.finished);
         return (UnityEngine.Coroutine) null;
       }
       return this.StartCoroutine( (System.Collections.IEnumerator) this.C_Play( forward, this._effect,  time));
