@@ -117,12 +117,12 @@ namespace Vellatix {
             Type type = typeof(T);
             int hashcode = propertyInfo.GetHashCode().MergeHashcode(type);
             DelegateCache cache;
-            if (!_delegatesCache.TryGetValue(hashcode, out cache)) {
+            if (!_delegatesCache.TryGetValue(hashcode, out cache) || cache.propertyInfo != propertyInfo || cache.convertType != type) {
                 cache = new DelegateCache {
                     propertyInfo = propertyInfo,
                     convertType = type,
                 };
-                _delegatesCache.Add(hashcode, cache);
+                _delegatesCache[hashcode] = cache;
                 if (cache.propertyInfo != null) {
                     InitalizeGetter<T>(cache);
                     InitalizeSetter<T>(cache);
