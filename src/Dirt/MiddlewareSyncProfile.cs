@@ -26,7 +26,7 @@ namespace Vellatix.Dirt
 		protected override bool PostProcessImmediate(ServerCommand command)
 		{
 			GameServerCommandInfo serverCommandInfo = command.GetServerCommandInfo();
-			if (!serverCommandInfo.sync)
+			if (serverCommandInfo == null || !serverCommandInfo.sync)
 			{
 				return true;
 			}
