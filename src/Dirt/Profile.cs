@@ -130,7 +130,8 @@ namespace Vellatix.Dirt {
 
         private void Awake() {
             _info = this.GetDBItem();
-            this.CheckGlobalInstance(ref _instance);
+            if (!this.CheckGlobalInstance(ref _instance))
+                return;
             MonoBehaviourUtils.RestartCoroutine(this, C_LoadProfileToken);
             _countryInfo = defaultCountry;
             MonoBehaviourUtils.RestartCoroutine(this, C_WaitModules);
