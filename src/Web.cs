@@ -278,6 +278,7 @@ namespace Vellatix {
 				} else {
 					completed(result.texture);
 				}
+				result.Dispose();
 			}));
 		}
 
