@@ -19,7 +19,12 @@ namespace Vellatix.Dirt
 			}
 
 			var uiAtlas = spriteInfo.atlas;
-			var uiSpriteData = uiAtlas.GetSprite(spriteInfo.spriteName);
+			var uiSpriteData = uiAtlas != null ? uiAtlas.GetSprite(spriteInfo.spriteName) : null;
+			if (uiSpriteData == null)
+			{
+				Debug.LogWarning("Sprite not found in atlas: " + spriteInfo.spriteName);
+				return false;
+			}
 			var width = Mathf.Max(uiSprite.width, uiSprite.height);
 			float spriteWidth = uiSpriteData.width;
 			float spriteHeight = uiSpriteData.height;
@@ -48,7 +53,12 @@ namespace Vellatix.Dirt
 			}
 
 			var uiAtlas = spriteInfo.atlas;
-			var uiSpriteData = uiAtlas.GetSprite(spriteInfo.spriteName);
+			var uiSpriteData = uiAtlas != null ? uiAtlas.GetSprite(spriteInfo.spriteName) : null;
+			if (uiSpriteData == null)
+			{
+				Debug.LogWarning("Sprite not found in atlas: " + spriteInfo.spriteName);
+				return false;
+			}
 
 			var spriteWidth = uiSpriteData.width;
 			var spriteHeight = uiSpriteData.height;
@@ -74,7 +84,12 @@ namespace Vellatix.Dirt
 			}
 
 			var uiAtlas = spriteInfo.atlas;
-			var uiSpriteData = uiAtlas.GetSprite(spriteInfo.spriteName);
+			var uiSpriteData = uiAtlas != null ? uiAtlas.GetSprite(spriteInfo.spriteName) : null;
+			if (uiSpriteData == null)
+			{
+				Debug.LogWarning("Sprite not found in atlas: " + spriteInfo.spriteName);
+				return false;
+			}
 
 			uiSprite.atlas = uiAtlas;
 			uiSprite.spriteName = uiSpriteData.name;
