@@ -1,48 +1,30 @@
-using UnityEngine;
-using System;
+/*
+ * Decodes one loot case's unlock settings from a server JSON dictionary: the case item, a
+ * free-unlock timer, a full unlock price, the ad target that skips the timer, and the rewards.
+ * Decode sets every field in one pass and replaces earlier values.
+ */
+using System.Collections.Generic;
+using Vellatix.Json;
 
-namespace Vellatix.Dirt
-{
-	[Serializable]
-	public class GameCaseBikePartData : GameCaseRewardData
-	{
-		[
-			NotNullField,
-			NotEmptyFiled,
-			DBItemMetaField
-		]
-		public GameCaseBikePartRarityData[] rarities;
-	}
-	[Serializable]
-	public class GameCaseBikePartRarityData
-	{
-		[
-			NotNullField,
-			DBItemMetaField
-		]
-		public ItemRarityInfo rarityInfo;
-		[DBItemMetaField]
-		public float probability;
-	}
-	[Serializable]
-	public class GameCaseBlueprintData : GameCaseRewardData
-	{
-	}
-	[Serializable]
-	public class GameCaseCurrencyData : GameCaseRewardData
-	{
-		[
-			NotNullField,
-			DBItemMetaField
-		]
-		public GameCurrencyInfo currency;
-	}
-	[Serializable]
-	public class GameCaseDivisionData
-	{
-		[DBItemMetaField]
-		public int divisionDelta;
-		[DBItemMetaField]
-		public float probability;
-	}
+namespace Vellatix.Dirt {
+    /// <summary>
+    /// Data that contains case unlock information.
+    /// </summary>
+    public class GameCaseData: IJsonDecoding {
+        public GameCaseInfo info;
+        public float freeUnlockTimer;
+        public PaymentData unlockFullPrice;
+        public Vellatix.Dirt.Ads.AdsTargetInfo skipTimerAds;
+        public GameCaseRewardData[] rewards;
+
+
+        void IJsonDecoding.Decode(IDictionary<string, object> jsonObject) {
+            // The case info is looked up by the "name" key, not by a key matching the field.
+            this.info = jsonObject.GetDBItem<GameCaseInfo>("name");
+            this.freeUnlockTimer = jsonObject.GetSingle("freeUnlockTimer");
+            this.unlockFullPrice = jsonObject.GetDecoding<PaymentData>("unlockFullPrice");
+            this.skipTimerAds = jsonObject.GetDBItem<Vellatix.Dirt.Ads.AdsTargetInfo>("skipTimerAds");
+            this.rewards = jsonObject.GetChildren<IDictionary<string, object>>("rewards").Select(r => new GameCaseRewardData { item = r.GetDBItem<DBItem>("item"), probability = r.GetSingle("probability"), minCount = r.GetInt32("minCount"), maxCount = r.GetInt32("maxCount") }).ToArray();
+        }
+    }
 }
