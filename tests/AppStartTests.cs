@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace Vellatix.Tests
 {
-	// A1, A2, A5, A6, A9, A19: the app booted from the shipped data.
+	// The app booted from the shipped data.
 	public class AppStartTests : AppTestBase
 	{
 		// The main scene is the MainMenu item's prefab, built in the shared prefab scene; it shows the main menu.

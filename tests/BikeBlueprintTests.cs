@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// C12 blueprints: the profile's blueprint counts, kept by ProfileBikeBlueprints, against a part's next upgrade.
+	// Blueprints: the profile's blueprint counts, kept by ProfileBikeBlueprints, against a part's next upgrade.
 	public class BikeBlueprintTests : AppTestBase
 	{
 		[Fact]

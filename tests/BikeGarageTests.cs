@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// C12, C13 and E22: the garage frame opened from the main menu, with the stand-in server's new profile (its bike and rider).
+	// The garage frame opened from the main menu, with the stand-in server's new profile (its bike and rider).
 	public class BikeGarageTests : BikeTestBase
 	{
 		readonly ConcurrentQueue<string> _sent = new ConcurrentQueue<string>();

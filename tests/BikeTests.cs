@@ -28,7 +28,7 @@ namespace Vellatix.Tests
 		}
 	}
 
-	// E5 and E22: the bike built from its parts, and its icons.
+	// The bike built from its parts, and its icons.
 	public class BikeBuildTests : BikeTestBase
 	{
 		[Fact]

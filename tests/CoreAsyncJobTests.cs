@@ -6,7 +6,6 @@ namespace Vellatix.Tests
 {
 	public class CoreAsyncJobTests : CoreTestBase
 	{
-		// A16
 		[Fact]
 		public void JobAndCoroutineWaitingForItFinishThroughFrames()
 		{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// A3, A4, A6 over the DB in tests/CoreAssets, loaded by DBLoaderResources as the app loads its own.
+	// The DB in tests/CoreAssets, loaded by DBLoaderResources as the app loads its own.
 	public class CoreDBTests : CoreTestBase
 	{
 		private const string StoreKey = "CoreTestStore";
@@ -15,7 +15,6 @@ namespace Vellatix.Tests
 			Restart(coreAssets);
 		}
 
-		// A3
 		[Fact]
 		public void DBLoadsItemsAndTheirAssetsByKey()
 		{
@@ -35,7 +34,6 @@ namespace Vellatix.Tests
 			Assert.Equal(json, JsonGameObjectUtils.FromGameObject<Hash>(copy));
 		}
 
-		// A4
 		[Fact]
 		public void ImplementationForThisPlatformIsChosen()
 		{
@@ -52,7 +50,6 @@ namespace Vellatix.Tests
 			Assert.Null(Vellatix.Dirt.App.FindCurrentPlatform());
 		}
 
-		// A6
 		[Fact]
 		public void EncodedSettingSurvivesReload()
 		{

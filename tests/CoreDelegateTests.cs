@@ -5,7 +5,6 @@ namespace Vellatix.Tests
 {
 	public class CoreDelegateTests : CoreTestBase
 	{
-		// A14
 		[Fact]
 		public void PropertyDelegateReadsAndWritesAndMessagesAreInvoked()
 		{

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// A10: the GUIGame facade (src/Resources/DB/GUI/Game) shows the game's popups through GUIPopups.
+	// The GUIGame facade (src/Resources/DB/GUI/Game) shows the game's popups through GUIPopups.
 	public class GuiGameTests : GuiTestBase
 	{
 		[Fact]

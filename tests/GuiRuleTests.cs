@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// Rules the GUI jobs rest on: refused show/hide calls, list selection, action starts, effect timing, music tags.
+	// Rules the GUI rests on: refused show/hide calls, list selection, action starts, effect timing, music tags.
 	public class GuiRuleTests : GuiTestBase
 	{
 		[Fact]

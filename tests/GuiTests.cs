@@ -38,7 +38,6 @@ namespace Vellatix.Tests
 		}
 	}
 
-	// A8, A10-A13, A15, A17-A21.
 	public class GuiTests : GuiTestBase
 	{
 		[Fact]

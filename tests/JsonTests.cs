@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// A7: Hash to text and back, typed getters with their defaults.
+	// Hash to text and back, typed getters with their defaults.
 	public class JsonTests
 	{
 		[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E13: the ride modules RideModuleQuests (quest-step handlers whose steps go with the finish-ride command) and
+	// The ride modules RideModuleQuests (quest-step handlers whose steps go with the finish-ride command) and
 	// RideModuleReports (reporting another player to the server from the finish popup) of src/Resources/DB/Ride.
 	public class RideReportsTests : RideSessionTestBase
 	{

@@ -100,7 +100,6 @@ namespace Vellatix.Tests
 		}
 	}
 
-	// E1, E2, E3, E13, E19, E20.
 	public class RideSessionTests : RideSessionTestBase
 	{
 		[Fact]

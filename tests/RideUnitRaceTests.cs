@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E7-E12, E16-E18 on the race that the ranked level's play starts with the stand-in server's room.
+	// The race that the ranked level's play starts with the stand-in server's room.
 	public class RideUnitRaceTests : RideSessionTestBase
 	{
 		// A press or release of the ride screen's on-screen key, as the GUI camera gives it.
@@ -22,7 +22,7 @@ namespace Vellatix.Tests
 			return player.unit.bike.GetComponent<IBikeDynamic>().lastInput;
 		}
 
-		// E7: the ride screen's on-screen keys (DB/Ride/RideFrame) in the buttons input mode, the default one.
+		// The ride screen's on-screen keys (DB/Ride/RideFrame) in the buttons input mode, the default one.
 		[Fact]
 		public void HeldKeysBecomeBikeInputAndFinishClampsIt()
 		{
@@ -44,7 +44,6 @@ namespace Vellatix.Tests
 			Assert.True(input.tilt < 0.1f);
 		}
 
-		// E8
 		[Fact]
 		public void BotsGetTheirDifficultyAndDriveTheirBikes()
 		{
@@ -62,7 +61,6 @@ namespace Vellatix.Tests
 			Assert.Equal(0f, LastInput(ride.localPlayer).torque);
 		}
 
-		// E10
 		[Fact]
 		public void NitroComesAfterItsCooldownWithThePerkPowerAndIsUsedByItsKey()
 		{
@@ -95,7 +93,6 @@ namespace Vellatix.Tests
 			}
 		}
 
-		// E11
 		[Fact]
 		public void HardHitsWearDurabilityDownToACrashAndTheUnitRespawnsAfterItsCooldown()
 		{
@@ -121,7 +118,6 @@ namespace Vellatix.Tests
 			Assert.NotNull(me.unit.rider);
 		}
 
-		// E9
 		[Fact]
 		public void AnotherClientsSyncStateMovesItsBikeAndCorruptStateCrashesIt()
 		{
@@ -163,7 +159,7 @@ namespace Vellatix.Tests
 			PhotonNetwork.OnEventCall(NetworkRideUnit.SyncUnitDataCode, buffer, 2);
 		}
 
-		// E12: a smile of the local player's pack (the one its id picks) used from the ride screen by its key and its button.
+		// A smile of the local player's pack (the one its id picks) used from the ride screen by its key and its button.
 		[Fact]
 		public void SmilesUsedOnTheRideScreenAreShownForTheirTimeAndLimitedInNumber()
 		{
@@ -201,7 +197,6 @@ namespace Vellatix.Tests
 			}
 		}
 
-		// E16
 		[Fact]
 		public void SplitScreenGivesEachPlayerACameraRect()
 		{
@@ -217,7 +212,6 @@ namespace Vellatix.Tests
 			Assert.Equal(new[] { new Rect(0, 0.5f, 0.5f, 0.5f), new Rect(0.5f, 0.5f, 0.5f, 0.5f), new Rect(0, 0, 0.5f, 0.5f) }, module.cameras.Select(c => c.rect).ToArray());
 		}
 
-		// E17
 		[Fact]
 		public void WheelDirtShowsOnTheScenesGroundMaterialWhileTheWheelTouchesIt()
 		{
@@ -243,9 +237,9 @@ namespace Vellatix.Tests
 			Assert.False(dirt.dirtEnabled);
 		}
 
-		// E18: the loading screen's own light and render settings (DB/Ride/RidePlayersPopup) alone in every frame it shows
+		// The loading screen's own light and render settings (DB/Ride/RidePlayersPopup) alone in every frame it shows
 		// while the race loads; then the race scene's render settings and the track's sun light, whose shadows the shadows
-		// setting (on: Soft) decides (A18).
+		// setting (on: Soft) decides.
 		[Fact]
 		public void TheLoadingScreensLightAloneShowsOverTheRaceSceneAndTheSunFollowsTheShadowsSetting()
 		{

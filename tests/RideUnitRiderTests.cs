@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E14: the crash hands the rider's pose to its ragdoll (DB/Bike/Rider); the respawn brings back a rider on the bike.
+	// The crash hands the rider's pose to its ragdoll (DB/Bike/Rider); the respawn brings back a rider on the bike.
 	public class RideUnitRiderTests : RideSessionTestBase
 	{
 		[Fact]

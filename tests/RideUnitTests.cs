@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E4 and E6: the unit of the race (src/Resources/DB/RideUnit/RideUnit) assembles bike, rider and ragdoll from
+	// The unit of the race (src/Resources/DB/RideUnit/RideUnit) assembles bike, rider and ragdoll from
 	// the room's player data, on the shipped bike (UnitBike) and part prefabs (DB/Bike).
 	public class RideUnitTests : RideSessionTestBase
 	{
@@ -62,7 +62,6 @@ namespace Vellatix.Tests
 			Assert.Single(unit.riderRagdoll.GetComponent<RiderDirt>().dirtModels);
 		}
 
-		// E6
 		[Fact]
 		public void BikeDynamicTurnsInputIntoWheelAndRiderCommandsFromItsStats()
 		{
@@ -92,7 +91,7 @@ namespace Vellatix.Tests
 		}
 	}
 
-	// E21: the quality test, started at the race's start by its app action.
+	// The quality test, started at the race's start by its app action.
 	public class RideUnitQualityTests : RideSessionTestBase
 	{
 		[Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// E15: the track of the race built from the room's track string (src/Resources/DB/RideUnit/RideTrack*).
+	// The track of the race built from the room's track string (src/Resources/DB/RideUnit/RideTrack*).
 	public class RideUnitTrackTests : RideSessionTestBase
 	{
 		[Fact]

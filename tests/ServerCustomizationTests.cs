@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// B7 through the customization screen opened from the main menu: each picked item is saved with its
+	// Profile edits through the customization screen opened from the main menu: each picked item is saved with its
 	// ServerProfile.Change* command when the screen is left, and the profile shows what the answer's changes hold.
 	public class ServerCustomizationTests : AppTestBase
 	{

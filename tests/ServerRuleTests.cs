@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// The rules the server jobs rest on: the middleware chain's error paths, login failure, the time synchronizer,
+	// The rules the server code rests on: the middleware chain's error paths, login failure, the time synchronizer,
 	// linking another device.
 	public class ServerRuleTests : AppTestBase
 	{

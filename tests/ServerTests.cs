@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// B1-B7: the game booted from the shipped data, logged in to the stand-in game server.
+	// The game booted from the shipped data, logged in to the stand-in game server.
 	public class ServerTests : AppTestBase
 	{
 		static JsonObject Reply(params (string key, object value)[] values)

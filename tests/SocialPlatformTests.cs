@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// D5 (offline part): the project's testing social platform, SocialTesting, as SocialPlatforms builds it, logged in and
+	// The project's testing social platform, SocialTesting, as SocialPlatforms builds it, logged in and
 	// out from the main menu's social menu.
 	public class SocialPlatformTests : AppTestBase
 	{

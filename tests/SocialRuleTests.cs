@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Vellatix.Tests
 {
-	// The rules the clan, chat, cache, social id and notification jobs rest on.
+	// The rules clans, chat, caches, social ids and notifications rest on.
 	public class SocialRuleTests : SocialTestBase
 	{
 		[Fact]

@@ -65,7 +65,7 @@ namespace Vellatix.Tests
 		}
 	}
 
-	// D1-D7: clans, clan chat and clan quests opened from the main menu, detail caches, the testing social platform,
+	// Clans, clan chat and clan quests opened from the main menu, detail caches, the testing social platform,
 	// analytics and local notifications, with the game booted from the shipped data and logged in to the stand-in server.
 	public class SocialTests : SocialTestBase
 	{
