@@ -25,8 +25,8 @@ namespace Vellatix.Dirt
 		RidePlayerSyncState _writeState = new RidePlayerSyncState();
 		RidePlayerSyncState _readState = new RidePlayerSyncState();
 		RidePlayerSyncState _lastState = null;
-		byte[] _writeBuffer = new byte[64];
-		byte[] _readBuffer = new byte[64];
+		byte[] _writeBuffer = new byte[RidePlayerSyncState.StateSize];
+		byte[] _readBuffer = new byte[RidePlayerSyncState.StateSize];
 
 		private bool _stopUseLocalInput = false;
 
