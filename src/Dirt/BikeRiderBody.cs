@@ -15,7 +15,7 @@ namespace Vellatix.Dirt
 
 		void OnCollisionEnter (Collision coll)
 		{
-			if (coll.gameObject.layer != (int)Layer.Floor) {
+			if (coll.gameObject.layer != Layer.Floor) {
 				this.WaitForEndOfFrame (OnLocalPlayerDie);
 			}
 		}
