@@ -24,61 +24,61 @@ namespace Vellatix.NGUI {
       bool isHoriz = this.arrangement == GUIListNGUIGrid.Arrangement.Horizontal;
       // A limit of zero means no wrapping, so all items form one line.
       float lineLimit = this.GetLineLimit( isHoriz);
-      GUIListNGUIGrid.ElementBounds[] array1 = ((IList<UnityEngine.Transform>) list).SelectArray<GUIListNGUIGrid.ElementBounds, UnityEngine.Transform>( (Func<UnityEngine.Transform, GUIListNGUIGrid.ElementBounds>) ( t => this.CreateElementBounds( t)));
-      GUIListNGUIGrid.LineData[] array2 = GUIListNGUIGrid.CreateLines( (IEnumerable<GUIListNGUIGrid.ElementBounds>) array1, isHoriz, lineLimit).ToArray<GUIListNGUIGrid.LineData>();
+      GUIListNGUIGrid.ElementBounds[] bounds = list.SelectArray( t => this.CreateElementBounds( t));
+      GUIListNGUIGrid.LineData[] lines = GUIListNGUIGrid.CreateLines( bounds, isHoriz, lineLimit).ToArray();
       Vector2 pivotOffset = Pivot2DUtils.GetPivotOffset(this.gridPivot);
       Vector2 size = Vector2.zero;
       if ( isHoriz )
       {
         // For rows, width is the widest row and height is the sum of row heights; columns swap the
         // two.
-        size.x = ((IEnumerable<GUIListNGUIGrid.LineData>) array2).Max<GUIListNGUIGrid.LineData>( (Func<GUIListNGUIGrid.LineData, float>) ( e => e.size.x));
-        size.y = ((IEnumerable<GUIListNGUIGrid.LineData>) array2).Sum<GUIListNGUIGrid.LineData>( (Func<GUIListNGUIGrid.LineData, float>) ( e => e.size.y));
+        size.x = lines.Max( e => e.size.x);
+        size.y = lines.Sum( e => e.size.y);
       }
       else
       {
-        size.x = ((IEnumerable<GUIListNGUIGrid.LineData>) array2).Sum<GUIListNGUIGrid.LineData>( (Func<GUIListNGUIGrid.LineData, float>) ( e => e.size.x));
-        size.y = ((IEnumerable<GUIListNGUIGrid.LineData>) array2).Max<GUIListNGUIGrid.LineData>( (Func<GUIListNGUIGrid.LineData, float>) ( e => e.size.y));
+        size.x = lines.Sum( e => e.size.x);
+        size.y = lines.Max( e => e.size.y);
       }
       // Top-left corner of the block relative to this transform, chosen by the pivot.
-      Vector2 vector2_1 = GUIListNGUIGrid.CreateStartOffset(size, pivotOffset);
-      Vector2 vector2_2 = Vector2.zero;
-      foreach ( GUIListNGUIGrid.LineData lineData in array2 )
+      Vector2 blockStart = GUIListNGUIGrid.CreateStartOffset(size, pivotOffset);
+      Vector2 lineCursor = Vector2.zero;
+      foreach ( GUIListNGUIGrid.LineData lineData in lines )
       {
-        Vector2 size1 = lineData.size;
-        Vector2 zero = Vector2.zero;
+        Vector2 lineSize = lineData.size;
+        Vector2 lineSlack = Vector2.zero;
         if ( isHoriz )
-          zero.x = size.x - size1.x;
+          lineSlack.x = size.x - lineSize.x;
         else
-          zero.y = size.y - size1.y;
-        Vector2 vector2_3 = GUIListNGUIGrid.CreateStartOffset( zero, pivotOffset);
-        Vector2 vector2_4 = Vector2.zero;
+          lineSlack.y = size.y - lineSize.y;
+        Vector2 lineShift = GUIListNGUIGrid.CreateStartOffset( lineSlack, pivotOffset);
+        Vector2 itemCursor = Vector2.zero;
         foreach ( GUIListNGUIGrid.ElementBounds elementBounds in lineData.elements )
         {
-          Vector2 size2 = elementBounds.size;
+          Vector2 itemSize = elementBounds.size;
           Vector2 center = elementBounds.center;
           UnityEngine.Transform transform = elementBounds.transform;
           // Offset from the item's local position to its own top-left corner; subtracting it puts
           // that corner at the cursor.
-          Vector2 vector2_5 = center - new Vector2( size2.x * 0.5f, -size2.y * 0.5f);
+          Vector2 cornerOffset = center - new Vector2( itemSize.x * 0.5f, -itemSize.y * 0.5f);
           // Position is block corner minus line shift, plus line cursor and item cursor, minus the
           // item's corner offset.
-          Vector2 vector2_6 = vector2_1 - vector2_3 + vector2_2 + vector2_4 - vector2_5;
+          Vector2 position = blockStart - lineShift + lineCursor + itemCursor - cornerOffset;
           if ( isHoriz )
-            vector2_4.x += size2.x;
+            itemCursor.x += itemSize.x;
           else
-            vector2_4.y -= size2.y;
-          transform.localPosition = (Vector3) vector2_6;
+            itemCursor.y -= itemSize.y;
+          transform.localPosition = (Vector3) position;
         }
         if ( isHoriz )
         {
-          vector2_2.x = 0.0f;
-          vector2_2.y -= size1.y;
+          lineCursor.x = 0.0f;
+          lineCursor.y -= lineSize.y;
         }
         else
         {
-          vector2_2.x += size1.x;
-          vector2_2.y = 0.0f;
+          lineCursor.x += lineSize.x;
+          lineCursor.y = 0.0f;
         }
       }
     }
@@ -88,21 +88,21 @@ namespace Vellatix.NGUI {
       if ( !this.getLimitFromWidget )
         return 0.0f;
       UIWidget component = this.GetComponent<UIWidget>();
-      if ( component == (UnityEngine.Object) null )
+      if ( component == null )
         return 0.0f;
       // Horizontal lines wrap at the widget's width, vertical ones at its height.
-      return !isHorizontal ? (float) component.height : (float) component.width;
+      return !isHorizontal ? component.height : component.width;
     }
 
     private static Vector2 CreateStartOffset( Vector2 size, Vector2 pivotOffset)
     {
-      Vector2 zero = Vector2.zero;
+      Vector2 offset = Vector2.zero;
       // On x, pivot 0 keeps the corner at 0 and pivot 1 moves it left by the full width; on y,
       // pivot 0 raises it by the full height. Size (300, 200) at pivot (0.5, 0.5) gives (-150,
       // 100).
-      zero.x = Mathf.Lerp( 0.0f, -size.x, pivotOffset.x);
-      zero.y = Mathf.Lerp( size.y, 0.0f, pivotOffset.y);
-      return zero;
+      offset.x = Mathf.Lerp( 0.0f, -size.x, pivotOffset.x);
+      offset.y = Mathf.Lerp( size.y, 0.0f, pivotOffset.y);
+      return offset;
     }
 
     private GUIListNGUIGrid.ElementBounds CreateElementBounds( UnityEngine.Transform target)
@@ -117,39 +117,39 @@ namespace Vellatix.NGUI {
 
     private static IEnumerable<GUIListNGUIGrid.LineData> CreateLines( IEnumerable<GUIListNGUIGrid.ElementBounds> elementBounds, bool isHorizontal, float lineLimit)
     {
-      bool hasLimit = (double) lineLimit > 0.0;
+      bool hasLimit = lineLimit > 0.0f;
       GUIListNGUIGrid.LineData currentLine = new GUIListNGUIGrid.LineData();
       float currentLength = 0.0f;
       bool hasAnyLine = false;
       foreach ( GUIListNGUIGrid.ElementBounds element in elementBounds )
       {
-        Vector2 size1 = element.size;
-        float num = !isHorizontal ? size1.y : size1.x;
+        Vector2 size = element.size;
+        float length = !isHorizontal ? size.y : size.x;
         // The first item never starts a new line, even if it alone exceeds the limit. With limit
         // 250 and widths 100, 100 and 100, the items form a line of two and a line of one.
-        if ( hasAnyLine && hasLimit && (double) currentLength + (double) num > (double) lineLimit )
+        if ( hasAnyLine && hasLimit && (double) currentLength + (double) length > (double) lineLimit )
         {
           currentLength = 0.0f;
-          yield return (GUIListNGUIGrid.LineData) currentLine;
+          yield return currentLine;
           currentLine = new GUIListNGUIGrid.LineData();
         }
-        currentLength += num;
+        currentLength += length;
         currentLine.elements.Add( element);
         if ( isHorizontal )
         {
-          currentLine.size.x += size1.x;
-          currentLine.size.y = Mathf.Max( currentLine.size.y, size1.y);
+          currentLine.size.x += size.x;
+          currentLine.size.y = Mathf.Max( currentLine.size.y, size.y);
         }
         else
         {
-          currentLine.size.x = Mathf.Max( currentLine.size.x, size1.x);
-          currentLine.size.y += size1.y;
+          currentLine.size.x = Mathf.Max( currentLine.size.x, size.x);
+          currentLine.size.y += size.y;
         }
         hasAnyLine = true;
       }
       // Yields the last, unfinished line.
-      if ( currentLine.elements.Any<GUIListNGUIGrid.ElementBounds>() )
-        yield return (GUIListNGUIGrid.LineData) currentLine;
+      if ( currentLine.elements.Any() )
+        yield return currentLine;
     }
 
     private static Bounds GetElementBounds( UnityEngine.Transform transform, UnityEngine.Transform parent)
@@ -157,7 +157,7 @@ namespace Vellatix.NGUI {
       UIWidget component = transform.GetComponent<UIWidget>();
       // A UIWidget measures itself, while other objects use the combined bounds of the widgets
       // under them, both relative to the grid.
-      return !( component != (UnityEngine.Object) null) ? NGUIMath.CalculateRelativeWidgetBounds( parent, transform) : component.CalculateBounds( parent);
+      return component == null ? NGUIMath.CalculateRelativeWidgetBounds( parent, transform) : component.CalculateBounds( parent);
     }
 
     private class ElementBounds
