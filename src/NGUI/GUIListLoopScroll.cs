@@ -42,10 +42,10 @@ namespace Vellatix.NGUI {
       // changed.
       this._listSize = this.GetListSize();
       this._elements.Clear();
-      foreach ( UnityEngine.Transform transform in this._list.currentListItems.Select<GUIListItem, UnityEngine.Transform>( (Func<GUIListItem, UnityEngine.Transform>) ( i => i.transform)))
+      foreach ( UnityEngine.Transform root in this._list.currentListItems.Select( i => i.transform))
       {
-        Vector3 localPosition = transform.localPosition;
-        this._elements.Add( new GUIListLoopScroll.ElementData() { root = transform, startPosition = localPosition, startScroll = GUIListLoopScroll.GetScroll( (Vector2) localPosition, (Vector2) this._bounds.center, this._listSize)});
+        Vector3 localPosition = root.localPosition;
+        this._elements.Add( new GUIListLoopScroll.ElementData() { root = root, startPosition = localPosition, startScroll = GUIListLoopScroll.GetScroll( (Vector2) localPosition, (Vector2) this._bounds.center, this._listSize)});
       }
     }
 
@@ -59,32 +59,32 @@ namespace Vellatix.NGUI {
       foreach ( GUIListLoopScroll.ElementData elementData in this._elements )
       {
         Vector2 startScroll = elementData.startScroll;
-        Vector2 vector2 = new Vector2( this._scroll.x - startScroll.x, this._scroll.y - startScroll.y);
+        Vector2 scrollDelta = new Vector2( this._scroll.x - startScroll.x, this._scroll.y - startScroll.y);
         // Rounding the difference means an item jumps once it trails the view by more than half a
         // list length. With a list 500 wide, a start scroll of 0.2 and a current scroll of 0.8,
         // the difference 0.6 rounds to 1 and the item moves 500 to the right.
-        float num1 = elementData.startPosition.x + this._listSize.x * (float) Mathf.RoundToInt( vector2.x);
-        float num2 = elementData.startPosition.y + this._listSize.y * (float) Mathf.RoundToInt( vector2.y);
+        float x = elementData.startPosition.x + this._listSize.x * Mathf.RoundToInt( scrollDelta.x);
+        float y = elementData.startPosition.y + this._listSize.y * Mathf.RoundToInt( scrollDelta.y);
         // The z position is always set to zero.
-        elementData.root.localPosition = new Vector3( num1, num2, 0.0f);
+        elementData.root.localPosition = new Vector3( x, y, 0.0f);
       }
     }
 
     private static Vector2 GetScroll( Vector2 offset, Vector2 center, Vector2 size)
     {
       // Minimum corner of a list-sized box centred on the scroll view bounds.
-      Vector2 vector2 = center - size * 0.5f;
-      return new Vector2( (offset.x - vector2.x) / size.x, (offset.y - vector2.y) / size.y);
+      Vector2 min = center - size * 0.5f;
+      return new Vector2( (offset.x - min.x) / size.x, (offset.y - min.y) / size.y);
     }
 
     private Vector2 GetListSize()
     {
-      LinkedList<Vector3> linkedList = this._list.currentListItems.Select<GUIListItem, UnityEngine.Transform>( (Func<GUIListItem, UnityEngine.Transform>) ( i => i.transform)).Select<UnityEngine.Transform, Vector3>( (Func<UnityEngine.Transform, Vector3>) ( t => t.localPosition)).ToLinkedList<Vector3>();
-      if ( linkedList.Count == 0 )
+      LinkedList<Vector3> positions = this._list.currentListItems.Select( i => i.transform).Select( t => t.localPosition).ToLinkedList();
+      if ( positions.Count == 0 )
         return Vector2.zero;
       // Each axis is the span of item positions plus one cell, so items at x 0, 100 and 200 with
       // cellWidth 100 give a width of 300.
-      return new Vector2( linkedList.Max<Vector3>( (Func<Vector3, float>) ( p => p.x)) - linkedList.Min<Vector3>( (Func<Vector3, float>) ( p => p.x)) + this._list.cellWidth, linkedList.Max<Vector3>( (Func<Vector3, float>) ( p => p.y)) - linkedList.Min<Vector3>( (Func<Vector3, float>) ( p => p.y)) + this._list.cellHeight);
+      return new Vector2( positions.Max( p => p.x) - positions.Min( p => p.x) + this._list.cellWidth, positions.Max( p => p.y) - positions.Min( p => p.y) + this._list.cellHeight);
     }
 
     private class ElementData
