@@ -12,17 +12,15 @@ namespace Vellatix {
       for ( int index = 0; index < list.Length; ++index )
       {
         UnityEngine.Transform transform = list[ index];
-        float num1 = (float) index / (float) list.Length;
-        float num2 = 6.28318548f * num1;
-        Vector3 zero1 = Vector3.zero;
-        Vector3 zero2 = Vector3.zero;
-        float num3 = Mathf.Sin( num2);
-        float num4 = Mathf.Cos( num2);
-        zero1.x = num3 * this.radius;
-        zero1.y = num4 * this.radius;
-        zero2.z = -360f * num1;
-        transform.localPosition = zero1;
-        transform.localEulerAngles = zero2;
+        float fraction = (float) index / (float) list.Length;
+        float angle = 2f * Mathf.PI * fraction;
+        Vector3 position = Vector3.zero;
+        Vector3 eulerAngles = Vector3.zero;
+        position.x = Mathf.Sin( angle) * this.radius;
+        position.y = Mathf.Cos( angle) * this.radius;
+        eulerAngles.z = -360f * fraction;
+        transform.localPosition = position;
+        transform.localEulerAngles = eulerAngles;
       }
     }
   }
