@@ -9,11 +9,11 @@ namespace Vellatix {
     public UnityEngine.Transform[] points;
     protected override void UpdateElementsPosition( UnityEngine.Transform[] list)
     {
-      if ( !((IList<UnityEngine.Transform>) this.points).Any<UnityEngine.Transform>() && ((IList<UnityEngine.Transform>) list).Any<UnityEngine.Transform>() )
+      if ( !this.points.Any() && list.Any() )
       {
         // Warns only when items exist but no points are set; an empty list with no points does
         // nothing.
-        DebuggableUtils.LogWarning( (IDebuggable) this, (object) "No points");
+        DebuggableUtils.LogWarning( this, "No points");
       }
       else
       {
