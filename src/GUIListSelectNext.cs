@@ -18,7 +18,7 @@ namespace Vellatix {
       {
         GUIListItem guiListItem = this.list.selectedListItem;
         // Returns -1 when nothing is selected.
-        return !( guiListItem == (UnityEngine.Object) null) ? guiListItem.index : -1;
+        return guiListItem != null ? guiListItem.index : -1;
       }
     }
 
@@ -43,16 +43,16 @@ namespace Vellatix {
     public void Next()
     {
       SelectionCollection<GUIListItem> currentListItems = this.list.currentListItems;
-      if ( !currentListItems.Any<GUIListItem>() )
+      if ( !currentListItems.Any() )
       {
-        Debug.Log( (object) "No elements in list", (UnityEngine.Object) this.list);
+        Debug.Log( "No elements in list", this.list);
       }
       else
       {
         if ( !this.list.hasSelectedItem)
         {
           // With no selection, Next picks the first item instead of stepping.
-          this.list.selectedListItem = currentListItems.First<GUIListItem>();
+          this.list.selectedListItem = currentListItems.First();
         }
         else
         {
