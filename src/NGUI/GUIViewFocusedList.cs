@@ -20,7 +20,7 @@ namespace Vellatix.NGUI
     {
       get
       {
-        return !this.dragging && (double) (this._springPanel.target - this.transform.localPosition).sqrMagnitude > (double) this.movingStep;
+        return !this.dragging && (this._springPanel.target - this.transform.localPosition).sqrMagnitude > this.movingStep;
       }
     }
 
@@ -109,7 +109,7 @@ namespace Vellatix.NGUI
     private void OnSelectionChanged()
     {
       GUIListItem selectedListItem = this._list.selectedListItem;
-      if ((UnityEngine.Object) selectedListItem == (UnityEngine.Object) null)
+      if (selectedListItem == null)
         return;
       if (selectedListItem.selected && !this.IsListItemSelected(selectedListItem))
         this.ResetFocus();
@@ -130,7 +130,7 @@ namespace Vellatix.NGUI
     private void SetFocusOnSelectedListItem(bool immediate)
     {
       GUIListItem selectedListItem = this._list.selectedListItem;
-      if (!((UnityEngine.Object) selectedListItem != (UnityEngine.Object) null))
+      if (selectedListItem == null)
         return;
       Vector3 target = -selectedListItem.transform.localPosition;
       NGUIUtils.SetPanelFocus(this._panel, immediate, target, false);
