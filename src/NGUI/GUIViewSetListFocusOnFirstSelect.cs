@@ -76,7 +76,7 @@ namespace Vellatix.NGUI
     {
       GUIListItem selectedListItem = this._list.selectedListItem;
       object obj = this.selectedItemProperty.Get<object>();
-      if ((UnityEngine.Object) selectedListItem != (UnityEngine.Object) null && selectedListItem.item != obj)
+      if (selectedListItem != null && selectedListItem.item != obj)
         this.selectedItemProperty.Set<object>(selectedListItem.item);
       if (!this.focusOnSelect)
         return;
@@ -86,7 +86,7 @@ namespace Vellatix.NGUI
     private void SetFocusOnSelectedListItem(bool immediate)
     {
       GUIListItem selectedListItem = this._list.selectedListItem;
-      if (!((UnityEngine.Object) selectedListItem != (UnityEngine.Object) null))
+      if (selectedListItem == null)
         return;
       Vector3 target = -selectedListItem.transform.localPosition;
       NGUIUtils.SetPanelFocus(this._panel, immediate, target, this.useBorders);
