@@ -41,8 +41,8 @@ namespace Vellatix.NGUI
     private void SetFocusOnSelectedListItem(bool immediate)
     {
       object obj = this.selectedItemProperty.Get<object>();
-      GUIListItem guiListItem = LinqReplacement.FirstOrDefault<GUIListItem>((IEnumerable<GUIListItem>) this._list.currentListItems, (Func<GUIListItem, bool>) (i => i.item == obj));
-      if (!((UnityEngine.Object) guiListItem != (UnityEngine.Object) null))
+      GUIListItem guiListItem = LinqReplacement.FirstOrDefault(this._list.currentListItems, i => i.item == obj);
+      if (guiListItem == null)
         return;
       Vector3 target = -guiListItem.transform.localPosition;
       NGUIUtils.SetPanelFocus(this._scrollView, immediate, target, this.useBorders, this.usePivot);
