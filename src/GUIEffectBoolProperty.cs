@@ -17,11 +17,11 @@ namespace Vellatix
 		
 		protected override void SetProgress(float percent)
 		{
-			bool v1 = _propertyDelegate.GetValue<bool>();
-			bool v2 = (percent >= _enabledFrom) ^ _inverse;
-			if (v1 != v2)
+			bool current = _propertyDelegate.GetValue<bool>();
+			bool target = (percent >= _enabledFrom) ^ _inverse;
+			if (current != target)
 			{
-				PropertyDelegateUtils.Set(_propertyDelegate, v2);
+				PropertyDelegateUtils.Set(_propertyDelegate, target);
 			}
 		}
 
