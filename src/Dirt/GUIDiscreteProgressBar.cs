@@ -32,7 +32,7 @@ namespace Vellatix.Dirt {
       }
       // Inactive steps still start at index now, so a missing active prefab leaves those slots
       // empty. If now is at least max, no inactive step is added.
-      if ( !( this._inactiveElementPrefab != null ) )
+      if ( this._inactiveElementPrefab == null )
         return;
       for ( int index = now; index < max; ++index )
       {
@@ -43,7 +43,7 @@ namespace Vellatix.Dirt {
     }
     private Vector3 GetElementPosition( int index )
     {
-      return new Vector3( (float) index * this._deltaX, (float) index * this._deltaY, 0.0f );
+      return new Vector3( index * this._deltaX, index * this._deltaY, 0.0f );
     }
   }
 }
