@@ -630,13 +630,13 @@ namespace Vellatix
                 {
                     return new TSource[0];
                 }
-                TSource[] collection2 = new TSource[count];
-                collection.CopyTo(collection2, 0);
-                return collection2;
+                TSource[] copy = new TSource[count];
+                collection.CopyTo(copy, 0);
+                return copy;
             }
             int length = 0;
             TSource[] array = new TSource[0];
-            foreach (TSource local in source)
+            foreach (TSource item in source)
             {
                 if (length == array.Length)
                 {
@@ -649,7 +649,7 @@ namespace Vellatix
                         Array.Resize<TSource>(ref array, length * 2);
                     }
                 }
-                array[length++] = local;
+                array[length++] = item;
             }
             if (length != array.Length)
             {
