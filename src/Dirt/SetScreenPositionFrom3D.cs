@@ -10,7 +10,7 @@ namespace Vellatix.Dirt
 
     private void Awake()
     {
-      this.enabled = (UnityEngine.Object) this._target != (UnityEngine.Object) null;
+      this.enabled = this._target != null;
     }
 
     public Transform target
@@ -22,7 +22,7 @@ namespace Vellatix.Dirt
       set
       {
         this._target = value;
-        this.enabled = (UnityEngine.Object) this._target != (UnityEngine.Object) null;
+        this.enabled = this._target != null;
       }
     }
 
@@ -39,15 +39,15 @@ namespace Vellatix.Dirt
 
     public void UpdatePosition(Camera worldCamera, Camera uiCamera)
     {
-      Vector3 vector3 = worldCamera.WorldToScreenPoint(this._target.position);
-      vector3.z = 0.0f;
-      Vector3 position = uiCamera.ScreenToWorldPoint(vector3);
+      Vector3 screenPoint = worldCamera.WorldToScreenPoint(this._target.position);
+      screenPoint.z = 0.0f;
+      Vector3 position = uiCamera.ScreenToWorldPoint(screenPoint);
       this.transform.position = position;
     }
 
     private void OnPreCameraCull(Camera cam)
     {
-      if ((UnityEngine.Object) this._target == (UnityEngine.Object) null || (UnityEngine.Object) this._camera == (UnityEngine.Object) null || !GameObjectUtils.InLayer(this._target.gameObject, (LayerMask) cam.cullingMask))
+      if (this._target == null || this._camera == null || !GameObjectUtils.InLayer(this._target.gameObject, (LayerMask) cam.cullingMask))
         return;
       this.UpdatePosition(cam, this._camera);
     }
