@@ -15,13 +15,13 @@ namespace Vellatix.Dirt {
     public int FindParentDepth()
     {
       UnityEngine.Transform parent = this.transform.parent;
-      if ( (UnityEngine.Object) parent == (UnityEngine.Object) null )
+      if ( parent == null )
         return 0;
       // GetComponentInParent starts at the parent itself and climbs upward.
-      UIWidget componentInParent = parent.GetComponentInParent<UIWidget>();
-      if ( (UnityEngine.Object) componentInParent == (UnityEngine.Object) null )
+      UIWidget parentWidget = parent.GetComponentInParent<UIWidget>();
+      if ( parentWidget == null )
         return 0;
-      return componentInParent.depth;
+      return parentWidget.depth;
     }
 
     [ContextMenu("Reset depth")]
@@ -33,8 +33,8 @@ namespace Vellatix.Dirt {
       // turns them into 20 and 21.
       if ( parentDepth == 0 )
         return;
-      foreach ( UIWidget componentsInChild in this.GetComponentsInChildren<UIWidget>( true))
-        componentsInChild.depth += parentDepth;
+      foreach ( UIWidget widget in this.GetComponentsInChildren<UIWidget>( true))
+        widget.depth += parentDepth;
     }
   }
 }
