@@ -21,15 +21,15 @@ namespace Vellatix.Dirt {
       UnityEngine.Transform parent = this.transform.parent;
       // Both sources are cleared together when the parent is missing or has no UIWidget, so they
       // never point at different objects.
-      if ( (UnityEngine.Object) parent != (UnityEngine.Object) null && (UnityEngine.Object) parent.GetComponent<UIWidget>() != (UnityEngine.Object) null )
+      if ( parent != null && parent.GetComponent<UIWidget>() != null )
       {
         this._localPlacement.anchorSource = parent;
         this._localPlacement.sizeSource = parent;
       }
       else
       {
-        this._localPlacement.anchorSource = (UnityEngine.Transform) null;
-        this._localPlacement.sizeSource = (UnityEngine.Transform) null;
+        this._localPlacement.anchorSource = null;
+        this._localPlacement.sizeSource = null;
       }
       // Refreshes the local placement's components after its sources change.
       this._localPlacement.FindComponents();
