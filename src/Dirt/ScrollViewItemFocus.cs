@@ -35,8 +35,8 @@ namespace Vellatix.Dirt
     {
       this._transform = this.transform;
       this._scrollRoot = this.GetComponentInParent<UIScrollView>();
-      this._root = (UnityEngine.Object) this._scrollRoot != (UnityEngine.Object) null ? this._scrollRoot.transform : this.transform;
-      this._rootScale = (UnityEngine.Object) this._scrollRoot != (UnityEngine.Object) null ? -1 : 0;
+      this._root = this._scrollRoot != null ? this._scrollRoot.transform : this.transform;
+      this._rootScale = this._scrollRoot != null ? -1 : 0;
       this._started = true;
     }
   }
