@@ -6,7 +6,7 @@ using System;
 using UnityEngine;
 namespace Vellatix.Dirt {
   public class GUISwipe : MonoBehaviour {
-    public Vector2 speed = (Vector2) Vector3.one;
+    public Vector2 speed = Vector2.one;
     public float power = 1f;
     public bool ignoreLayers;
     public MessageDelegate[] onSwipe;
@@ -28,7 +28,7 @@ namespace Vellatix.Dirt {
     {
       // Unless ignoreLayers is set, drags on other objects are ignored; with it set, every drag
       // resets and counts.
-      if ( !this.ignoreLayers && (UnityEngine.Object) go != (UnityEngine.Object) this.gameObject )
+      if ( !this.ignoreLayers && go != this.gameObject )
         return;
       this._swipe = false;
       this._currentSpeed = Vector2.zero;
@@ -36,12 +36,12 @@ namespace Vellatix.Dirt {
 
     private void OnDrag( GameObject go, Vector2 delta)
     {
-      if ( !this.ignoreLayers && (UnityEngine.Object) go != (UnityEngine.Object) this.gameObject || this._swipe )
+      if ( !this.ignoreLayers && go != this.gameObject || this._swipe )
         return;
       // With speed (1, 1) and power 1, deltas (0.6, 0) and (0.6, 0) sum to magnitude 1.2 and fire
       // on the second event. Later events in the same drag are skipped until the next drag start.
       this._currentSpeed += Vector2.Scale( this.speed, delta);
-      if ( (double) this._currentSpeed.magnitude < (double) this.power )
+      if ( this._currentSpeed.magnitude < this.power )
         return;
       this._swipe = true;
       MessageDelegateUtils.Invoke( this.onSwipe);
