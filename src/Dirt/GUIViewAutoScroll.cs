@@ -40,7 +40,7 @@ namespace Vellatix.Dirt
     {
       get
       {
-        return this._scroll.canMoveHorizontally && (double) this.boundsSize.x > (double) this.panelSize.x;
+        return this._scroll.canMoveHorizontally && this.boundsSize.x > this.panelSize.x;
       }
     }
 
@@ -48,7 +48,7 @@ namespace Vellatix.Dirt
     {
       get
       {
-        return this._scroll.canMoveVertically && (double) this.boundsSize.y > (double) this.panelSize.y;
+        return this._scroll.canMoveVertically && this.boundsSize.y > this.panelSize.y;
       }
     }
 
@@ -60,7 +60,7 @@ namespace Vellatix.Dirt
           this._scroll.Scroll(this.speed * Time.deltaTime);
         else
           this._scroll.ResetPosition();
-        yield return (object) 0;
+        yield return 0;
       }
     }
 
