@@ -40,8 +40,8 @@ namespace Vellatix.Dirt {
       {
         // PlayEffect returns the C_Play coroutine, so yielding it waits for the pass to finish
         // before the direction flips.
-        yield return (object) this.PlayEffect( forward);
-        yield return (object) this.PlayEffect( !forward);
+        yield return this.PlayEffect( forward);
+        yield return this.PlayEffect( !forward);
       }
     }
 
@@ -49,7 +49,7 @@ namespace Vellatix.Dirt {
     {
       while (true)
       {
-        yield return (object) this.PlayEffect( forward);
+        yield return this.PlayEffect( forward);
         // Resets progress to the start, so the next C_Play begins from zero instead of finishing
         // at once.
         this._effect.SetProgress( forward, 0.0f);
@@ -80,7 +80,7 @@ namespace Vellatix.Dirt {
           this.StartCoroutine( this.C_PlayGlobal( forward, true, this._effect, this._effect.defaultTime));
           break;
         default:
-          UnityEngine.Debug.LogWarning( "Unknown play mode: " + (object) this.playMode);
+          UnityEngine.Debug.LogWarning( "Unknown play mode: " + this.playMode);
           break;
       }
     }
@@ -105,13 +105,13 @@ namespace Vellatix.Dirt {
       this.InternalStop();
       // A zero or negative duration snaps the effect to its end and returns null, so a caller that
       // yields it just waits one frame.
-      if ( (double) time <= 0.0 )
+      if ( time <= 0f )
       {
         this._effect.SetProgress( forward, 1f);
         CommonUtils.SafeInvoke( this.finished);
-        return (UnityEngine.Coroutine) null;
+        return null;
       }
-      return this.StartCoroutine( (System.Collections.IEnumerator) this.C_Play( forward, this._effect,  time));
+      return this.StartCoroutine( this.C_Play( forward, this._effect,  time));
     }
 
     private float GetTimer()
@@ -131,17 +131,17 @@ namespace Vellatix.Dirt {
       float startEffectTime = effect.progress;
       if ( !forward )
         startEffectTime = 1f - startEffectTime;
-      float effecTime = startEffectTime;
-      while ( (double) effecTime < 1.0 )
+      float effectTime = startEffectTime;
+      while ( effectTime < 1f )
       {
         float timer = this.GetTimer();
-        float num1 = timer - startTime;
-        float num2 = num1 / length + startEffectTime;
+        float elapsed = timer - startTime;
+        float progress = elapsed / length + startEffectTime;
         // Clamping keeps a long frame from pushing progress past 1, and reaching 1 also ends the
         // loop.
-        effecTime = Mathf.Clamp01( num2);
-        effect.SetProgress( forward, effecTime);
-        yield return (object) UpdateModeUtils.SkipFrame( this.updateMode);
+        effectTime = Mathf.Clamp01( progress);
+        effect.SetProgress( forward, effectTime);
+        yield return UpdateModeUtils.SkipFrame( this.updateMode);
       }
       // Sets the end value explicitly before clearing _playing and raising finished.
       effect.SetProgress( forward, 1f);
@@ -158,21 +158,21 @@ namespace Vellatix.Dirt {
       {
         float effectTime = this.GetGlobalEffectTime( pingPong, length);
         effect.SetProgress( forward, effectTime);
-        yield return (object) UpdateModeUtils.SkipFrame( this.updateMode);
+        yield return UpdateModeUtils.SkipFrame( this.updateMode);
       }
     }
 
     private float GetGlobalEffectTime( bool pingPong, float length)
     {
-      float num1 = this.GetTimer();
+      float time = this.GetTimer();
       // Without ping-pong, the clock is wrapped into the range from 0 to length and scaled to 0..1.
       if ( !pingPong )
-        return Mathf.Repeat( num1, length) / length;
-      float num2 = length * 2f;
-      float num3 = Mathf.Repeat( num1, num2);
+        return Mathf.Repeat( time, length) / length;
+      float period = length * 2f;
+      float phase = Mathf.Repeat( time, period);
       // Ping-pong folds the clock into a triangle wave over twice the length. With length 1, times
       // 0.5, 1 and 1.5 give 0.5, 1 and 0.5.
-      return 1f - Mathf.Abs( (float) (1.0 - (double) num3 / (double) num2 * 2.0));
+      return 1f - Mathf.Abs( (float) (1.0 - (double) phase / (double) period * 2.0));
     }
 
     public void PlayEffect()
