@@ -22,14 +22,14 @@ public class SyncDBItemsManager<TItem, TCopmonent> : DBItemsManager<TItem, TCopm
 
 		public virtual void Load(ServerProfileData data)
 		{
-			ArrayUtils.ForEach<TCopmonent>(this.components, (Action<TCopmonent>)((TCopmonent c) => c.Load(data)));
-			ArrayUtils.ForEach<TCopmonent>(this.components, (Action<TCopmonent>)((TCopmonent c) => c.loaded = true));
+			ArrayUtils.ForEach(this.components, c => c.Load(data));
+			ArrayUtils.ForEach(this.components, c => c.loaded = true);
 			this._loaded = true;
 		}
 
 		public virtual void Reload(ServerProfileData data)
 		{
-			ArrayUtils.ForEach<TCopmonent>(this.components, (Action<TCopmonent>)((TCopmonent c) => c.Reload(data)));
+			ArrayUtils.ForEach(this.components, c => c.Reload(data));
 		}
 	}
 
