@@ -21,8 +21,8 @@ namespace Vellatix.Dirt
     public string GetMessage()
     {
       if (!this._messageProperty.canRead)
-        return (string) null;
-      return GameUtils.SafeGet<object, string>(this._messageProperty.Get<object>(), (System.Func<object, string>) (o => o.ToString()));
+        return null;
+      return GameUtils.SafeGet(this._messageProperty.Get<object>(), o => o.ToString());
     }
   }
 }
