@@ -39,7 +39,7 @@ namespace Vellatix.Dirt {
       // Cleared first so effects from items no longer in the list stop receiving progress.
       this._formEffects.Clear();
       foreach ( GUIListItem guiListItem in this._list.currentListItems )
-        this._formEffects.GetMoreComponentsInChildren( (Component) guiListItem, true);
+        this._formEffects.GetMoreComponentsInChildren( guiListItem, true);
     }
 
     protected override void SetProgress( float percent)
