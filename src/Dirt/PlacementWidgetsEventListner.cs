@@ -22,7 +22,7 @@ namespace Vellatix.Dirt
     {
       foreach (DataReceiverUIWidget dataReceiver in this._dataReceivers)
       {
-        if (ObjectUtils.IsAlive((Object) dataReceiver))
+        if (ObjectUtils.IsAlive(dataReceiver))
           dataReceiver.receiverUpdated -= new System.Action(this.OnReceiverUpdated);
       }
       this._dataReceivers.Clear();
