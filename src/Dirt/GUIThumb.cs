@@ -23,7 +23,7 @@ namespace Vellatix.Dirt {
       {
         // Changes of 0.0001 or less are dropped without notifying. The setter does not clamp; only
         // the inspector range does.
-        if ( (double) Mathf.Abs( this._value - value) <= 9.99999974737875E-05 )
+        if ( Mathf.Abs( this._value - value) < 0.0001f )
           return;
         this._value = value;
         this.OnDataChanged();
