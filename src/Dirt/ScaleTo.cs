@@ -24,10 +24,10 @@ namespace Vellatix.Dirt {
             var distance = Vector3.Distance(transform.position, point.position);
 
             if(relativeTo != null) {
-                var itemp = relativeTo.lossyScale;
+                var lossyScale = relativeTo.lossyScale;
                 // The distance is divided by relativeTo's average lossy scale, clamped at 0.000001
                 // to avoid dividing by zero.
-                var scale = Mathf.Max(0.000001F, Math.Abs(itemp.x + itemp.y + itemp.z)/3);
+                var scale = Mathf.Max(0.000001F, Math.Abs(lossyScale.x + lossyScale.y + lossyScale.z)/3);
                 distance /= scale;
             }
 
