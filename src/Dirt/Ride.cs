@@ -831,7 +831,7 @@ namespace Vellatix.Dirt
             {
                 if (anyFinished)
                 {
-                    return ((float)data1.rideTime).CompareTo(data2.rideTime);
+                    return data1.rideTime.CompareTo(data2.rideTime);
                 }
 
                 if (data1.rideProgress == data2.rideProgress)
