@@ -153,7 +153,7 @@ namespace Vellatix.Dirt
 			// The root bone uses the dictionary indexer, so a missing root name throws instead of
 			// logging.
 			rendererModel.rootBone = _bones[prefab.rootBone.gameObject.name];
-			rendererModel.gameObject.layer = 10;
+			rendererModel.gameObject.layer = Layer.Rider;
 			_skins.Add(rendererModel);
 
 			SetStyle(rendererModel.gameObject);
