@@ -66,7 +66,7 @@ namespace Vellatix.Dirt {
         }
 
         public void OnBoneCollision(Collision coll) {
-            if (coll.gameObject.layer == 10)
+            if (coll.gameObject.layer == Layer.Rider)
             {
                 return;
             }
