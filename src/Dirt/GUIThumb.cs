@@ -21,7 +21,7 @@ namespace Vellatix.Dirt {
       }
       set
       {
-        // Changes of 0.0001 or less are dropped without notifying. The setter does not clamp; only
+        // Changes of less than 0.0001 are dropped without notifying. The setter does not clamp; only
         // the inspector range does.
         if ( Mathf.Abs( this._value - value) < 0.0001f )
           return;
