@@ -160,7 +160,7 @@ namespace Vellatix {
         [NonSerialized] private bool _initialized;
         [NonSerialized] private bool _hasReturnValue;
 
-        private Dictionary<int, MethodInfo> _methodsCache = new Dictionary<int, MethodInfo>();
+        private Dictionary<(Type, string, int), MethodInfo> _methodsCache = new Dictionary<(Type, string, int), MethodInfo>();
 
         protected MessageDelegateBase() {
         }
@@ -244,15 +244,11 @@ namespace Vellatix {
         }
 
         private MethodInfo GetMethodInfo(Type type, string methodName, int argsCount) {
-            int hashCode = type.GetHashCode()
-                .MergeHashcode(methodName)
-                .MergeHashcode(argsCount);
+            var key = (type, methodName, argsCount);
             MethodInfo methodInfo;
-            if (!_methodsCache.TryGetValue(hashCode, out methodInfo) || methodInfo == null
-                || methodInfo.ReflectedType != type || methodInfo.Name != methodName
-                || methodInfo.GetParameters().Length != argsCount) {
+            if (!_methodsCache.TryGetValue(key, out methodInfo)) {
                 methodInfo = FindMethodInfo(type, methodName, argsCount);
-                _methodsCache[hashCode] = methodInfo;
+                _methodsCache.Add(key, methodInfo);
             }
             return methodInfo;
         }

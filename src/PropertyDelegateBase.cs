@@ -41,7 +41,7 @@ namespace Vellatix {
             public PropertyDelegateConverter setterConverter;
         }
 
-        private static Dictionary<int, DelegateCache> _delegatesCache = new Dictionary<int, DelegateCache>(500);
+        private static Dictionary<(PropertyInfo, Type), DelegateCache> _delegatesCache = new Dictionary<(PropertyInfo, Type), DelegateCache>(500);
 
         [NonSerialized] private Delegate _getter;
         [NonSerialized] private Delegate _setter;
@@ -115,14 +115,14 @@ namespace Vellatix {
 
         private static DelegateCache GetOrCreateDelegaetCache<T>(PropertyInfo propertyInfo) {
             Type type = typeof(T);
-            int hashcode = propertyInfo.GetHashCode().MergeHashcode(type);
+            var key = (propertyInfo, type);
             DelegateCache cache;
-            if (!_delegatesCache.TryGetValue(hashcode, out cache) || cache.propertyInfo != propertyInfo || cache.convertType != type) {
+            if (!_delegatesCache.TryGetValue(key, out cache)) {
                 cache = new DelegateCache {
                     propertyInfo = propertyInfo,
                     convertType = type,
                 };
-                _delegatesCache[hashcode] = cache;
+                _delegatesCache.Add(key, cache);
                 if (cache.propertyInfo != null) {
                     InitalizeGetter<T>(cache);
                     InitalizeSetter<T>(cache);
