@@ -117,16 +117,7 @@ namespace Vellatix
                 options = options
             };
 
-            if (_frameData.inProcess && !options.IsFlag(ShowOptions.Force))
-            {
-                Debug.LogError("Some showing was started: " + _frameData.item);
-                return null;
-            }
-
-            _frameData.Stop();
-            _frameData.showData = data;
-
-            return this.StartCoroutine(C_ShowFrame, data);
+            return StartFrameChange(data);
         }
 
         protected override Coroutine StartShow(ShowData data)
@@ -154,16 +145,7 @@ namespace Vellatix
                 return null;
             }
 
-            if (_frameData.inProcess && !data.options.IsFlag(ShowOptions.Force))
-            {
-                Debug.LogError("Some showing was started: " + _frameData.item);
-                return null;
-            }
-
-            _frameData.Stop();
-            _frameData.showData = data;
-
-            return this.StartCoroutine(C_ShowFrame, data);
+            return StartFrameChange(data);
         }
         protected override Coroutine StartHide(ShowData data)
         {
@@ -190,6 +172,12 @@ namespace Vellatix
                 return null;
             }
 
+            return StartFrameChange(data);
+        }
+
+        // Refused while another show, hide or back runs, unless forced; a forced one stops it first.
+        private Coroutine StartFrameChange(FrameShowData data)
+        {
             if (_frameData.inProcess && !data.options.IsFlag(ShowOptions.Force))
             {
                 Debug.LogError("Some showing was started: " + _frameData.item);
