@@ -1,13 +1,10 @@
 using System.Collections.Generic;
-using UnityEngine;
 using Vellatix.Server;
 
 namespace Vellatix.Dirt.Server {
 public class MiddlewareCheckActiveCommand : ServerMiddleware
 {
     public const int ErrorCode = 1;
-
-    private int _activeCommands;
 
     private readonly HashSet<ServerCommand> _countedCommands = new HashSet<ServerCommand>();
 
@@ -21,9 +18,8 @@ public class MiddlewareCheckActiveCommand : ServerMiddleware
         {
             return true;
         }
-        _activeCommands = Mathf.Max(_activeCommands, 0) + 1;
         _countedCommands.Add(command);
-        if (_activeCommands > 1)
+        if (_countedCommands.Count > 1)
         {
             command.SetErrorCode(ErrorCode);
             return false;
@@ -37,11 +33,7 @@ public class MiddlewareCheckActiveCommand : ServerMiddleware
         {
             return true;
         }
-        if (!_countedCommands.Remove(command))
-        {
-            return true;
-        }
-        _activeCommands = Mathf.Max(_activeCommands, 1) - 1;
+        _countedCommands.Remove(command);
         return true;
     }
 }
