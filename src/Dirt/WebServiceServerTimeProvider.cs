@@ -63,11 +63,7 @@ namespace Vellatix.Dirt
 				Debug.LogException(e);
 			}
 			
-			www.Dispose();
-			if (_currentWww == www)
-			{
-				_currentWww = null;
-			}
+			DisposeCurrentWww();
 			
 			request.startedAt = startedAt;
 			request.finishedAt = finishedAt;
