@@ -155,7 +155,7 @@ namespace Vellatix
         private void UpdateSelectedElement(UpdateListData data)
         {
             if (selectedItem == null || data.list.Contains(selectedItem)) return;
-            _selectedListItem = null;
+            SetSelectedListItem(null);
         }
 
         protected virtual void OnSelectItemChanged()

@@ -61,6 +61,7 @@ namespace Vellatix.Tests
 			list.RemoveItems(new[] { "a" });
 			Assert.Equal(new object[] { "b", 5 }, list.currentElements.ToArray());
 			Assert.False(list.hasSelectedItem);
+			Assert.Equal(2, changes);
 
 			// The removed selection's freed view shows the new item, which is not selected by that.
 			list.selectedItem = "b";
