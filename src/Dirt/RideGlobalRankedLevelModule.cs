@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using UnityEngine;
 using Vellatix.Json;
 
@@ -57,11 +59,20 @@ namespace Vellatix.Dirt
         void Start()
         {
             myRatingAtStart = GetCurrentRating();
+            StartCoroutine(C_LoadPosition(p => myPositionAtStart = p));
         }
 
         void OnLocalPlayerGetRewards()
         {
             myRatingAtFinish = GetCurrentRating();
+            StartCoroutine(C_LoadPosition(p => myPositionAtFinish = p));
+        }
+
+        IEnumerator C_LoadPosition(Action<int> setPosition)
+        {
+            var leaderboard = GameLeaderboards.instance.GetLeaderboard(leaderboardInfo);
+            yield return leaderboard.LoadPlayers();
+            setPosition(leaderboard.leaderboardData.localPlayerPosition);
         }
     }
 }
